@@ -1,0 +1,75 @@
+/*
+ * A row for an AI level. BuildRandomDict parses szRandom into level weights, and GetRandomLevel
+ * draws a level with a chance that grows with its weight. BuildRandomDict must run first; with no
+ * entries the draw returns 0.
+ */
+using System.Collections.Generic;
+using UnityEngine;
+using System;
+using System.Linq;
+
+public struct CarAILevelDesc
+{
+    public int ID;
+
+    public string szRandom;
+
+    public float Aispeed;
+
+    public Dictionary<int, int>  RandomDict;
+
+    /// <summary>
+    /// Example with 1:30 and 2:70: nRandom falls in 0–99, values 0–30 give level 1 because the
+    /// running sum 30 is at least nRandom, and 31–99 give level 2; if all weights are 0, Range(0,0)
+    /// yields 0 and the first key is returned.
+    /// </summary>
+    public int GetRandomLevel()
+    {
+        if (RandomDict != null)
+        {
+            if (RandomDict.Count > 0)
+            {
+                int nSum = RandomDict.Values.Sum();
+                int nRandom = UnityEngine.Random.Range(0, nSum);
+
+                int nMinRandom = 0;
+                foreach (var item in RandomDict)
+                {
+                    nMinRandom += item.Value;
+                    if (nMinRandom >= nRandom)
+                    {
+                        return item.Key;
+                    }
+                }
+            }
+        }
+        return 0;
+    }
+
+    public void BuildRandomDict()
+    {
+        if (RandomDict == null)
+            RandomDict = new Dictionary<int, int>();
+
+        RandomDict.Clear();
+        // The expected format is "level,weight;level,weight"; items that don't split into exactly
+        // two integers are skipped, and a repeated level overwrites the earlier weight.
+        string[] a = szRandom.Split(';');
+        if (a!=null && a.Length > 0)
+        {
+            for (int i = 0; i < a.Length; ++i)
+            {
+                string[] b = a[i].Split(',');
+                if (b!=null && b.Length == 2)
+                {
+                    int key = 0;
+                    int value = 0;
+                    if (int.TryParse(b[0], out key) && int.TryParse(b[1],out value))
+                    {
+                        RandomDict[key] = value;
+                    }
+                }
+            }
+        }
+    }
+}

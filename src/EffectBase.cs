@@ -1,0 +1,68 @@
+/*
+ * Holds an effect GameObject and the particle systems found under it at construction, so Active
+ * and Disable can restart or clear them without searching again.
+ */
+using UnityEngine;
+
+public class EffectBase
+{
+    GameObject obj;
+    ParticleSystem[] AllParInChildren;
+    int MaxN;
+    public GameObject gameObject
+    {
+        get
+        {
+            return obj;
+        }
+    }
+
+    public EffectBase(GameObject go)
+    {
+        obj = go;
+        // Passing false skips inactive children, so systems under children that are inactive now
+        // are never controlled.
+        AllParInChildren = go.GetComponentsInChildren<ParticleSystem>(false);
+        MaxN = AllParInChildren.Length;
+
+    }
+
+    public void Active()
+    {
+        // An inactive object is only activated; Play is called explicitly only when it was already
+        // active.
+        if (!obj.activeSelf)
+        {
+             obj.SetActive(true);
+        }
+        else
+        {
+            for (int i = 0; i < MaxN; i++)
+            {
+                AllParInChildren[i].Play();
+            }
+        }
+        
+    }
+
+    /// <summary>
+    /// Particles are cleared and stopped, but the object stays active, so the next Active takes the
+    /// Play branch.
+    /// </summary>
+    public void Disable()
+    {
+        // Set AllParticle to Clear
+        for (int i = 0; i < MaxN; i++)
+        {
+            AllParInChildren[i].Clear();
+            AllParInChildren[i].Stop();
+        }
+
+    }
+    public EffectBase Clone()
+    {
+        // The copy builds its own EffectBase and scans its own children.
+        return new EffectBase(UnityEngine.Object.Instantiate(gameObject) as GameObject);
+    }
+
+}

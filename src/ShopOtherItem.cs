@@ -1,0 +1,145 @@
+using Excel;
+using Game;
+using UnityEngine;
+using UnityEngine.UI;
+
+
+public class ShopOtherItem : ItemCell {
+
+    Text descText;
+    Text nameText;
+
+    Button shopButton;      //购买按钮
+    Text priceText;
+    Text lockText;
+    Image diamondIconImg;
+
+    Image m_Icon;
+    Text m_numTxt;
+    Text m_BuyText;
+
+    ItemMgr.BuyTypeEnum curState;//记录商品状态
+    ItemMgr.Item carData;
+
+
+    public override void Init (GameObject go)
+	{
+        base.Init(go);
+
+		nameText = transform.Find("name").GetComponent<Text>();
+        descText = transform.Find("desc").GetComponent<Text>();
+        shopButton = transform.Find("ShopButton").GetComponent<Button>();
+        shopButton.onClick.AddListener(() => { onBuyClick(); });
+        priceText = transform.Find("ShopButton/priceText").GetComponent<Text>();
+        lockText = transform.Find("descText").GetComponent<Text>();
+        lockText.SetText("unLock");
+
+        diamondIconImg = transform.Find("ShopButton/DiamondIcon").GetComponent<Image>();
+
+        m_Icon = transform.Find("icon").GetComponent<Image>();
+        m_numTxt = transform.Find("num").GetComponent<Text>();
+        m_BuyText = transform.Find("buyText").GetComponent<Text>();
+        m_BuyText.SetText("buyed");
+
+    }
+
+	/// <summary>
+    /// 按购买按钮
+    /// </summary>
+	void onBuyClick(){
+        SoundMgr.GetInstance().Play2DSound(AudioType.umenucl01);
+        // Buying is decided here from money alone; the button is hidden for HaveBuy and disabled
+        // for UnLock before this point.
+        if (Global.gPlayerData.JudgeMoneyIsFull(carData.item.price))
+        {
+            Global.gPlayerData.ConsumeMoney(carData.item.price);
+            // Records purchase counts per item ID, creating the entry on the first purchase.
+            if (Global.gPlayerData.buyItemDic.ContainsKey(carData.item.ID))
+            {
+                Global.gPlayerData.buyItemDic[carData.item.ID]++;
+            }
+            else {
+                Global.gPlayerData.buyItemDic.Add(carData.item.ID, 1);
+            }
+
+            //埋点
+            var itemname = Util.GetTranslationStr(carData.item.name, carData.item.level.ToString());
+            // Type 1 is a gain card and type 2 a discount card; any other type is charged and
+            // counted but sends no event.
+            if (carData.item.type == 1)
+            {
+                ThirdPartEventTool.UnitBuyGainCard(carData.item.level);
+				ServerMgr.GetInstance().SendServerCarAddBuffLevel(carData.item.ID);
+				ThirdPartAppLogEventTool.SendShopTrade("特权商店", "增益卡", itemname, 1, "金币", carData.item.price.ToString());
+			
+            }
+            else if (carData.item.type == 2)
+            {
+                ThirdPartEventTool.UnitBuyDiscountCard(carData.item.level);
+				ServerMgr.GetInstance().SendServerCarReducePriceLevel(carData.item.ID);
+				ThirdPartAppLogEventTool.SendShopTrade("特权商店", "打折卡", itemname, 1, "金币", carData.item.price.ToString());
+			
+			}
+
+            // Rebinds the list so the buy state of this row and the others can change after the
+            // purchase.
+            EventManager.Trigger("RefreshShopOtherList");
+        }
+        else
+        {
+            TipsMgr.GetInstance().ShowTips("coinEnough");
+        }
+
+    }
+
+    public override void updateItem(int index)
+    {
+        base.updateItem(index);
+
+        var itemList = ItemMgr.GetInstance().GetItemList();
+        carData = itemList[index];
+
+        // The level and value are passed as format arguments for the name and description text.
+        nameText.SetText(carData.item.name, carData.item.level.ToString());
+        descText.SetText(carData.item.desc, carData.item.value.ToString());
+        m_Icon.sprite = ResourceMgr.LoadSprite("UIAtlas/Common/" + carData.item.icon);
+        m_numTxt.text = carData.item.value + "%";
+
+        decimal moneyData = carData.item.price;
+        
+
+        curState = carData.curType;//计算当前状态
+
+
+        // Reset all widgets first, because recycled cells keep the previous row's state.
+        diamondIconImg.gameObject.SetActive(true);
+        shopButton.gameObject.SetActive(true);
+        shopButton.interactable = true;
+        m_BuyText.gameObject.SetActive(false);
+        priceText.gameObject.SetActive(true);
+        lockText.gameObject.SetActive(false);
+
+        switch (curState)
+        {
+            case ItemMgr.BuyTypeEnum.CanBuy:
+                diamondIconImg.sprite = ResourceMgr.LoadSprite("UIAtlas/Common/money");
+                priceText.FormatCoin(moneyData, 2);
+                break;
+            case ItemMgr.BuyTypeEnum.HaveBuy:
+                diamondIconImg.gameObject.SetActive(false);
+                m_BuyText.gameObject.SetActive(true);
+                priceText.gameObject.SetActive(false);
+                shopButton.gameObject.SetActive(false);
+                break;
+
+            case ItemMgr.BuyTypeEnum.UnLock:
+                diamondIconImg.gameObject.SetActive(false);
+                priceText.gameObject.SetActive(false);
+                lockText.gameObject.SetActive(true);
+                shopButton.interactable = false;
+                break;
+        }
+    }
+
+   
+}
