@@ -74,7 +74,7 @@ public class CarAIControl : CarControl {
     public override void SetState(CarState eState) {
         // While waiting, any car state change except Invail is ignored, so a car on the grid
         // cannot start moving or drifting.
-        if (m_eAIState == CarAIState.Wait && eState != CarState.Invail) {
+        if (m_eAIState == CarAIState.Wait && eState != CarState.Invalid) {
             return;
         }
 

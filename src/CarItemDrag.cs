@@ -279,7 +279,7 @@ public class CarItem
     /// The coins paid per payout, fixed when UpdateEarnings runs.
     /// </summary>
     private decimal earnings = 0;
-    public CarDesc m_CarDesc = null;
+    public CarDesc m_CarDesc = default(CarDesc);
     
     private PointerEventData eventData;
 
@@ -754,7 +754,7 @@ public class CarItem
                 Global.gPlayerData.iPlayerExp -= gUserLevel.level_up_exp;
                 EventManager.Trigger("RefreshPlayerLevelUp");
 
-                if(Global.gPlayerData.iGuideId >= 8)
+                if(Global.gPlayerData.iGuideId >= GuideEnum.Guide08)
                 {
                     PageMgr.ShowPage<UILevelUp>();
                     EventManager.Trigger("RefreshCarList");

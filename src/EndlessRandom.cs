@@ -91,7 +91,7 @@ public partial class EndlessRandom
     }
     List<WeightData> GetCurRangeStr(EndlessDesc desc, E_MapGridDir dir)
     {
-        return dir == E_MapGridDir.Left ? desc.groupLeftList : desc.groupRightList;
+        return dir == E_MapGridDir.Forward ? desc.groupLeftList : desc.groupRightList;
     }
     EndlessDesc GetCurRegion(float roadLength)
     {
@@ -116,7 +116,7 @@ public partial class EndlessRandom
     {
         // Direction strictly alternates Left, Right, Left, so consecutive groups always turn
         // opposite ways.
-        lastDir = lastDir == E_MapGridDir.Left ? E_MapGridDir.Right : E_MapGridDir.Left;
+        lastDir = lastDir == E_MapGridDir.Forward ? E_MapGridDir.Right : E_MapGridDir.Forward;
         return lastDir;
     }
 

@@ -109,7 +109,7 @@ public abstract class MapCreatorBase
                 road = _gridBuffer.GetGrid(grid.name);
                 road.name = grid.index.ToString();
             }
-            if (grid.dir == E_MapGridDir.Left)
+            if (grid.dir == E_MapGridDir.Forward)
             {
                 // Road runs toward negative x and z. On a turn, the corner is moved back by the
                 // previous grid's length minus the new width, and the turn point is recorded for
@@ -136,7 +136,7 @@ public abstract class MapCreatorBase
             }
             else
             {
-                if (lastGrid.dir == E_MapGridDir.Left)
+                if (lastGrid.dir == E_MapGridDir.Forward)
                 {
                     _posX -= (lastGrid.width + gridGap);
                     _posZ -= (lastGrid.length - grid.width);

@@ -78,7 +78,7 @@ public class MapCreatorEndless : MapCreatorBase
         _posX = CurrentGrid.position().x;
         _posZ = CurrentGrid.position().z;
         MapGrid resurgenceGrid;
-        if (CurrentGrid.dir == E_MapGridDir.Left)
+        if (CurrentGrid.dir == E_MapGridDir.Forward)
         {
             // A straight revive grid of length 36 keeps the current width for Left grids. Other
             // grids get length 72 and a width of at least 8.

@@ -30,7 +30,7 @@ public class MapCreatorGroup : MapCreatorBase
     {
         isCreateView = true;
         StartNew();
-        RoadDesc CurRoadDesc = null;
+        RoadDesc CurRoadDesc = default(RoadDesc);
         this._startGroup = 0;
         if (isAI)
         {
@@ -160,10 +160,10 @@ public class MapCreatorGroup : MapCreatorBase
                 // and addWidth 2.
                 float addLength = lastGrid.length + gridGap;
                 float addWidth = (lastGrid.width - grid.length) / 2;
-                this._posZ -= lastGrid.dir == E_MapGridDir.Z ? addLength : addWidth;
-                this._posX -= lastGrid.dir == E_MapGridDir.Z ? addWidth : addLength;
+                this._posZ -= lastGrid.dir == E_MapGridDir.Forward ? addLength : addWidth;
+                this._posX -= lastGrid.dir == E_MapGridDir.Forward ? addWidth : addLength;
 
-                if (lastGrid.dir == E_MapGridDir.Z)
+                if (lastGrid.dir == E_MapGridDir.Forward)
                 {
                     road.transform.eulerAngles = Vector3.zero;
                     // Along Z, the piece is also moved 20 units further along -X.
@@ -200,7 +200,7 @@ public class MapCreatorGroup : MapCreatorBase
         float newPosZ = 0.0f;
         // Example: schedule 7 with near end 3 gives an offset of 5.
         float length = scheduleLength - nearEndLength + 1;
-        if (grid.dir == E_MapGridDir.Z)
+        if (grid.dir == E_MapGridDir.Forward)
         {
             newPosX = grid.GetPosX() - grid.width / 2;
             newPosZ = grid.GetPosZ() - length;

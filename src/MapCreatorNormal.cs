@@ -71,7 +71,7 @@ public class MapCreatorNormal : MapCreatorBase
 			// Find returns null if no grid has this group index, and firstNewGrid.dir then throws.
 			MapGrid firstNewGrid = mapInfo.mapGrids.Find( p => p.groupIndex == this._startGroup );
 			MapGrid newGrid;
-			if (firstNewGrid.dir == E_MapGridDir.Z)
+			if (firstNewGrid.dir == E_MapGridDir.Forward)
 			{
 				newGrid = this.CreateResurgenceGrid(firstNewGrid, firstNewGrid.width, 36 );
 			}
@@ -120,10 +120,10 @@ public class MapCreatorNormal : MapCreatorBase
 			{
 				float addLength = lastGrid.length + gridGap;
 				float addWidth = (lastGrid.width - grid.length) / 2;
-				this._posZ -= lastGrid.dir == E_MapGridDir.Z ? addLength : addWidth;
-				this._posX -= lastGrid.dir == E_MapGridDir.Z ? addWidth : addLength;
+				this._posZ -= lastGrid.dir == E_MapGridDir.Forward ? addLength : addWidth;
+				this._posX -= lastGrid.dir == E_MapGridDir.Forward ? addWidth : addLength;
 
-				if (lastGrid.dir == E_MapGridDir.Z)
+				if (lastGrid.dir == E_MapGridDir.Forward)
 				{
 					road.transform.eulerAngles = UnityEngine.Vector3.zero;
 					road.transform.position = new UnityEngine.Vector3(this._posX-20.0f, lastGrid.liftHeight,this._posZ);
@@ -165,7 +165,7 @@ public class MapCreatorNormal : MapCreatorBase
 		float newPosZ = 0.0f;
 		float length = scheduleLength - nearEndLength + 1;
 
-		if (grid.dir == E_MapGridDir.Z)
+		if (grid.dir == E_MapGridDir.Forward)
 		{
 			newPosX = grid.GetPosX() - grid.width / 2;
 			newPosZ = grid.GetPosZ() - length;

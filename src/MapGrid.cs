@@ -55,7 +55,7 @@ public class MapGrid {
 
         // Length scales along the travel axis and width across it. Example: on Z, length 20
         // against a table length 10 gives scaleZ 2.
-        if (this.dir == E_MapGridDir.Z) {
+        if (this.dir == E_MapGridDir.Forward) {
             this.scaleZ = this.scaleLength;
             this.scaleX = this.scaleWidth;
         }

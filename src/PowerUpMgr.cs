@@ -293,7 +293,7 @@ public class PowerUpMgr
                         // call succeeded.
                         if (UIGameMain.Instance.m_MergeCarMgr.GetNoHaveCarsLength() > 0)
                         {
-                            UIGameMain.Instance.m_MergeCarMgr.CreateItem(data);
+                            UIGameMain.Instance.m_MergeCarMgr.CreateItem(data, null);
 
                             if (!isNeedShowBigFreeBox)
                             {

@@ -4,7 +4,6 @@ using LitJson;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using ThirdPartNotifacation;
 using Tools;
 using UnityEngine;
 using UnityEngine.UI;

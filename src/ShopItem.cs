@@ -94,7 +94,7 @@ public class ShopItem : ItemCell {
         // Only a successful view restarts the free-car cooldown; updateItem shows the video button
         // only while fFreeGetCarTime is exactly 0.
         if (isSuccess) {
-            int time = Excel.Excel_Conf.GetConfigIntValue(Excel.Excel_Conf.FreeGetCarTime); 
+            int time = Excel_Conf.GetConfigIntValue(Excel_Conf.FreeGetCarTime); 
             Global.gPlayerData.fFreeGetCarTime = time;
         
             int ID = Global.gPlayerData.iMaxLockedCarId;

@@ -42,6 +42,16 @@ public enum AudioType
     CarAccelerationHardChanged = 18,
     ZombieRavColosse = 115,
     Alert_Horn = 110,
+    umenucl01 = 116,
+    BuyCar = 117,
+    Merge = 118,
+    level_up = 119,
+    Start01 = 120,
+    Car01 = 121,
+    Drift01 = 122,
+    Lose01 = 123,
+    Victory01 = 124,
+    GetAward = 125,
 }
 
 public class SoundMgr

@@ -316,7 +316,7 @@ public class ThirdPartAds : MonoBehaviour
                 // each gain 1.
                 foreach (var item in Global.gPlayerData.TaskInfoDic)
                 {
-                    if (item.Value.taskSubType == (int)TaskSubType.WacthVideo)
+                    if (item.Value.taskSubType == (int)TaskSubTypeEnum.WacthVideo)
                         item.Value.currentNum++;
                 }
 

@@ -36,7 +36,7 @@ public class ThirdPartAppLogEventTool
     /// <param name="ad_position">ad_position 广告展示位置</param>
     /// <param name="ad_reason">ad_reason 广告发送原因</param>
     /// <param name="ad_reasonid">ad_reasonid 广告发送原因对应ID</param>
-    public static void SendAdRequest(string ad_type, string ad_position, string ad_reason, int ad_reasonid)
+    public static void SendAdRequest(string ad_type, string ad_position, string ad_reason, int ad_reasonid = 0)
     {
         JsonData param = new JsonData();
         // Each event is built as a flat JSON object and sent under the AppLogEventType name.
@@ -55,7 +55,7 @@ public class ThirdPartAppLogEventTool
     /// <param name="ad_position">ad_position 广告展示位置</param>
     /// <param name="ad_reason">ad_reason 广告发送原因</param>
     /// <param name="ad_reasonid">ad_reasonid 广告发送原因对应ID</param>
-    public static void SendAdSend(string ad_type, string ad_position, string ad_reason, int ad_reasonid)
+    public static void SendAdSend(string ad_type, string ad_position, string ad_reason, int ad_reasonid = 0)
     {
         JsonData param = new JsonData();
         param["lev"] = Global.gPlayerData.iPlayerLv;
@@ -73,7 +73,7 @@ public class ThirdPartAppLogEventTool
     /// <param name="ad_position">ad_position 广告展示位置</param>
     /// <param name="ad_reason">ad_reason 广告发送原因</param>
     /// <param name="ad_reasonid">ad_reasonid 广告发送原因对应ID</param>
-    public static void SendAdShow(string ad_type, string ad_position, string ad_reason, int ad_reasonid)
+    public static void SendAdShow(string ad_type, string ad_position, string ad_reason, int ad_reasonid = 0)
     {
         JsonData param = new JsonData();
         param["lev"] = Global.gPlayerData.iPlayerLv;

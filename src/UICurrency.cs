@@ -41,7 +41,7 @@ public class UICurrency : MonoBehaviour
     }
     void MoneyEffectPlayUpdate(MoneyType type)
     {
-        if (type == MoneyType.钻石)
+        if (type == MoneyType.Diamond)
             PlayDiamondIconScaleAnimation();
         else
             PlayMoneyIconScaleAnimation();

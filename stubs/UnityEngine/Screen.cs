@@ -1,0 +1,16 @@
+// Stand-in for UnityEngine.Screen and UnityEngine.SleepTimeout (Unity engine): a 1080x1920 portrait phone screen.
+namespace UnityEngine
+{
+    public static class Screen
+    {
+        public static int width { get { return 1080; } }
+        public static int height { get { return 1920; } }
+        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+    }
+
+    public sealed class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+        public const int SystemSetting = -2;
+    }
+}
