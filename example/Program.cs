@@ -17,7 +17,7 @@ public static class Program
         string dataDir = null;
         foreach (var a in args) if (!a.StartsWith("--")) dataDir = a;
         string exeDir = AppDomain.CurrentDomain.BaseDirectory;
-        EngineHost.ResourcesPath = FindResources(exeDir);
+        EngineHost.ResourcesPath = FindResources(Directory.GetCurrentDirectory()) ?? FindResources(exeDir) ?? Path.Combine(exeDir, "Resources");
         EngineHost.PersistentDataPath = Path.GetFullPath(dataDir ?? Path.Combine(exeDir, "PersistentData"));
         EngineHost.DataPath = exeDir;
         Directory.CreateDirectory(EngineHost.PersistentDataPath);
@@ -45,6 +45,7 @@ public static class Program
         return 0;
     }
 
+    // src/Resources of the checkout that the current folder or the exe lies in.
     static string FindResources(string dir)
     {
         for (var d = new DirectoryInfo(dir); d != null; d = d.Parent)
@@ -52,7 +53,7 @@ public static class Program
             string p = Path.Combine(d.FullName, "src", "Resources");
             if (Directory.Exists(p)) return p;
         }
-        return Path.Combine(dir, "Resources");
+        return null;
     }
 
     static void Command(string line)

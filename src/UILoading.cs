@@ -1,8 +1,8 @@
 /*
  * The loading page. It shows the loading progress while the data tables and then the sounds load
  * as coroutines on LoadingMgr. When all is loaded it marks the scene loaded and the tables ready
- * (judging the server's data now if the login reply came first), then starts the game scene, whose
- * content is its one GameInit object.
+ * (judging the server's data now if the login reply came first), then starts the game scene: the
+ * objects that the game finds by name and its one GameInit object.
  */
 using System.Collections;
 using UnityEngine;
@@ -54,6 +54,15 @@ public class UILoading : UIPage
             server.IsJudgeData = true;
             server.JudgeServerData();
         }
+        StartGameScene();
+    }
+
+    // The game scene: the objects that its code finds by name, then its bootstrap GameInit.
+    private void StartGameScene()
+    {
+        new GameObject("Camera", typeof(Camera));
+        new GameObject("Light", typeof(Light));
+        new GameObject("NewCarRoot");
         new GameObject("GameInit").AddComponent<GameInit>();
     }
 

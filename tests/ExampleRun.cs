@@ -1,0 +1,69 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+
+// Runs the example (the start) as the README does: mono Example.exe DATA_DIR, a command script on stdin.
+public static class ExampleRun
+{
+    static string Bin { get { return AppDomain.CurrentDomain.BaseDirectory; } }
+
+    public static string NewDataDir()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        return dir;
+    }
+
+    public static string Run(string script, string dataDir = null, string webBase = null, string extraArg = null)
+    {
+        var psi = new ProcessStartInfo("mono", "Example.exe \"" + (dataDir ?? NewDataDir()) + "\" " + (extraArg ?? ""))
+        {
+            WorkingDirectory = Bin,
+            UseShellExecute = false,
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            RedirectStandardError = true,
+        };
+        psi.EnvironmentVariables["GAME_WEB_BASE"] = webBase ?? "http://127.0.0.1:9";
+        using (var p = Process.Start(psi))
+        {
+            var err = p.StandardError.ReadToEndAsync();
+            p.StandardInput.Write(script.Replace("\r", "") + "\nquit\n");
+            p.StandardInput.Close();
+            string output = p.StandardOutput.ReadToEnd();
+            p.WaitForExit(120000);
+            return output + err.Result;
+        }
+    }
+
+    // The game's server stand-in on a free loopback port; dispose to stop it.
+    public sealed class Server : IDisposable
+    {
+        readonly Process process;
+        public readonly string Base;
+
+        public Server()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            Base = "http://127.0.0.1:" + port;
+            process = Process.Start(new ProcessStartInfo("mono", "GameServer.exe " + port)
+            {
+                WorkingDirectory = Bin,
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+            });
+            process.StandardOutput.ReadLine();
+        }
+
+        public void Dispose()
+        {
+            if (!process.HasExited) process.Kill();
+            process.Dispose();
+        }
+    }
+}
