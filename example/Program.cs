@@ -74,6 +74,11 @@ public static class Program
                 if (msg == "close") UniWebView.HostClose(); else UniWebView.HostSendMessage(msg);
                 break;
             case "screen": Screen(); break;
+            case "collide":
+                var other = new GameObject("collide") { layer = int.Parse(w[2]) };
+                Find(w[1]).SendMessage("OnCollisionEnter", new Collision(other));
+                UnityEngine.Object.Destroy(other);
+                break;
             default: Console.WriteLine("! unknown command: " + line); break;
         }
     }

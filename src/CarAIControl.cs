@@ -29,13 +29,13 @@ public class CarAIControl : CarControl {
     }
 
     public override void StartPlay() {
-        base.StartPlay();
-
         // A collision before play starts may already have set CalcDrift; that state is kept rather
-        // than reset to Normal.
+        // than reset to Normal. The AI state leaves Wait first, or the Move below would be dropped.
         if (m_eAIState != CarAIState.CalcDrift) {
             SetAIState(CarAIState.Normal);
         }
+
+        base.StartPlay();
     }
 
     public void SetAIState(CarAIState eState) {
