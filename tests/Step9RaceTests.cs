@@ -1,0 +1,71 @@
+using Xunit;
+
+// Racing as a player: the example sends the collisions the physics engine would (`collide PATH LAYER`: 10 finish, 2 hazard).
+public class Step9RaceTests
+{
+    const string Car = "CarRoot/car_01(Clone)";
+    // A new player's first race, from the guide's Play to the finish.
+    const string FirstRace = "wait 6\nclick UIGuide/bgImg/otherPar/btnFight\nwait 6\nclick FightButton\nwait 3\ncollide " + Car + " 10\nwait 4\n";
+    // A level race from the main page, won.
+    const string Win = "click centerNode/btnFight\nwait 2.5\ncollide " + Car + " 10\nwait 4\nclick RewardBtn\nwait 3\n";
+    const string ToLevel4 = FirstRace + "click RewardBtn\nwait 4\n" + Win + Win;
+
+    [Fact]
+    public void ALevelRaceCountsDownAndTheCarRunsWhileThePlayerSteers()
+    {
+        string output = ExampleRun.Run("wait 6\nclick UIGuide/bgImg/otherPar/btnFight\nwait 1\nscreen\nwait 5\nclick FightButton\nwait 0.6\nscreen\n" +
+            "wait 1.5\npress\nwait 0.5\nrelease\nwait 0.5\nscreen");
+        Assert.Contains("UIGuideFight/XinShouZhiDao/Text1 = Hold to turn left", output);
+        Assert.Contains("UICountDown/TimeText = 2", output);
+        Assert.Matches(@"UIProgress/ProgressText = [1-9]\d?%", output);
+    }
+
+    [Fact]
+    public void TheFinishWinsTheLevelAndItsDiamondsTimesThreeAfterAVideo()
+    {
+        string output = ExampleRun.Run(FirstRace + "screen\nclick DoubleBtn\nwait 3\nscreen");
+        Assert.Contains("UIEndFight/Content/TitleText = Challenge succeeded", output);
+        Assert.Contains("UIEndFight/Content/DiamondGroup/MoneyText = x 5", output);
+        Assert.Contains("Text_diamond_num = 15", output);
+        Assert.Contains("centerNode/btnFight/LevelText = Level 2", output);
+    }
+
+    [Fact]
+    public void AHazardEndsTheRunOnTheLosingPageAndTheLevelStays()
+    {
+        string output = ExampleRun.Run(FirstRace + "click RewardBtn\nwait 4\nclick centerNode/btnFight\nwait 2.5\ncollide " + Car + " 2\nwait 2\nscreen\nclick RewardBtn\nwait 1\nscreen");
+        Assert.Contains("UIEndFight/Content/TitleText = Challenge failed", output);
+        Assert.Contains("UIEndFight/Content/Group_V/RewardBtn/Text = Back", output);
+        Assert.Contains("centerNode/btnFight/LevelText = Level 2", output);
+    }
+
+    [Fact]
+    public void AMatchOpensAboveItsLevelAndAWinPaysFreeCarsAndRaisesTheMatchLevel()
+    {
+        string output = ExampleRun.Run(FirstRace + "click RewardBtn\nwait 4\nclick centerNode/btnMatch\nwait 0.5\nscreen\n" + Win + Win +
+            "click centerNode/btnMatch\nwait 0.5\nclick btnOk\nwait 3\ncollide " + Car + " 10\nwait 4\nscreen\nclick RewardBtn\nwait 3\nscreen");
+        Assert.Contains("UITips/bg/TitleText = Opens at stage 3", output);
+        Assert.Contains("UIMacthEndFight/Content/TitleText = You won", output);
+        Assert.Contains("UIMacthEndFight/Content/CarGroup/Num = x 1", output);
+        Assert.Contains("centerNode/btnMatch/content/LevelText = Level 2", output);
+    }
+
+    [Fact]
+    public void AnEndlessRunUsesATicketAndKeepsItsRecord()
+    {
+        string output = ExampleRun.Run(ToLevel4 + "click centerNode/btnEndless\nwait 3\nscreen\ncollide " + Car + " 2\nwait 2\nscreen\nclick OKBtn\nwait 2\nscreen");
+        Assert.Matches(@"UIProgress/ProgressText = \d+m", output);
+        Assert.Matches(@"UIEndlessEndFight/Content/LengthText = \d+m", output);
+        Assert.Contains("UIEndlessEndFight/Content/TitleText = New record!", output);
+        Assert.Contains("centerNode/btnEndless/content/Num = 2/3", output);
+        Assert.Matches(@"centerNode/btnEndless/content/RecordText = \d+m", output);
+    }
+
+    [Fact]
+    public void TheCarChoiceShowsTheCarInUse()
+    {
+        string output = ExampleRun.Run("wait 6\nclick leftExpandNode/ChangeCarBtn\nwait 1\nscreen");
+        Assert.Contains("UISelectCar/num = Car 1", output);
+        Assert.Contains("UISelectCar/txt = In use", output);
+    }
+}
