@@ -31,12 +31,17 @@ public class Step9RaceTests
     }
 
     [Fact]
-    public void AHazardEndsTheRunOnTheLosingPageAndTheLevelStays()
+    public void AHazardEndsTheRunOnTheLosingPageOrARevivedRunGoesOnThroughTheCountdown()
     {
-        string output = ExampleRun.Run(FirstRace + "click RewardBtn\nwait 4\nclick centerNode/btnFight\nwait 2.5\ncollide " + Car + " 2\nwait 2\nscreen\nclick RewardBtn\nwait 1\nscreen");
+        // Levels 1-10 offer a revive only at full progress (conf can_revive_percentage).
+        string output = ExampleRun.Run(FirstRace + "click RewardBtn\nwait 4\nclick centerNode/btnFight\nwait 2.5\ncollide " + Car + " 2\nwait 2\nscreen\n" +
+            "click RewardBtn\nwait 1\nscreen\nclick centerNode/btnFight\nwait 14\ncollide " + Car + " 2\nwait 1.5\nscreen\nclick ResurgenceBtn\nwait 0.3\nscreen\nwait 3\nscreen");
         Assert.Contains("UIEndFight/Content/TitleText = Challenge failed", output);
         Assert.Contains("UIEndFight/Content/Group_V/RewardBtn/Text = Back", output);
         Assert.Contains("centerNode/btnFight/LevelText = Level 2", output);
+        Assert.Contains("UIResurgence/ResurgenceBtn/Text = Revive", output);
+        Assert.Contains("UICountDown/TimeText = 3", output);
+        Assert.Matches(@"UIProgress/ProgressText = [1-9]\d?%", output.Substring(output.LastIndexOf("UICountDown")));
     }
 
     [Fact]
