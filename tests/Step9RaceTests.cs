@@ -56,14 +56,18 @@ public class Step9RaceTests
     }
 
     [Fact]
-    public void AnEndlessRunUsesATicketAndKeepsItsRecord()
+    public void EndlessRunsUseTicketsKeepTheRecordAndATicketIsBoughtWithDiamonds()
     {
-        string output = ExampleRun.Run(ToLevel4 + "click centerNode/btnEndless\nwait 3\nscreen\ncollide " + Car + " 2\nwait 2\nscreen\nclick OKBtn\nwait 2\nscreen");
+        const string Run = "click centerNode/btnEndless\nwait 2\ncollide " + Car + " 2\nwait 2\nclick OKBtn\nwait 2\n";
+        string output = ExampleRun.Run(ToLevel4 + "click centerNode/btnEndless\nwait 3\nscreen\ncollide " + Car + " 2\nwait 2\nscreen\nclick OKBtn\nwait 2\nscreen\n" +
+            Run + Run + "click centerNode/btnEndless\nwait 1\nscreen\nclick UIGetTicket/Content/buyBtn\nwait 1\nscreen");
         Assert.Matches(@"UIProgress/ProgressText = \d+m", output);
         Assert.Matches(@"UIEndlessEndFight/Content/LengthText = \d+m", output);
         Assert.Contains("UIEndlessEndFight/Content/TitleText = New record!", output);
         Assert.Contains("centerNode/btnEndless/content/Num = 2/3", output);
-        Assert.Matches(@"centerNode/btnEndless/content/RecordText = \d+m", output);
+        Assert.Matches(@"centerNode/btnEndless/content/RecordText = [1-9]\d+m", output);
+        Assert.Contains("UIGetTicket/Content/buyBtn/Text = 10", output);
+        Assert.Contains("centerNode/btnEndless/content/Num = 1/3", output);
     }
 
     [Fact]
