@@ -9,7 +9,7 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        bool playing;
+        [System.NonSerialized] bool playing;
         float startedAt;
 
         public AudioClip clip;

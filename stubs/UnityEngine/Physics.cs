@@ -14,7 +14,7 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        bool sleeping;
+        [NonSerialized] bool sleeping;
         public float mass = 1f;
         public float drag;
         public float angularDrag = 0.05f;

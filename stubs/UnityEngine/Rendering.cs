@@ -124,7 +124,7 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        bool playing;
+        [System.NonSerialized] bool playing;
         public bool isPlaying { get { return playing; } }
         public void Play() { playing = true; }
         public void Stop() { playing = false; }
