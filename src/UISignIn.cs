@@ -175,10 +175,11 @@ public class UISignIn : UIPage
         //签到完成
         SignInMgr.GetInstance().IsSignIn = true;
 
+        int type = curDayData.type;
         updateSignInData();
 
         //给奖励 
-        if (curDayData.type == 1)
+        if (type == 1)
         {
             Global.gPlayerData.ChangeMoney(reward);
             MoneyEffectMgr.GetInstance().ShowMoneyEffect(GetCurrency().MoneyTrans.position, MoneyType.Money);

@@ -30,6 +30,10 @@ static class GameServer
         "carModelDataList" };
     static readonly Dictionary<string, Player> players = new Dictionary<string, Player>();
     static int nextId = 100001;
+    // rank lists are rebuilt at most every RankPeriod seconds; between builds every request gets the same list
+    const int RankPeriod = 600;
+    static readonly Dictionary<int, List<Tuple<Player, double>>> rankLists = new Dictionary<int, List<Tuple<Player, double>>>();
+    static readonly Dictionary<int, DateTime> rankBuilt = new Dictionary<int, DateTime>();
 
     static void Main(string[] args)
     {
@@ -119,22 +123,28 @@ static class GameServer
             case "RANK":
             {
                 int type = int.Parse(Str(req, "type") ?? "0");
-                string key = type == 0 ? "distanceMax" : "mapLevel"; // RankType.EndLess = 0, MapLevel otherwise
-                List<Player> sorted = players.Values.OrderByDescending(x => Num(x.Role, key)).ThenBy(x => x.ContextID).ToList();
+                string key = type == 1 ? "distanceMax" : "mapLevel"; // RankType.EndLess = 1, MapLevel otherwise
+                if (!rankBuilt.ContainsKey(type) || (DateTime.Now - rankBuilt[type]).TotalSeconds >= RankPeriod)
+                {
+                    rankLists[type] = players.Values.Select(x => Tuple.Create(x, Num(x.Role, key)))
+                        .OrderByDescending(x => x.Item2).ThenBy(x => x.Item1.ContextID).ToList();
+                    rankBuilt[type] = DateTime.Now;
+                }
+                var sorted = rankLists[type];
                 JsonData ranks = JsonMapper.ToObject("[]");
                 for (int i = 0; i < sorted.Count && i < 100; i++)
                 {
                     JsonData r = new JsonData();
-                    r["name"] = sorted[i].Name;
-                    r["score"] = Num(sorted[i].Role, key);
+                    r["name"] = sorted[i].Item1.Name;
+                    r["score"] = sorted[i].Item2;
                     r["sort"] = i;
                     ranks.Add(r);
                 }
                 res = Result("STATE", "success");
                 res["result"]["type"] = type;
-                res["result"]["refreshRemainTime"] = 0; // lists are built on each request
+                res["result"]["refreshRemainTime"] = RankPeriod - (int)(DateTime.Now - rankBuilt[type]).TotalSeconds;
                 res["result"]["ranks"] = ranks;
-                res["result"]["mySort"] = sorted.FindIndex(x => x.Id == id);
+                res["result"]["mySort"] = sorted.FindIndex(x => x.Item1.Id == id);
                 res["result"]["playerID"] = id;
                 return res.ToJson();
             }

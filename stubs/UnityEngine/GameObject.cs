@@ -80,9 +80,20 @@ namespace UnityEngine
             c.gameObjectRef = this;
             c.name = name;
             components.Add(c);
+            if (isPlaceholder) WireFields(c);
             c.OnAdded();
             Engine.ComponentAdded(c);
             return c;
+        }
+
+        // A game script on a placeholder gets the references its prefab would set: each empty public field of a
+        // component type is taken from the child named like the field.
+        void WireFields(Component c)
+        {
+            if (c.GetType().Assembly == typeof(GameObject).Assembly) return;
+            foreach (var f in c.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance))
+                if (typeof(Component).IsAssignableFrom(f.FieldType) && f.GetValue(c) == null)
+                    f.SetValue(c, transformRef.Find(f.Name).GetComponent(f.FieldType));
         }
 
         // A lenient child made by transform.Find on a placeholder; it stays out of the scene when the parent is an asset.
