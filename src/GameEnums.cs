@@ -206,7 +206,7 @@ public enum RankType
 }
 
 /// <summary>
-/// The task table's task_type column: 1 main tasks, 2 other tasks.
+/// The task table's task_type column: 1 main tasks, 2 other tasks. None and All both ask TaskMgr for any task.
 /// </summary>
 public enum TaskTypeEnum
 {
@@ -214,7 +214,7 @@ public enum TaskTypeEnum
     EveryDay = 1,
     Achievement = 2,
     Tmp = 3,
-    All = 4,
+    All = 0,
 }
 
 /// <summary>
