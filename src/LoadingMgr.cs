@@ -224,6 +224,7 @@ public class LoadingMgr : MonoBehaviour
         }
         ThirdPartNotifacation.RegNotification(transform);
         ThirdPartLocalNotifacation.RegNotification(transform);
+        ThirdPartPay.GetInstance().Init(onGetProduct, onBuyResult, onRestore);
 
         // The first-start event is sent only once; after that each launch sends Start_Loading.
         if (!Global.gPlayerData.FirstStartLoadingOpen)
