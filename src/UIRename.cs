@@ -142,7 +142,7 @@ public class UIRename : UIPage
     {
         // Allows digits, ASCII letters, underscore and the CJK range 一 to 龥, with at least one
         // character.
-        Regex regX = new Regex(@"^[0-9一-龥A-Za-z\_]+$");
+        Regex regX = new Regex(@"^[0-9一-龥A-Za-z_]+$");
 
         if (regX.IsMatch(txt))
         {
