@@ -78,8 +78,17 @@ public static class Program
                 if (msg == "close") UniWebView.HostClose(); else UniWebView.HostSendMessage(msg);
                 break;
             case "screen": Screen(); break;
+            case "collide": Collide(Find(w[1]), int.Parse(w[2])); break;
             default: Console.WriteLine("! unknown command: " + line); break;
         }
+    }
+
+    // Sends OnCollisionEnter to go from a new object on that layer (10 = the finish), then drops the object.
+    static void Collide(GameObject go, int layer)
+    {
+        var other = new GameObject("collider") { layer = layer };
+        if (go != null) go.SendMessage("OnCollisionEnter", new Collision(other), SendMessageOptions.DontRequireReceiver);
+        UnityEngine.Object.Destroy(other);
     }
 
     static void Report(bool done, string line)
