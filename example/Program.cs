@@ -78,6 +78,7 @@ public static class Program
                 if (msg == "close") UniWebView.HostClose(); else UniWebView.HostSendMessage(msg);
                 break;
             case "screen": Screen(); break;
+            case "sleep": System.Threading.Thread.Sleep((int)(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture) * 1000)); break;
             case "collide": Collide(Find(w[1]), int.Parse(w[2])); break;
             default: Console.WriteLine("! unknown command: " + line); break;
         }
