@@ -79,15 +79,16 @@ public class Step10SettingsModelsGuideTests
     [Fact]
     public void TheGuideLeadsANewPlayerThroughFightRaceBuyAndMergeAndLaterShowsTheBin()
     {
-        string output = ExampleRun.Run("wait 6\nscreen\nclick btnFight\nwait 6\nclick FightButton\nwait 3\n" +
+        string output = ExampleRun.Run("wait 6\nscreen\nclick btnFight\nwait 6\nscreen\nclick FightButton\nwait 3\n" +
             "collide CarRoot/car_01(Clone) 10\nwait 4\nclick RewardBtn\nwait 4\nscreen\nclick btnOneKeyBuy\nwait 2\nscreen\n" +
             "drag otherPar/1/gun_Icon otherPar/0/gun_Icon\nwait 2\nscreen");
         string[] screens = output.Split(new[] { "-- screen end" }, StringSplitOptions.None);
         Assert.Contains("UIGuide/bgImg/Text = Tap to start", screens[0]);
-        Assert.Contains("UIGuide/bgImg/Text = Tap to buy a car", screens[1]);
-        Assert.Contains("UIGuide/bgImg/Text = Drag to merge", screens[2]);
-        Assert.Contains("gunsNode/0/lv_bg/lv_text = 2", screens[3]);
-        Assert.DoesNotContain("UIGuide/", screens[3]);
+        Assert.Contains("UIGuideFight/XinShouZhiDao/Text1 = Hold to turn left", screens[1]);
+        Assert.Contains("UIGuide/bgImg/Text = Tap to buy a car", screens[2]);
+        Assert.Contains("UIGuide/bgImg/Text = Drag to merge", screens[3]);
+        Assert.Contains("gunsNode/0/lv_bg/lv_text = 2", screens[4]);
+        Assert.DoesNotContain("UIGuide/", screens[4]);
         foreach (string step in new[] { "finish_guide_1", "finish_guide_2", "finish_guide_3", "finish_guide {" })
             Assert.Contains("TalkingDataGA.OnEvent " + step, output);
 
