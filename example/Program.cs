@@ -43,9 +43,9 @@ public static class Program
         }
         EngineHost.SendApplicationQuit();
         // The game saves on a pool thread at quit (StorageTool.SaveClassToLocal): let it finish (3 s at most).
-        int busy, io, max;
+        int free, io, max;
         System.Threading.ThreadPool.GetMaxThreads(out max, out io);
-        for (int i = 0; i < 30; i++) { System.Threading.Thread.Sleep(100); System.Threading.ThreadPool.GetAvailableThreads(out busy, out io); if (busy == max) break; }
+        for (int i = 0; i < 30; i++) { System.Threading.Thread.Sleep(100); System.Threading.ThreadPool.GetAvailableThreads(out free, out io); if (free == max) break; }
         return 0;
     }
 
