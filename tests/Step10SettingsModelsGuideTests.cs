@@ -23,7 +23,7 @@ public class Step10SettingsModelsGuideTests
         using (var server = new ExampleRun.Server())
         {
             string dir = ExampleRun.NewDataDir();
-            string output = ExampleRun.Run("wait 6\nsleep 1\nwait 1\nclick SettingsBtn\nwait 1\nscreen\n" +
+            string output = ExampleRun.Run("wait 6\nsleep 2\nwait 1\nclick SettingsBtn\nwait 1\nscreen\n" +
                 "click PlaySound/Background/Checkmark\nclick Shake/Background/Checkmark\nclick copyBtn\nwait 1\n" +
                 "click alterBtn\nwait 1\nclick yesBtn\nscreen\ntype InputField_name a-b!\nclick yesBtn\nscreen\n" +
                 "type InputField_name Speedy_01\nclick yesBtn\nsleep 1\nwait 1\nscreen", dir, server.Base);
@@ -38,7 +38,7 @@ public class Step10SettingsModelsGuideTests
             Assert.Contains("UISettings/Content/nameValue = Speedy_01", screens[3]);
             Assert.DoesNotContain("UIRename/", screens[3]);
 
-            output = ExampleRun.Run("wait 6\nsleep 1\nwait 1\nclick SettingsBtn\nwait 1\nscreen", dir, server.Base);
+            output = ExampleRun.Run("wait 6\nsleep 2\nwait 1\nclick SettingsBtn\nwait 1\nscreen", dir, server.Base);
             Assert.Contains("PlaySound/Background/Checkmark/SoundLabel = OFF", output);
             Assert.Contains("Shake/Background/Checkmark/ShakeLabel = OFF", output);
             Assert.Contains("UISettings/Content/nameValue = Speedy_01", output);
