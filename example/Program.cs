@@ -42,6 +42,10 @@ public static class Program
             EngineHost.Step(EngineHost.FixedStep);
         }
         EngineHost.SendApplicationQuit();
+        // The game saves on a pool thread at quit (StorageTool.SaveClassToLocal): let it finish (3 s at most).
+        int free, io, max;
+        System.Threading.ThreadPool.GetMaxThreads(out max, out io);
+        for (int i = 0; i < 30; i++) { System.Threading.Thread.Sleep(100); System.Threading.ThreadPool.GetAvailableThreads(out free, out io); if (free == max) break; }
         return 0;
     }
 
@@ -75,8 +79,18 @@ public static class Program
                 break;
             case "net": EngineHost.InternetReachability = w[1] == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; break;
             case "screen": Screen(); break;
+            case "sleep": System.Threading.Thread.Sleep((int)(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture) * 1000)); break;
+            case "collide": Collide(Find(w[1]), int.Parse(w[2])); break;
             default: Console.WriteLine("! unknown command: " + line); break;
         }
+    }
+
+    // Sends OnCollisionEnter to go from a new object on that layer (10 = the finish), then drops the object.
+    static void Collide(GameObject go, int layer)
+    {
+        var other = new GameObject("collider") { layer = layer };
+        if (go != null) go.SendMessage("OnCollisionEnter", new Collision(other), SendMessageOptions.DontRequireReceiver);
+        UnityEngine.Object.Destroy(other);
     }
 
     static void Report(bool done, string line)
