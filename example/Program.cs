@@ -42,6 +42,10 @@ public static class Program
             EngineHost.Step(EngineHost.FixedStep);
         }
         EngineHost.SendApplicationQuit();
+        // The game saves on a pool thread at quit (StorageTool.SaveClassToLocal): let it finish (3 s at most).
+        int busy, io, max;
+        System.Threading.ThreadPool.GetMaxThreads(out max, out io);
+        for (int i = 0; i < 30; i++) { System.Threading.Thread.Sleep(100); System.Threading.ThreadPool.GetAvailableThreads(out busy, out io); if (busy == max) break; }
         return 0;
     }
 
@@ -62,7 +66,7 @@ public static class Program
         switch (w[0])
         {
             case "wait": EngineHost.Run(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture)); break;
-            case "click": Report(HostInput.Click(Find(w[1])), line); break;
+            case "click": Report(HostInput.Click(Find(line.Substring(6).Trim())), line); break;
             case "press": HostInput.Press(w.Length > 1 ? Find(w[1]) : PointerTarget()); break;
             case "release": HostInput.Release(w.Length > 1 ? Find(w[1]) : PointerTarget()); break;
             case "drag": Report(HostInput.Drag(Find(w[1]), Find(w[2])), line); break;
@@ -73,6 +77,7 @@ public static class Program
                 string msg = line.Substring(4).Trim();
                 if (msg == "close") UniWebView.HostClose(); else UniWebView.HostSendMessage(msg);
                 break;
+            case "net": EngineHost.InternetReachability = w[1] == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; break;
             case "screen": Screen(); break;
             default: Console.WriteLine("! unknown command: " + line); break;
         }

@@ -17,6 +17,8 @@ namespace UnityEngine
     public class WWW : CustomYieldInstruction
     {
         volatile bool done;
+        readonly Thread fetch;
+        readonly int startFrame = Time.frameCount;
         string errorText;
         byte[] body = new byte[0];
 
@@ -26,13 +28,15 @@ namespace UnityEngine
         {
             this.url = url;
             var target = Redirect(url);
-            var t = new Thread(() => Fetch(target, postData, headers)) { IsBackground = true };
-            t.Start();
+            fetch = new Thread(() => Fetch(target, postData, headers)) { IsBackground = true };
+            fetch.Start();
         }
 
         public string url { get; private set; }
         public bool isDone { get { return done; } }
-        public override bool keepWaiting { get { return !done; } }
+        // From the frame after the request on, a wait on it waits for the reply (up to 10 s), so a script's frames
+        // meet replies at the same frame on every run.
+        public override bool keepWaiting { get { if (!done && Time.frameCount > startFrame) fetch.Join(10000); return !done; } }
         public string error { get { return done ? errorText : null; } }
         public byte[] bytes { get { return done ? body : new byte[0]; } }
         public string text
