@@ -182,18 +182,16 @@ public class GameInit : MonoBehaviour
         }
         else
         {
-            // While pausing, the server comparison is sent before the local save, which is the
-            // reverse of the focus handler's order.
             Global.gPlayerData.LastOffLineTime = System.DateTime.Now;
-            ServerMgr.GetInstance().CompareData("UP", null, null);
             Global.gPlayerData.SaveData();
+            ServerMgr.GetInstance().CompareData("UP", null, null);
         }
     }
     void OnApplicationQuit()
     {
         Global.gPlayerData.LastOffLineTime = System.DateTime.Now;
-        ServerMgr.GetInstance().CompareData("UP", null, null);
         Global.gPlayerData.SaveData();
+        ServerMgr.GetInstance().CompareData("UP", null, null);
     }
     /// <summary>
     /// Only an OffAds restore changes anything, by setting IsShowAds. Every other item type is

@@ -34,7 +34,7 @@ public class ServerMgr
     }
     private Dictionary<string, string> headers;  //请求头
 
-    private List<JsonData> carInfoList = new List<JsonData>();
+    private JsonData carInfoList = new JsonData();
     private List<JsonData> taskInfoList = new List<JsonData>();
     private List<JsonData> carBuyNumList = new List<JsonData>();
     private List<JsonData> m_CarModelDataList = new List<JsonData>();
@@ -164,7 +164,7 @@ public class ServerMgr
 
         try
         {
-            List<CarInfo> carInfoList = JsonMapper.ToObject<List<CarInfo>>(ServerData.carInfoList);
+            List<CarInfo> carInfoList = JsonMapper.ToObject<List<CarInfo>>(new JsonReader(ServerData.carInfoList) { SkipNonMembers = false });
 
             if (carInfoList != null)
             {
