@@ -21,7 +21,7 @@ namespace AndroidPlugins
 
         public static void CreateChannel() { ChannelCreated = true; }
 
-        public static void ClearNotification() { Pending.Clear(); }
+        public static void ClearNotification() { Pending.Clear(); Debug.Log("[Notification plug-in] cleared"); }
 
         public static void ShowNotification(string title, string subtitle, string message, int seconds, bool repeat)
         {

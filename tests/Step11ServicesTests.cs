@@ -1,0 +1,141 @@
+using System.Text.RegularExpressions;
+using Xunit;
+
+// Step 11: the jobs of the services (saving, server sync, ads, analytics, notifications, web pages, debug panel, tips).
+public class Step11ServicesTests
+{
+    const string Debug = "--debug";
+    const string OpenDebug = "click UIDebug/btnSpeed (1)\n";
+
+    static string Between(string s, string from, string to)
+    {
+        int a = s.IndexOf(from);
+        Assert.True(a >= 0, "missing: " + from);
+        int b = s.IndexOf(to, a + from.Length);
+        return b < 0 ? s.Substring(a) : s.Substring(a, b - a);
+    }
+
+    [Fact]
+    public void QuittingSavesThePlayerDataAndTheNextStartLoadsIt()
+    {
+        string dir = ExampleRun.NewDataDir();
+        ExampleRun.Run("wait 6\nclick btnOneKeyBuy", dir);
+        string output = ExampleRun.Run("wait 6\nscreen", dir);
+        Assert.Contains("Text_gold_num = 19.9k", output);
+        Assert.Contains("otherPar/1/lv_bg/lv_text = 1", output); // the bought car, in the guide's merge step
+    }
+
+    [Fact]
+    public void ANewDeviceGetsTheServersRecordAndKeepsIt()
+    {
+        string a = ExampleRun.NewDataDir(), b = ExampleRun.NewDataDir();
+        using (var server = new ExampleRun.Server())
+        {
+            ExampleRun.Run("wait 6\n" + OpenDebug + "click btns/guideBtn\nclick btnOneKeyBuy\n" + OpenDebug +
+                "type InputField_level 5\ntype InputField_diamond 77\nclick btns/yesBtn", a, server.Base, Debug);
+            ExampleRun.Run("wait 6", a, server.Base); // the next start uploads the record
+            string restored = ExampleRun.Run("wait 6\nscreen", b, server.Base);
+            Assert.Contains("img_LvExp_res_bg/Level = 5", restored);
+            Assert.Contains("Text_diamond_num = 77", restored);
+            Assert.Contains("Text_gold_num = 19.9k", restored);
+            Assert.Contains("gunsNode/1/lv_bg/lv_text = 1", restored);
+        }
+        string offline = ExampleRun.Run("wait 6\nscreen", b);
+        Assert.Contains("img_LvExp_res_bg/Level = 5", offline);
+        Assert.Contains("gunsNode/1/lv_bg/lv_text = 1", offline);
+    }
+
+    [Fact]
+    public void AWatchedVideoPaysAndCountsAndAMissingOneShowsItsTip()
+    {
+        string output = ExampleRun.Run("wait 6\nclick btns/btnSpeed\nclick Content/VideoBtn\nscreen\nclick TaskBtn\nscreen\n" +
+            "click UITask/Content/CloseBtn\nnet off\nclick UISpeed/Content/VideoBtn\nscreen");
+        Assert.Contains("[Ads plug-in] rewarded video shown", output);
+        string paid = Between(output, "watched to the end", "-- screen end");
+        Assert.Contains("UISpeed/Content/Slider/Text = 02:00", paid);
+        Assert.Contains("Content/1/Slider/count = (1/3)", Between(output, "UITask/Content/TitleLabel", "-- screen end"));
+        string offline = output.Substring(output.LastIndexOf("UISpeed/Content/DiamondBtn"));
+        Assert.Contains("UITips/bg/TitleText = No network", offline);
+        Assert.Contains("UISpeed/Content/Slider/Text = 02:00", offline); // 04:00 if it had paid
+    }
+
+    [Fact]
+    public void AnalyticsEventsReachTheirSdks()
+    {
+        string dir = ExampleRun.NewDataDir();
+        string first = ExampleRun.Run("wait 6", dir);
+        Assert.Contains("TalkingDataGA.OnEvent first_start_loading", first);
+        Assert.Contains("TalkingDataGA.OnEvent first_enter_game", first);
+        Assert.Contains("[AppLog plug-in] OnAppLogEvent(gt_log_in, {\"lev\":1})", first);
+        string second = ExampleRun.Run("wait 6", dir);
+        Assert.Contains("TalkingDataGA.OnEvent Start_Loading", second);
+        Assert.DoesNotContain("first_start_loading", second);
+    }
+
+    [Fact]
+    public void PausingSchedulesTheNotificationsAndResumingClearsThem()
+    {
+        string output = ExampleRun.Run("wait 6\npause\nresume");
+        string paused = output.Substring(output.IndexOf("OnAppLogEvent(gt_log_in"));
+        Assert.Matches(new Regex(@"scheduled .* Game: Your garage earned \S+ coins[\s\S]*scheduled .* Game: Your free spins are ready[\s\S]*\[Notification plug-in\] cleared"), paused);
+    }
+
+    [Fact]
+    public void TheActivityPageCreditsDiamondsAndTheEventPageCloses()
+    {
+        string gem = AESHelper.AesEncrypt("join_count=2&chip_count=3&diamond_count=50", "YOUR_16_CHAR_KEY");
+        using (var server = new ExampleRun.Server())
+        {
+            string output = ExampleRun.Run("wait 6\n" + OpenDebug + "click btns/WebViewBtn\nscreen\nweb uniwebview://get-gem?token=" + gem +
+                "\nweb close\nwait 3\nscreen\nclick leftExpandNode/ScreencapBtn\nweb close", null, server.Base, Debug);
+            string token = Regex.Match(output, @"url=https://activity\.example/game_channel/enjoy-drift\?token=([^,\s]+),").Groups[1].Value;
+            Assert.StartsWith("user_id=0f6b1c2d3e4f5061728394a5b6c7d8e9&package_name=", AESHelper.AesDecrypt(token, "YOUR_16_CHAR_KEY"));
+            Assert.Contains("UIWebView/Content/TitleLabel = Drift contest", output);
+            string closed = output.Substring(output.LastIndexOf("Text_gold_num"));
+            Assert.Contains("Text_diamond_num = 50", closed);
+            Assert.DoesNotContain("UIWebView", closed);
+            Assert.Matches("\"opType\":\"CHIP\".*\"join_count\":2,\"join_state\":1", output);
+            Assert.Contains("Http Back:{\"result\":{\"STATE\":\"success\"}}", output);
+            Assert.Contains("url=https://events.example/game_event/activity?device_id=0f6b1c2d3e4f5061728394a5b6c7d8e9", output);
+            Assert.Contains("关闭录屏网页界面", output); // UIScreencapWebView closes with the web view
+        }
+    }
+
+    [Fact]
+    public void TheDebugPanelSetsValuesSkipsTheGuideAndClearsData()
+    {
+        using (var server = new ExampleRun.Server())
+        {
+            string dir = ExampleRun.NewDataDir();
+            string output = ExampleRun.Run("wait 6\n" + OpenDebug + "click btns/guideBtn\n" + OpenDebug +
+                "type InputField_diamond abc\nclick btns/yesBtn\nscreen\ntype InputField_diamond 77\ntype InputField_cion 1.5k\n" +
+                "type InputField_level 5\ntype InputField_stage 3\nclick btns/yesBtn\nwait 1\nscreen\n" +
+                OpenDebug + "click btns/clearBtn\nclick CleanDataTips/yesBtn", dir, server.Base, Debug);
+            Assert.Contains("TalkingDataGA.OnEvent finish_guide", output);
+            Assert.Contains("Text_diamond_num = 0", Between(output, "UIRoot", "-- screen end")); // "abc" kept Yes disabled
+            string set = output.Substring(output.IndexOf("Coin:1.5k"));
+            Assert.Contains("Text_gold_num = 1.5k", set);
+            Assert.Contains("Text_diamond_num = 77", set);
+            Assert.Contains("img_LvExp_res_bg/Level = 5", set);
+            Assert.Contains("centerNode/btnFight/LevelText = Level 3", set);
+            Assert.DoesNotContain("UIGuide", set);
+            string fresh = ExampleRun.Run("wait 6\nscreen", dir, server.Base, Debug);
+            Assert.Contains("\"playerName\":\"Player100002\"", fresh); // the server's record was cleared
+            Assert.Contains("UIGuide/bgImg/Text = Tap to start", fresh);
+            Assert.Contains("Text_gold_num = 20k", fresh);
+        }
+    }
+
+    [Fact]
+    public void TipsAndHintsCloseOnTheirTimers()
+    {
+        string output = ExampleRun.Run("wait 6\n" + OpenDebug + "click btns/guideBtn\n" + OpenDebug + "type InputField_level 5\n" +
+            "click btns/yesBtn\nclick rightTopNode/SpinBtn\nclick Content/Button2\nwait 8\nclick UIWheelsurf/Content/CloseBtn\nscreen\n" +
+            "wait 3\nscreen\nnet off\nclick btns/btnSpeed\nclick UISpeed/Content/VideoBtn\nscreen\nwait 1.5\nscreen", null, null, Debug);
+        string[] screens = Regex.Split(output, "-- screen end");
+        Assert.Contains("UIScreenHint/Text = ", screens[0]); // the spin's prize
+        Assert.DoesNotContain("UIScreenHint", screens[1]);
+        Assert.Contains("UITips/bg/TitleText = No network", screens[2]);
+        Assert.DoesNotContain("UITips", screens[3]);
+    }
+}
