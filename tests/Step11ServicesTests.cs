@@ -34,7 +34,9 @@ public class Step11ServicesTests
             ExampleRun.Run("wait 6\n" + OpenDebug + "click btns/guideBtn\nclick btnOneKeyBuy\n" + OpenDebug +
                 "type InputField_level 5\ntype InputField_diamond 77\nclick btns/yesBtn", a, server.Base, Debug);
             ExampleRun.Run("wait 6", a, server.Base); // the next start uploads the record
-            string restored = ExampleRun.Run("wait 6\nscreen", b, server.Base);
+            string restored = ExampleRun.Run("wait 6\nscreen\nclick SettingsBtn\nscreen", b, server.Base);
+            Assert.Contains("UISettings/Content/nameValue = Player100001", restored); // the login's name and ID
+            Assert.Contains("UISettings/Content/IdValue = 100001", restored);
             Assert.Contains("img_LvExp_res_bg/Level = 5", restored);
             Assert.Contains("Text_diamond_num = 77", restored);
             Assert.Contains("Text_gold_num = 19.9k", restored);
