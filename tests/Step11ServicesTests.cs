@@ -88,12 +88,15 @@ public class Step11ServicesTests
         string gem = AESHelper.AesEncrypt("join_count=2&chip_count=3&diamond_count=50", "YOUR_16_CHAR_KEY");
         using (var server = new ExampleRun.Server())
         {
-            string output = ExampleRun.Run("wait 6\n" + OpenDebug + "click btns/WebViewBtn\nscreen\nweb uniwebview://get-gem?token=" + gem +
-                "\nweb close\nwait 3\nscreen\nclick leftExpandNode/ScreencapBtn\nweb close", null, server.Base, Debug);
-            string token = Regex.Match(output, @"url=https://activity\.example/game_channel/enjoy-drift\?token=([^,\s]+),").Groups[1].Value;
-            Assert.StartsWith("user_id=0f6b1c2d3e4f5061728394a5b6c7d8e9&package_name=", AESHelper.AesDecrypt(token, "YOUR_16_CHAR_KEY"));
+            string output = ExampleRun.Run("wait 6\n" + OpenDebug + "type InputField_AdCoinNum 5\nclick btns/yesBtn\n" + OpenDebug +
+                "click btns/WebViewBtn\nscreen\nweb uniwebview://get-gem?token=" + gem + "\nweb close\nwait 3\nscreen\n" +
+                OpenDebug + "click btns/WebViewBtn\nclick UIWebView/Content/CloseBtn\nclick leftExpandNode/ScreencapBtn\nweb close", null, server.Base, Debug);
+            var urls = Regex.Matches(output, @"url=https://activity\.example/game_channel/enjoy-drift\?token=([^,\s]+),");
+            Assert.Equal("user_id=0f6b1c2d3e4f5061728394a5b6c7d8e9&package_name=com.example.mergecar.app&chip_count=5&join_count=0",
+                AESHelper.AesDecrypt(urls[0].Groups[1].Value, "YOUR_16_CHAR_KEY"));
+            Assert.EndsWith("&chip_count=2&join_count=2", AESHelper.AesDecrypt(urls[1].Groups[1].Value, "YOUR_16_CHAR_KEY")); // 3 chips spent
             Assert.Contains("UIWebView/Content/TitleLabel = Drift contest", output);
-            string closed = output.Substring(output.LastIndexOf("Text_gold_num"));
+            string closed = Between(output.Substring(output.LastIndexOf("Text_gold_num")), "Text_gold_num", "-- screen end");
             Assert.Contains("Text_diamond_num = 50", closed);
             Assert.DoesNotContain("UIWebView", closed);
             Assert.Matches("\"opType\":\"CHIP\".*\"join_count\":2,\"join_state\":1", output);
@@ -111,7 +114,8 @@ public class Step11ServicesTests
             string dir = ExampleRun.NewDataDir();
             string output = ExampleRun.Run("wait 6\n" + OpenDebug + "click btns/guideBtn\n" + OpenDebug +
                 "type InputField_diamond abc\nclick btns/yesBtn\nscreen\ntype InputField_diamond 77\ntype InputField_cion 1.5k\n" +
-                "type InputField_level 5\ntype InputField_stage 3\nclick btns/yesBtn\nwait 1\nscreen\n" +
+                "type InputField_level 5\ntype InputField_stage 4\ntype InputField_MultiCarNum 2\ntype InputField_car 6\n" +
+                "click btns/yesBtn\nwait 1\nscreen\nclick btnShop\nscreen\nclick UIShop/Content/CloseBtn\n" +
                 OpenDebug + "click btns/clearBtn\nclick CleanDataTips/yesBtn", dir, server.Base, Debug);
             Assert.Contains("TalkingDataGA.OnEvent finish_guide", output);
             Assert.Contains("Text_diamond_num = 0", Between(output, "UIRoot", "-- screen end")); // "abc" kept Yes disabled
@@ -119,7 +123,9 @@ public class Step11ServicesTests
             Assert.Contains("Text_gold_num = 1.5k", set);
             Assert.Contains("Text_diamond_num = 77", set);
             Assert.Contains("img_LvExp_res_bg/Level = 5", set);
-            Assert.Contains("centerNode/btnFight/LevelText = Level 3", set);
+            Assert.Contains("centerNode/btnFight/LevelText = Level 4", set);
+            Assert.Contains("centerNode/btnMatch/content/LevelText = Level 2", set);
+            Assert.Contains("UIShop/Content/Car/ScrollView/Viewport/Content/1/UIShopButton/priceText = 250", set); // car 2 unlocked
             Assert.DoesNotContain("UIGuide", set);
             string fresh = ExampleRun.Run("wait 6\nscreen", dir, server.Base, Debug);
             Assert.Contains("\"playerName\":\"Player100002\"", fresh); // the server's record was cleared
