@@ -42,6 +42,10 @@ public static class Program
             EngineHost.Step(EngineHost.FixedStep);
         }
         EngineHost.SendApplicationQuit();
+        // The game saves on a pool thread at quit (StorageTool.SaveClassToLocal): let it finish (3 s at most).
+        int free, io, max;
+        System.Threading.ThreadPool.GetMaxThreads(out max, out io);
+        for (int i = 0; i < 30; i++) { System.Threading.Thread.Sleep(100); System.Threading.ThreadPool.GetAvailableThreads(out free, out io); if (free == max) break; }
         return 0;
     }
 
@@ -62,7 +66,7 @@ public static class Program
         switch (w[0])
         {
             case "wait": EngineHost.Run(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture)); break;
-            case "click": Report(HostInput.Click(Find(w[1])), line); break;
+            case "click": Report(HostInput.Click(Find(line.Substring(6).Trim())), line); break;
             case "press": HostInput.Press(w.Length > 1 ? Find(w[1]) : PointerTarget()); break;
             case "release": HostInput.Release(w.Length > 1 ? Find(w[1]) : PointerTarget()); break;
             case "drag": Report(HostInput.Drag(Find(w[1]), Find(w[2])), line); break;
@@ -73,14 +77,20 @@ public static class Program
                 string msg = line.Substring(4).Trim();
                 if (msg == "close") UniWebView.HostClose(); else UniWebView.HostSendMessage(msg);
                 break;
+            case "net": EngineHost.InternetReachability = w[1] == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; break;
             case "screen": Screen(); break;
-            case "collide":
-                var other = new GameObject("collide") { layer = int.Parse(w[2]) };
-                Find(w[1]).SendMessage("OnCollisionEnter", new Collision(other));
-                UnityEngine.Object.Destroy(other);
-                break;
+            case "sleep": System.Threading.Thread.Sleep((int)(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture) * 1000)); break;
+            case "collide": Collide(Find(w[1]), int.Parse(w[2])); break;
             default: Console.WriteLine("! unknown command: " + line); break;
         }
+    }
+
+    // Sends OnCollisionEnter to go from a new object on that layer (10 = the finish), then drops the object.
+    static void Collide(GameObject go, int layer)
+    {
+        var other = new GameObject("collider") { layer = layer };
+        if (go != null) go.SendMessage("OnCollisionEnter", new Collision(other), SendMessageOptions.DontRequireReceiver);
+        UnityEngine.Object.Destroy(other);
     }
 
     static void Report(bool done, string line)
