@@ -22,6 +22,11 @@ public class UICenterOnChild : MonoBehaviour, IBeginDragHandler, IDragHandler, I
 
     void Start()
     {
+        // The pages lie side by side, one page width apart, as the prefab's layout places them.
+        int i = 0;
+        foreach (Transform child in Content)
+            if (child.gameObject.activeSelf)
+                child.localPosition = new Vector3(i++ * 300f, 0, 0);
         if (startCallback != null)
             startCallback();
     }

@@ -71,10 +71,19 @@ public class Step9RaceTests
     }
 
     [Fact]
-    public void TheCarChoiceShowsTheCarInUse()
+    public void TheChosenUnlockedCarBecomesTheRacingCar()
     {
-        string output = ExampleRun.Run("wait 6\nclick leftExpandNode/ChangeCarBtn\nwait 1\nscreen");
-        Assert.Contains("UISelectCar/num = Car 1", output);
-        Assert.Contains("UISelectCar/txt = In use", output);
+        // The guide's merge unlocks car 2, which is put in use; the player swipes back to car 1 and chooses it.
+        string output = ExampleRun.Run(FirstRace + "click RewardBtn\nwait 4\nclick btnOneKeyBuy\nwait 2\ndrag otherPar/1/gun_Icon otherPar/0/gun_Icon\nwait 2\n" +
+            "click leftExpandNode/ChangeCarBtn\nwait 1\nscreen\ndrag Viewport/Content/1 Viewport/Content/2\nwait 1\nscreen\nclick UISelectCar/Button1\nwait 1\n" +
+            "click leftExpandNode/ChangeCarBtn\nwait 1\nscreen\nclick UISelectCar/CloseBtn\nwait 1\nclick centerNode/btnFight\nwait 2.5\ncollide " + Car + " 10\nwait 4\nscreen");
+        string[] screens = output.Split(new[] { "-- screen end" }, System.StringSplitOptions.None);
+        Assert.Contains("UISelectCar/num = Car 2", screens[0]);
+        Assert.Contains("UISelectCar/txt = In use", screens[0]);
+        Assert.Contains("UISelectCar/num = Car 1", screens[1]);
+        Assert.DoesNotContain("UISelectCar/txt = In use", screens[1]);
+        Assert.Contains("UISelectCar/num = Car 1", screens[2]);
+        Assert.Contains("UISelectCar/txt = In use", screens[2]);
+        Assert.Contains("UIEndFight/Content/TitleText = Challenge succeeded", screens[3]);
     }
 }
