@@ -45,10 +45,15 @@ public class Step9RaceTests
     }
 
     [Fact]
-    public void AMatchOpensAboveItsLevelAndAWinPaysFreeCarsAndRaisesTheMatchLevel()
+    public void AMatchOpensAboveItsLevelAndAWinAheadOfAnAICarPaysFreeCarsAndRaisesTheMatchLevel()
     {
-        string output = ExampleRun.Run(FirstRace + "click RewardBtn\nwait 4\nclick centerNode/btnMatch\nwait 0.5\nscreen\n" + Win + Win +
-            "click centerNode/btnMatch\nwait 0.5\nclick btnOk\nwait 3\ncollide " + Car + " 10\nwait 4\nscreen\nclick RewardBtn\nwait 3\nscreen");
+        // After the guide's merge the player races car 2; an AI car (car 1) crosses the finish just behind it, so it
+        // must have been moving: a car that stood still would rank ahead with no time run.
+        const string Car2 = "CarRoot/car_02(Clone)";
+        const string Win2 = "click centerNode/btnFight\nwait 2.5\ncollide " + Car2 + " 10\nwait 4\nclick RewardBtn\nwait 3\n";
+        string output = ExampleRun.Run(FirstRace + "click RewardBtn\nwait 4\nclick centerNode/btnMatch\nwait 0.5\nscreen\n" +
+            "click btnOneKeyBuy\nwait 2\ndrag otherPar/1/gun_Icon otherPar/0/gun_Icon\nwait 2\n" + Win2 + Win2 +
+            "click centerNode/btnMatch\nwait 0.5\nclick btnOk\nwait 3\ncollide " + Car2 + " 10\ncollide " + Car + " 10\nwait 4\nscreen\nclick RewardBtn\nwait 3\nscreen");
         Assert.Contains("UITips/bg/TitleText = Opens at stage 3", output);
         Assert.Contains("UIMacthEndFight/Content/TitleText = You won", output);
         Assert.Contains("UIMacthEndFight/Content/CarGroup/Num = x 1", output);
