@@ -81,6 +81,7 @@ public static class Program
             case "screen": Screen(); break;
             case "sleep": System.Threading.Thread.Sleep((int)(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture) * 1000)); break;
             case "collide": Collide(Find(w[1]), int.Parse(w[2])); break;
+            case "leave": Find(w[1]).SendMessage("OnCollisionExit", new Collision(Find(w[2])), SendMessageOptions.DontRequireReceiver); break;
             default: Console.WriteLine("! unknown command: " + line); break;
         }
     }

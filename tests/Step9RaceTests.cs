@@ -31,17 +31,18 @@ public class Step9RaceTests
     }
 
     [Fact]
-    public void AHazardEndsTheRunOnTheLosingPageOrARevivedRunGoesOnThroughTheCountdown()
+    public void AHazardEndsTheRunOnTheLosingPageAndAFallIsRevivedFromTheRoadPieceBeforeIt()
     {
-        // Levels 1-10 offer a revive only at full progress (conf can_revive_percentage).
+        // Levels 1-10 offer a revive only at full progress (conf can_revive_percentage). The car drives off piece 8
+        // (`leave`), flies, finds no road below and dies; the revived run goes on from piece 7, not from the start.
         string output = ExampleRun.Run(FirstRace + "click RewardBtn\nwait 4\nclick centerNode/btnFight\nwait 2.5\ncollide " + Car + " 2\nwait 2\nscreen\n" +
-            "click RewardBtn\nwait 1\nscreen\nclick centerNode/btnFight\nwait 14\ncollide " + Car + " 2\nwait 1.5\nscreen\nclick ResurgenceBtn\nwait 0.3\nscreen\nwait 3\nscreen");
+            "click RewardBtn\nwait 1\nscreen\nclick centerNode/btnFight\nwait 14\nleave " + Car + " MapRoot/8\nwait 2.5\nscreen\nclick ResurgenceBtn\nwait 0.3\nscreen\nwait 2\nscreen");
         Assert.Contains("UIEndFight/Content/TitleText = Challenge failed", output);
         Assert.Contains("UIEndFight/Content/Group_V/RewardBtn/Text = Back", output);
         Assert.Contains("centerNode/btnFight/LevelText = Level 2", output);
         Assert.Contains("UIResurgence/ResurgenceBtn/Text = Revive", output);
         Assert.Contains("UICountDown/TimeText = 3", output);
-        Assert.Matches(@"UIProgress/ProgressText = [1-9]\d?%", output.Substring(output.LastIndexOf("UICountDown")));
+        Assert.Matches(@"UIProgress/ProgressText = [3-9]\d%", output.Substring(output.LastIndexOf("UICountDown")));
     }
 
     [Fact]
@@ -61,13 +62,15 @@ public class Step9RaceTests
     }
 
     [Fact]
-    public void EndlessRunsUseTicketsKeepTheRecordAndATicketIsBoughtWithDiamonds()
+    public void EndlessRunsReviveOnceUseTicketsKeepTheRecordAndATicketIsBoughtWithDiamonds()
     {
         const string Run = "click centerNode/btnEndless\nwait 2\ncollide " + Car + " 2\nwait 2\nclick OKBtn\nwait 2\n";
-        string output = ExampleRun.Run(ToLevel4 + "click centerNode/btnEndless\nwait 3\nscreen\ncollide " + Car + " 2\nwait 2\nscreen\nclick OKBtn\nwait 2\nscreen\n" +
+        // The first run falls off road piece 4 past the revive distance, is revived, and then hits a hazard.
+        string output = ExampleRun.Run(ToLevel4 + "click centerNode/btnEndless\nwait 7\nleave " + Car + " MapRoot/4\nwait 2.5\nclick ResurgenceBtn\nwait 2\nscreen\n" +
+            "collide " + Car + " 2\nwait 2\nscreen\nclick OKBtn\nwait 2\nscreen\n" +
             Run + Run + "click centerNode/btnEndless\nwait 1\nscreen\nclick UIGetTicket/Content/buyBtn\nwait 1\nscreen");
-        Assert.Matches(@"UIProgress/ProgressText = \d+m", output);
-        Assert.Matches(@"UIEndlessEndFight/Content/LengthText = \d+m", output);
+        Assert.Matches(@"UIProgress/ProgressText = [1-9]\d\dm", output);
+        Assert.Matches(@"UIEndlessEndFight/Content/LengthText = [1-9]\d\dm", output);
         Assert.Contains("UIEndlessEndFight/Content/TitleText = New record!", output);
         Assert.Contains("centerNode/btnEndless/content/Num = 2/3", output);
         Assert.Matches(@"centerNode/btnEndless/content/RecordText = [1-9]\d+m", output);
