@@ -62,7 +62,7 @@ public static class Program
         switch (w[0])
         {
             case "wait": EngineHost.Run(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture)); break;
-            case "click": Report(HostInput.Click(Find(w[1])), line); break;
+            case "click": Report(HostInput.Click(Find(line.Substring(6).Trim())), line); break;
             case "press": HostInput.Press(w.Length > 1 ? Find(w[1]) : PointerTarget()); break;
             case "release": HostInput.Release(w.Length > 1 ? Find(w[1]) : PointerTarget()); break;
             case "drag": Report(HostInput.Drag(Find(w[1]), Find(w[2])), line); break;

@@ -280,6 +280,7 @@ public class PowerUpMgr
                     CacheCarData data = new CacheCarData();
                     data.Init(carid, CarBoxType.Type02, false);
                     UIGameMain.Instance.m_MergeCarMgr.AddCacheCarData(data);
+                    UIGameMain.Instance.IsCanRefreshCacheData = true;
                 }
                 else
                 {

@@ -53,10 +53,10 @@ public class UIRecycle : UIPage
     /// </summary>
     private void OnEntryClick(string obj)
     {
+        // The id is read before DestroyGun, which clears it.
+        int sellCarId = item.GunId;
         item.DestroyGun();
-        // The price is looked up by item.GunId, the same id that Refresh uses to show the name and
-        // icon.
-        Global.gPlayerData.ChangeMoney(Game.TableMgr.GetInstance().GetCarDesc(item.GunId).sell_gold);
+        Global.gPlayerData.ChangeMoney(Game.TableMgr.GetInstance().GetCarDesc(sellCarId).sell_gold);
         EventManager.Trigger("DestoryCar");
         OnCloseClick(null);
     }
