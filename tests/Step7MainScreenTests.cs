@@ -20,7 +20,7 @@ public class Step7MainScreenTests
 
     static string Play(string script, string dataDir = null)
     {
-        var o = ExampleRun.Run(SkipGuide + script, dataDir, null, "--debug"); File.WriteAllText("/tmp/s7/out-" + Guid.NewGuid().ToString("N").Substring(0, 6) + ".txt", script + "\n=====\n" + o); return o; //TMP
+        return ExampleRun.Run(SkipGuide + script, dataDir, null, "--debug");
     }
 
     static string[] Coins(string output)
@@ -137,5 +137,94 @@ public class Step7MainScreenTests
         Assert.Contains("Text_diamond_num = 0", s[0]);
         Assert.Contains("Text_diamond_num = 9", s[1]);
         Assert.DoesNotContain("UINewCar", s[1]);
+    }
+
+    [Fact]
+    public void TimedGiftBoxesLandInFreeSlotsAndOpenOnAClickOrByThemselvesAndTheAirdropOpensItsPage()
+    {
+        string output = Play(FillGarage + "drag gunsNode/5/gun_Icon btnTrash\nwait 30\nscreen\nclick gunsNode/5\nwait 0.1\nscreen\n" +
+            "drag gunsNode/4/gun_Icon btnTrash\nwait 2\nscreen\nwait 10\nscreen\n" +
+            Debug("InputField_level", "3") + "click leftExpandNode/FreeCars\nwait 0.5\nscreen\n");
+        string[] s = Screens(output);
+        Assert.DoesNotContain("gunsNode/5/lv_bg", s[0]);
+        Assert.Contains("gunsNode/5/lv_bg/lv_text", s[1]);
+        Assert.DoesNotContain("gunsNode/4/lv_bg", s[2]);
+        Assert.Contains("gunsNode/4/lv_bg/lv_text", s[3]);
+        Assert.Contains("UIFreeBonus/Content/TitleLabel = Free bonus", s[4]);
+    }
+
+    [Fact]
+    public void ABuyMayOfferAFreeLevelUpThatTheVideoGives()
+    {
+        string loop = "";
+        for (int i = 0; i < 30; i++)
+            loop += "drag gunsNode/5/gun_Icon btnTrash\nclick btnOneKeyBuy\nwait 0.1\nscreen\nclick UIFreeUp/Content/VideoButton\nwait 0.1\nscreen\n";
+        string output = Play(Debug("InputField_car", "7") + Debug("InputField_cion", "1000000") + FillGarage + loop);
+        string[] s = Screens(output);
+        int offer = Array.FindIndex(s, x => x.Contains("UIFreeUp/Content/TitleLabel = Free upgrade"));
+        Assert.True(offer >= 0);
+        string level = Regex.Match(s[offer], @"UIFreeUp/Content/NextIcon/Lv = Lv\.(\d+)").Groups[1].Value;
+        Assert.Contains("gunsNode/5/lv_bg/lv_text = " + level, s[offer + 1]);
+        Assert.DoesNotContain("UIFreeUp", s[offer + 1]);
+    }
+
+    // A data folder saved on a pause after SCRIPT, then changed through the game's own PlayerData, as
+    // the player's saved data would be (the test can't wait out real time or race for it).
+    static string SavedData(string script, Action<PlayerData> change)
+    {
+        string dir = ExampleRun.NewDataDir();
+        Play(script + "pause\nwait 5\n", dir);
+        string old = UnityEngine.EngineHost.PersistentDataPath;
+        UnityEngine.EngineHost.PersistentDataPath = dir;
+        var data = new PlayerData();
+        Tools.StorageTool.LoadClassFromLocal(ref data);
+        UnityEngine.EngineHost.PersistentDataPath = old;
+        change(data);
+        // StorageTool saves on a worker thread; this writes the same file at once.
+        using (var file = File.Create(Path.Combine(dir, "PlayerData.data")))
+            new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(file, data);
+        return dir;
+    }
+
+    static string Copy(string dir)
+    {
+        string copy = ExampleRun.NewDataDir();
+        File.Copy(Path.Combine(dir, "PlayerData.data"), Path.Combine(copy, "PlayerData.data"));
+        return copy;
+    }
+
+    [Fact]
+    public void ComingBackAfterAnHourAndAHalfOffersTheTieredOfflineCoinsOnceTwiceOrThrice()
+    {
+        // Away for 90 minutes: the game measures the time away from LastOffLineTime with DateTime.Now.
+        string dir = SavedData("click btnOneKeyBuy\nwait 0.1\n", d => d.LastOffLineTime = DateTime.Now.AddMinutes(-90.5));
+        string back = "wait 6\nscreen\n" + Debug("InputField_cion", "0");
+        string x1 = ExampleRun.Run(back + "click UIOfflineMoney/ClosBtn\nwait 1\nscreen\n" + ReadCoins, Copy(dir), null, "--debug");
+        string x2 = ExampleRun.Run(back + "click UIOfflineMoney/v_group/VideoBtn\nwait 1\n" + ReadCoins, Copy(dir), null, "--debug");
+        string x3 = ExampleRun.Run(back + Debug("InputField_diamond", "10") + "click UIOfflineMoney/v_group/DiamondBtn\nwait 1\n" + ReadCoins, Copy(dir), null, "--debug");
+        // 2 cars of 1 coin/s: 60 min x1 + 30 min x0.5 = 75 min of 120 coins.
+        Assert.Contains("UIOfflineMoney/num = 9k", Screens(x1)[0]);
+        Assert.DoesNotContain("UIOfflineMoney", Screens(x1)[1]);
+        Assert.Equal("9k", Coins(x1)[0]);
+        Assert.Equal("18k", Coins(x2)[0]);
+        Assert.Equal("27k", Coins(x3)[0]);
+    }
+
+    [Fact]
+    public void TheBigBoxOpensItsPageWhoseVideoDropsFourGiftBoxes()
+    {
+        // The big box comes after every 5th race that drops cars; here it waits in the saved queue.
+        string dir = SavedData("", d =>
+        {
+            var box = new CacheCarData();
+            box.Init(-1, CarBoxType.Type04, false);
+            d.CacheCarDataList = new System.Collections.Generic.List<CacheCarData> { box };
+        });
+        string output = ExampleRun.Run("wait 8\nclick gunsNode/1\nclick gunsNode/2\nclick gunsNode/3\nclick gunsNode/4\nclick gunsNode/5\nwait 0.5\nscreen\n" +
+            "click UIFreeBox/Content/VideoButton\nwait 13\nscreen\n", dir, null, "--debug");
+        string[] s = Screens(output);
+        Assert.Contains("UIFreeBox/Content/TitleLabel = Treasure chest", s[0]);
+        Assert.DoesNotContain("UIFreeBox", s[1]);
+        Assert.Equal(5, Regex.Matches(s[1], "gunsNode/\\d/lv_bg/lv_text").Count);
     }
 }
