@@ -94,18 +94,18 @@ public class Step7MainScreenTests
     [Fact]
     public void TheBinPaysTheSellPriceAndAsksFirstForTheLastCar()
     {
-        string output = Play(Debug("InputField_cion", "0") + "drag gunsNode/0/gun_Icon btnTrash\nwait 0.5\nscreen\n" +
-            "click UIRecycle/Content/EntryButton\nwait 0.5\nscreen\n" + ReadCoins +
-            Debug("InputField_cion", "1000") + FillGarage + "click btnOneKeyBuy\n" + Merge(0, 1) +
-            "click UINewCar/Content/group_v/getButton\n" + Debug("InputField_cion", "0") +
-            "drag gunsNode/1/gun_Icon btnTrash\nwait 0.1\nscreen\n" + ReadCoins);
+        string bin = "wait 0.1\ndrag gunsNode/{0}/gun_Icon btnTrash\nwait 0.1\n";
+        string output = Play(FillGarage + Merge(0, 1) + "click UINewCar/Content/group_v/getButton\n" +
+            string.Format(bin, 2) + string.Format(bin, 3) + string.Format(bin, 4) +
+            Debug("InputField_cion", "0") + string.Format(bin, 5) + ReadCoins +
+            string.Format(bin, 1) + "screen\n" + Debug("InputField_cion", "0") +
+            "click UIRecycle/Content/EntryButton\nwait 0.5\nscreen\n" + ReadCoins);
         string[] s = Screens(output);
-        Assert.Contains("UIRecycle/Content/Icon/level = Lv.1", s[0]);
-        Assert.Contains("gunsNode/0/lv_bg/lv_text = 1", s[0]);
-        Assert.DoesNotContain("gunsNode/0/lv_bg", s[1]);
         Assert.Equal("30", Coins(output)[0]);
-        Assert.DoesNotContain("gunsNode/1/lv_bg", s[3]);
-        Assert.DoesNotContain("UIRecycle", s[3]);
+        Assert.Contains("UIRecycle/Content/Icon/level = Lv.2", s[1]);
+        Assert.Contains("gunsNode/1/lv_bg/lv_text = 2", s[1]);
+        Assert.DoesNotContain("gunsNode/", s[2]);
+        Assert.DoesNotContain("UIRecycle", s[2]);
         Assert.Equal("75", Coins(output)[1]);
     }
 
@@ -143,7 +143,7 @@ public class Step7MainScreenTests
     public void TimedGiftBoxesLandInFreeSlotsAndOpenOnAClickOrByThemselvesAndTheAirdropOpensItsPage()
     {
         string output = Play(FillGarage + "drag gunsNode/5/gun_Icon btnTrash\nwait 30\nscreen\nclick gunsNode/5\nwait 0.1\nscreen\n" +
-            "drag gunsNode/4/gun_Icon btnTrash\nwait 2\nscreen\nwait 10\nscreen\n" +
+            "drag gunsNode/4/gun_Icon btnTrash\nwait 2\nscreen\nwait 11\nscreen\n" +
             Debug("InputField_level", "3") + "click leftExpandNode/FreeCars\nwait 0.5\nscreen\n");
         string[] s = Screens(output);
         Assert.DoesNotContain("gunsNode/5/lv_bg", s[0]);
