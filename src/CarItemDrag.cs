@@ -330,7 +330,6 @@ public class CarItem
         // Naming the slot after its index lets OnClick recover the index with
         // Util.Str2Int(go.name).
         transform.name = index.ToString();
-        transform.gameObject.tag = "GunsItem"; // as the prefab tags the slot (a placeholder slot has no tag)
         bgImg = trans.GetComponent<Image>();
         gunIcon = trans.Find("gun_Icon").GetComponent<Image>();
         gunIcon.raycastTarget = true;
