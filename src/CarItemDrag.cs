@@ -330,13 +330,14 @@ public class CarItem
         // Naming the slot after its index lets OnClick recover the index with
         // Util.Str2Int(go.name).
         transform.name = index.ToString();
-        transform.gameObject.tag = "GunsItem"; // as the prefab tags the slot (a placeholder slot has no tag)
         bgImg = trans.GetComponent<Image>();
         gunIcon = trans.Find("gun_Icon").GetComponent<Image>();
         gunIcon.raycastTarget = true;
         var gunIconGameObj = gunIcon.gameObject;
 
         gunIconGameObj.tag = "GunsItem";
+        // The slot prefab (not shipped) carries this tag on its root; drops on a slot test it.
+        trans.gameObject.tag = "GunsItem";
 
         EventTriggerListener.Get(gunIconGameObj).onBeginDrag = OnBeginDrag;
         EventTriggerListener.Get(gunIconGameObj).onDrag = OnDrag;
