@@ -64,10 +64,10 @@ public class Step9RaceTests
     [Fact]
     public void EndlessRunsReviveOnceUseTicketsKeepTheRecordAndATicketIsBoughtWithDiamonds()
     {
-        const string Run = "click centerNode/btnEndless\nwait 2\ncollide " + Car + " 2\nwait 2\nclick OKBtn\nwait 2\n";
+        const string Run = "click centerNode/btnEndless\nwait 2\ncollide " + Car + " 2\nwait 2\nclick RewardBtn\nwait 2\n";
         // The first run falls off road piece 4 past the revive distance, is revived, and then hits a hazard.
         string output = ExampleRun.Run(ToLevel4 + "click centerNode/btnEndless\nwait 7\nleave " + Car + " MapRoot/4\nwait 2.5\nclick ResurgenceBtn\nwait 2\nscreen\n" +
-            "collide " + Car + " 2\nwait 2\nscreen\nclick OKBtn\nwait 2\nscreen\n" +
+            "collide " + Car + " 2\nwait 2\nscreen\nclick RewardBtn\nwait 2\nscreen\n" +
             Run + Run + "click centerNode/btnEndless\nwait 1\nscreen\nclick UIGetTicket/Content/buyBtn\nwait 1\nscreen");
         Assert.Matches(@"UIProgress/ProgressText = [1-9]\d\dm", output);
         Assert.Matches(@"UIEndlessEndFight/Content/LengthText = [1-9]\d\dm", output);
@@ -76,6 +76,17 @@ public class Step9RaceTests
         Assert.Matches(@"centerNode/btnEndless/content/RecordText = [1-9]\d+m", output);
         Assert.Contains("UIGetTicket/Content/buyBtn/Text = 10", output);
         Assert.Contains("centerNode/btnEndless/content/Num = 1/3", output);
+    }
+
+    [Fact]
+    public void EndlessPickupsGoIntoTheRunsCacheAndAVideoPaysThemTwice()
+    {
+        string output = ExampleRun.Run(ToLevel4 + "screen\nclick centerNode/btnEndless\nwait 12\ncollide " + Car + " 2\nwait 5\nscreen\nclick DoubleBtn\nwait 4\nscreen");
+        string[] screens = output.Split(new[] { "-- screen end" }, System.StringSplitOptions.None);
+        Assert.Contains("Text_diamond_num = 18", screens[0]);
+        Assert.Matches(@"UIEndlessEndFight/Content/GoldNuns = [1-9]", screens[1]);
+        Assert.Contains("UIEndlessEndFight/Content/DiamondNuns = 1", screens[1]);
+        Assert.Contains("Text_diamond_num = 20", screens[2]);
     }
 
     [Fact]

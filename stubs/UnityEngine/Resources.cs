@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Resources and UnityEngine.TextAsset (Unity engine): text assets from EngineHost.ResourcesPath, blank placeholders for the rest.
+// Stand-in for UnityEngine.Resources and UnityEngine.TextAsset (Unity engine): text assets from EngineHost.ResourcesPath, blank placeholders for the rest
+// (a placeholder prefab gets the tagged children that its <path>.prefab file lists).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -60,6 +61,14 @@ namespace UnityEngine
                 var go = new GameObject(assetName, true, true);
                 go.isAsset = true;
                 go.isPlaceholder = true;
+                // A prefab whose tagged children matter ships as <path>.prefab: one "child/path<TAB>tag" a line.
+                var prefab = Path.Combine(EngineHost.ResourcesPath, path + ".prefab");
+                if (File.Exists(prefab))
+                    foreach (var line in File.ReadAllLines(prefab))
+                    {
+                        var cells = line.Split('\t');
+                        if (cells.Length == 2) go.transform.Find(cells[0]).gameObject.tag = cells[1];
+                    }
                 asset = go;
             }
             else
