@@ -38,6 +38,12 @@ public static class ExampleRun
         }
     }
 
+    // The screens that the `screen` commands printed, in order (the text after the last one comes last).
+    public static string[] Screens(string output)
+    {
+        return output.Split(new[] { "-- screen end" }, StringSplitOptions.None);
+    }
+
     // The game's server stand-in on a free loopback port; dispose to stop it.
     public sealed class Server : IDisposable
     {

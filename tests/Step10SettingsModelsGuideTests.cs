@@ -27,7 +27,7 @@ public class Step10SettingsModelsGuideTests
                 "click PlaySound/Background/Checkmark\nclick Shake/Background/Checkmark\nclick copyBtn\nwait 1\n" +
                 "click alterBtn\nwait 1\nclick yesBtn\nscreen\ntype InputField_name a-b!\nclick yesBtn\nscreen\n" +
                 "type InputField_name Speedy_01\nclick yesBtn\nsleep 1\nwait 1\nscreen", dir, server.Base);
-            string[] screens = output.Split(new[] { "-- screen end" }, StringSplitOptions.None);
+            string[] screens = ExampleRun.Screens(output);
             Assert.Contains("UISettings/Content/versions = Version 1.0.0", screens[0]);
             Assert.Contains("UISettings/Content/nameValue = Player100001", screens[0]);
             Assert.Contains("UISettings/Content/IdValue = 100001", screens[0]);
@@ -51,7 +51,7 @@ public class Step10SettingsModelsGuideTests
         string dir = SavedPlayer(p => p.iOwnDaiBi = 50);
         // The coin label takes a change 3 s (real time) after the last one at the soonest, so the player waits a little.
         string output = ExampleRun.Run("wait 6\nclick recycleBtn\nwait 1\nscreen\nsleep 3.5\nclick Content/yesBtn\nwait 3\nscreen", dir);
-        string[] screens = output.Split(new[] { "-- screen end" }, StringSplitOptions.None);
+        string[] screens = ExampleRun.Screens(output);
         Assert.Contains("UIFeedback/Content/Desc2 = 50 tokens give 5k coins", screens[0]); // daibi_recycle = 100
         Assert.Contains("Text_gold_num = 20k", screens[0]);
         Assert.Contains("Text_gold_num = 25k", screens[1]);
@@ -66,7 +66,7 @@ public class Step10SettingsModelsGuideTests
         string video = "click items(Clone)/1/btnVideo\nwait 31\n";
         string output = ExampleRun.Run("wait 6\nscreen\nclick DFBBtn\nwait 1\nclick items(Clone)/1/bg\nwait 1\nscreen\n" +
             video + video + video + video + video + "screen\nclick btnClose\nwait 1\nclick DFBBtn\nwait 1\nscreen", dir);
-        string[] screens = output.Split(new[] { "-- screen end" }, StringSplitOptions.None);
+        string[] screens = ExampleRun.Screens(output);
         Assert.Contains("leftTopNode/BUFF/value = Bonus 105%", screens[0]);
         Assert.Contains("rightTopNode/DFBBtn/name", screens[0]);
         Assert.Contains("UICarModel/Content/openDesc = Watch videos 0/5", screens[1]);
@@ -82,7 +82,7 @@ public class Step10SettingsModelsGuideTests
         string output = ExampleRun.Run("wait 6\nscreen\nclick btnFight\nwait 6\nscreen\nclick FightButton\nwait 3\n" +
             "collide CarRoot/car_01(Clone) 10\nwait 4\nclick RewardBtn\nwait 4\nscreen\nclick btnOneKeyBuy\nwait 2\nscreen\n" +
             "drag otherPar/1/gun_Icon otherPar/0/gun_Icon\nwait 2\nscreen");
-        string[] screens = output.Split(new[] { "-- screen end" }, StringSplitOptions.None);
+        string[] screens = ExampleRun.Screens(output);
         Assert.Contains("UIGuide/bgImg/Text = Tap to start", screens[0]);
         Assert.Contains("UIGuideFight/XinShouZhiDao/Text1 = Hold to turn left", screens[1]);
         Assert.Contains("UIGuide/bgImg/Text = Tap to buy a car", screens[2]);
@@ -100,7 +100,7 @@ public class Step10SettingsModelsGuideTests
             p.curItemCarId = new[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12 };
         });
         output = ExampleRun.Run("wait 6\nscreen\nsleep 5.5\nwait 3\nscreen", dir);
-        screens = output.Split(new[] { "-- screen end" }, StringSplitOptions.None);
+        screens = ExampleRun.Screens(output);
         Assert.DoesNotContain("UIGuide/", screens[0]);
         Assert.Contains("UIGuide/bgImg/Text = Drag a car here to recycle it", screens[1]);
     }

@@ -10,7 +10,6 @@ public class Step10SideTests
     const string DebugSetup = "click UIDebug/btnSpeed (1)\nwait 1\nclick guideBtn\nwait 1\nclick UIDebug/btnSpeed (1)\nwait 1\n" +
         "type InputField_level 3\ntype InputField_diamond 100\nclick yesBtn\nwait 1\n";
 
-    static string[] Screens(string output) { return output.Split(new[] { "-- screen end" }, StringSplitOptions.None); }
 
     [Fact]
     public void TheSidebarOpensItsPagesAndShowsTheTimeWarpFromItsLevel()
@@ -22,7 +21,7 @@ public class Step10SideTests
                 DebugSetup + open + "click group_v/SettingsBtn\n" + open + "click group_v/LoginBtn\n" + open + "click group_v/TaskBtn\n" +
                 open + "click group_v/TimeBtn\n" + open + "click group_v/recycleBtn\nwait 1\nscreen",
                 webBase: server.Base, extraArg: "--debug");
-            string[] s = Screens(output);
+            string[] s = ExampleRun.Screens(output);
             Assert.DoesNotContain("no active object at LoginBtn/loginRedPoint", s[0]); // not signed in today
             Assert.Contains("no active object at TaskBtn/taskRedPoint", s[0]);         // nothing to claim
             Assert.DoesNotContain("TimeBtn/time", s[0]);                               // level 1 < open_timeItem_level
@@ -42,7 +41,7 @@ public class Step10SideTests
             string output = ExampleRun.Run("wait 6\nclick LoginBtn\nwait 1\nnet off\nclick signInButton\nwait 0.5\nscreen\nnet on\n" +
                 "click doubleButton\nwait 3\nscreen\nclick UISignIn/Content/CloseBtn\nwait 1\nclick TaskBtn\nwait 1\nscreen\n" +
                 "type LoginBtn/loginRedPoint x", webBase: server.Base);
-            string[] s = Screens(output);
+            string[] s = ExampleRun.Screens(output);
             Assert.Contains("UITips/bg/TitleText = No network", s[0]);
             Assert.Contains("UISignIn/UICurrency/MoneyText = 20k", s[0]);
             Assert.Contains("UISignIn/Content/panel/Item1/signedInFlag/txt = Signed", s[1]);
@@ -67,7 +66,7 @@ public class Step10SideTests
                 "click UIWheelsurf/Content/Button1\nwait 3\nscreen\n" + collect + "click UIWheelsurf/Content/Button2\nwait 3\nscreen\n" +
                 collect + "click UIWheelsurf/Content/infoBtn\nwait 1\nscreen\nclick UIWheelInfo/Content/CloseBtn\nwait 1800\nscreen",
                 webBase: server.Base, extraArg: "--debug");
-            string[] s = Screens(output);
+            string[] s = ExampleRun.Screens(output);
             Assert.Contains("UIWheelsurf/Content/num = Free spins: 3", s[0]);
             Assert.Contains("UIWheelsurf/Content/Button1/txt = 20", s[0]);
             // The diamond spin costs 20 of 100 diamonds; a diamond prize is paid on top.
@@ -91,7 +90,7 @@ public class Step10SideTests
         string output = ExampleRun.Run("wait 6\nclick btnSpeed\nwait 1\n" + video + video + video +
             "type TaskBtn/taskRedPoint x\nclick TaskBtn\nwait 1\ntype Toggle/toggleRedPoint x\nscreen\nclick Content/0/Button\nwait 2\nscreen\n" +
             "type Content/2/Button x\ntype Toggle/toggleRedPoint x\ntype TaskBtn/taskRedPoint x");
-        string[] s = Screens(output);
+        string[] s = ExampleRun.Screens(output);
         Assert.DoesNotContain("no active object at TaskBtn/taskRedPoint", s[0]);
         Assert.DoesNotContain("no active object at Toggle/toggleRedPoint", s[0]);
         Assert.Contains("UITask/Content/task/ScrollView/Viewport/Content/0/desc = Watch 3 videos", s[0]);
@@ -111,7 +110,7 @@ public class Step10SideTests
             string output = ExampleRun.Run("wait 6\nclick rightTopNode/RankBtn\nwait 2\nscreen\nclick Toggle1/Background\nwait 2\nscreen\n" +
                 "click UIRank/Content/CloseBtn\nwait 60\nclick rightTopNode/RankBtn\nwait 2\nscreen",
                 webBase: server.Base, extraArg: "--debug");
-            string[] s = Screens(output);
+            string[] s = ExampleRun.Screens(output);
             Assert.Contains("UIRank/Content/panel1/ScrollView/Viewport/Content/0/nameTxt = Player100001", s[0]);
             Assert.Contains("UIRank/Content/panel1/ScrollView/Viewport/Content/0/numTxt = 0.00m", s[0]); // endless distance
             Assert.Contains("UIRank/Content/my/rank = 1", s[0]);

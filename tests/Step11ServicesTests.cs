@@ -140,7 +140,7 @@ public class Step11ServicesTests
         string output = ExampleRun.Run("wait 6\n" + OpenDebug + "click btns/guideBtn\n" + OpenDebug + "type InputField_level 5\n" +
             "click btns/yesBtn\nclick rightTopNode/SpinBtn\nclick Content/Button2\nwait 8\nclick UIWheelsurf/Content/CloseBtn\nscreen\n" +
             "wait 3\nscreen\nnet off\nclick btns/btnSpeed\nclick UISpeed/Content/VideoBtn\nscreen\nwait 1.5\nscreen", null, null, Debug);
-        string[] screens = Regex.Split(output, "-- screen end");
+        string[] screens = ExampleRun.Screens(output);
         Assert.Contains("UIScreenHint/Text = ", screens[0]); // the spin's prize
         Assert.DoesNotContain("UIScreenHint", screens[1]);
         Assert.Contains("UITips/bg/TitleText = No network", screens[2]);

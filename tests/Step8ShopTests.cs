@@ -14,7 +14,7 @@ public class Step8ShopTests
 
     static string[] Screens(string script)
     {
-        return ExampleRun.Run(script, extraArg: "--debug").Split(new[] { "-- screen end" }, StringSplitOptions.None);
+        return ExampleRun.Screens(ExampleRun.Run(script, extraArg: "--debug"));
     }
 
     [Fact]

@@ -82,7 +82,7 @@ public class Step9RaceTests
     public void EndlessPickupsGoIntoTheRunsCacheAndAVideoPaysThemTwice()
     {
         string output = ExampleRun.Run(ToLevel4 + "screen\nclick centerNode/btnEndless\nwait 12\ncollide " + Car + " 2\nwait 5\nscreen\nclick DoubleBtn\nwait 4\nscreen");
-        string[] screens = output.Split(new[] { "-- screen end" }, System.StringSplitOptions.None);
+        string[] screens = ExampleRun.Screens(output);
         Assert.Contains("Text_diamond_num = 18", screens[0]);
         Assert.Matches(@"UIEndlessEndFight/Content/GoldNuns = [1-9]", screens[1]);
         Assert.Contains("UIEndlessEndFight/Content/DiamondNuns = 1", screens[1]);
@@ -96,7 +96,7 @@ public class Step9RaceTests
         string output = ExampleRun.Run(FirstRace + "click RewardBtn\nwait 4\nclick btnOneKeyBuy\nwait 2\ndrag otherPar/1/gun_Icon otherPar/0/gun_Icon\nwait 2\n" +
             "click leftExpandNode/ChangeCarBtn\nwait 1\nscreen\ndrag Viewport/Content/1 Viewport/Content/2\nwait 1\nscreen\nclick UISelectCar/Button1\nwait 1\n" +
             "click leftExpandNode/ChangeCarBtn\nwait 1\nscreen\nclick UISelectCar/CloseBtn\nwait 1\nclick centerNode/btnFight\nwait 2.5\ncollide " + Car + " 10\nwait 4\nscreen");
-        string[] screens = output.Split(new[] { "-- screen end" }, System.StringSplitOptions.None);
+        string[] screens = ExampleRun.Screens(output);
         Assert.Contains("UISelectCar/num = Car 2", screens[0]);
         Assert.Contains("UISelectCar/txt = In use", screens[0]);
         Assert.Contains("UISelectCar/num = Car 1", screens[1]);
