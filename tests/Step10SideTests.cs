@@ -103,6 +103,15 @@ public class Step10SideTests
     }
 
     [Fact]
+    public void AMergeAdvancesTheMergeTasks()
+    {
+        string output = ExampleRun.Run("wait 6\nclick UIDebug/btnSpeed (1)\nwait 1\nclick btns/guideBtn\nwait 1\nclick bottomNode/btns/btnOneKeyBuy\nwait 1\n" +
+            "drag gunsNode/1/gun_Icon gunsNode/0/gun_Icon\nwait 1\nclick TaskBtn\nwait 0.5\nscreen", extraArg: "--debug");
+        Assert.Contains("Content/0/desc = Merge cars 10 times", output);
+        Assert.Contains("Content/0/Slider/count = (1/10)", output);
+    }
+
+    [Fact]
     public void TheRankListsComeFromTheServerWithTheOwnPlaceAndACountdownAndAreCached()
     {
         using (var server = new ExampleRun.Server())
