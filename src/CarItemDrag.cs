@@ -336,8 +336,6 @@ public class CarItem
         var gunIconGameObj = gunIcon.gameObject;
 
         gunIconGameObj.tag = "GunsItem";
-        // The slot prefab (not shipped) carries this tag on its root; drops on a slot test it.
-        trans.gameObject.tag = "GunsItem";
 
         EventTriggerListener.Get(gunIconGameObj).onBeginDrag = OnBeginDrag;
         EventTriggerListener.Get(gunIconGameObj).onDrag = OnDrag;

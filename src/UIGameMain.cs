@@ -1163,8 +1163,6 @@ public class UIGameMain : UIPage
         _btnDisOneKeyBuyTrans = this.RegistCompent<Transform>("bottomNode/btns/btnOneKeyBuy/dis");
         _btnDisOneKeyBuyTrans.gameObject.SetActive(false);
         _btnTrash = this.RegistCompent<Image>("bottomNode/btns/btnTrash");
-        // The bin's tag in the main prefab (not shipped); drops on it test it.
-        _btnTrash.gameObject.tag = "Dustbin";
 
         _btnShop = RegistBtnAndClick("bottomNode/btns/btnShop", onBtnShop);
         ExtendTool.SetText(this.RegistCompent<Text>("bottomNode/btns/btnShop/spinRedPoint/spinRedPoint/text"), "mianfei");

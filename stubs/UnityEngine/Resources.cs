@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Resources and UnityEngine.TextAsset (Unity engine): text assets from EngineHost.ResourcesPath, blank placeholders for the rest
-// (a placeholder prefab gets the tagged children that its <path>.prefab file lists).
+// (a placeholder prefab gets the tags that its <path>.prefab file lists).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -61,13 +61,13 @@ namespace UnityEngine
                 var go = new GameObject(assetName, true, true);
                 go.isAsset = true;
                 go.isPlaceholder = true;
-                // A prefab whose tagged children matter ships as <path>.prefab: one "child/path<TAB>tag" a line.
+                // A prefab whose tags matter ships as <path>.prefab: one "child/path<TAB>tag" a line (an empty path is the root).
                 var prefab = Path.Combine(EngineHost.ResourcesPath, path + ".prefab");
                 if (File.Exists(prefab))
                     foreach (var line in File.ReadAllLines(prefab))
                     {
                         var cells = line.Split('\t');
-                        if (cells.Length == 2) go.transform.Find(cells[0]).gameObject.tag = cells[1];
+                        if (cells.Length == 2) (cells[0].Length == 0 ? go : go.transform.Find(cells[0]).gameObject).tag = cells[1];
                     }
                 asset = go;
             }
