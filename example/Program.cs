@@ -80,18 +80,21 @@ public static class Program
             case "net": EngineHost.InternetReachability = w[1] == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; break;
             case "screen": Screen(); break;
             case "sleep": System.Threading.Thread.Sleep((int)(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture) * 1000)); break;
-            case "collide": Collide(Find(w[1]), int.Parse(w[2])); break;
+            case "collide": Collide(Find(w[1]), w[2]); break;
+            case "trigger": Find(w[1]).SendMessage("OnTriggerEnter", Find(w[2]).GetComponent<Collider>(), SendMessageOptions.DontRequireReceiver); break;
             case "leave": Find(w[1]).SendMessage("OnCollisionExit", new Collision(Find(w[2])), SendMessageOptions.DontRequireReceiver); break;
             default: Console.WriteLine("! unknown command: " + line); break;
         }
     }
 
-    // Sends OnCollisionEnter to go from a new object on that layer (10 = the finish), then drops the object.
-    static void Collide(GameObject go, int layer)
+    // Sends OnCollisionEnter to go from the object at FROM, or from a new object on layer FROM (10 = the finish) that is dropped after.
+    static void Collide(GameObject go, string from)
     {
-        var other = new GameObject("collider") { layer = layer };
+        int layer;
+        bool onLayer = int.TryParse(from, out layer);
+        var other = onLayer ? new GameObject("collider") { layer = layer } : Find(from);
         if (go != null) go.SendMessage("OnCollisionEnter", new Collision(other), SendMessageOptions.DontRequireReceiver);
-        UnityEngine.Object.Destroy(other);
+        if (onLayer) UnityEngine.Object.Destroy(other);
     }
 
     static void Report(bool done, string line)

@@ -220,8 +220,8 @@ public class SceneObjCoin : MonoBehaviour
 
             // After every item is behind the car, the object goes away once the last sorted item
             // is 20 or more units off. The check uses squared distances, so it compares against
-            // 400.
-            if (m_bNeedDisappear && CalcDissqrMagnitude(m_Count - 1) >= cfg_DisAppearDis * cfg_DisAppearDis)
+            // 400. A speed pad has no items to measure and stays.
+            if (m_bNeedDisappear && m_Count > 0 && CalcDissqrMagnitude(m_Count - 1) >= cfg_DisAppearDis * cfg_DisAppearDis)
             {
                 SetState(SceneObjState.Invail);
                 return;

@@ -107,7 +107,6 @@ public class UICarModel : UIPage
         m_PageImageList.Add(m_PageImage);
         m_CarModelItemsList = new List<CarModelItems>();
         m_Items = RegistCompent<Transform>("Content/ScrollView/Viewport/Content/items").gameObject;
-        for (int i = 0; i < 6; i++) m_Items.transform.Find(i.ToString()); // the six cells of the prefab; a placeholder prefab makes them here
         // Wraps the prefab's existing page so its cells become the first entry of the pool.
         m_CarModelItemsList.Add(new CarModelItems(m_Items.transform));
         m_ItemsRoot = RegistCompent<Transform>("Content/ScrollView/Viewport/Content").gameObject;

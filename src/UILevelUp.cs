@@ -117,9 +117,9 @@ public class UILevelUp : UIPage
 
         _RewardGroup = RegistCompent<Transform>("Content/RawardGroup");
 
-        // Looks up the three slots Raward_1 to Raward_3 by name (the prefab doesn't ship, so the
-        // group's child count can't give their number). A missing one is skipped.
-        for (int i = 1; i <= 3; i++)
+        // Looks up Raward_1 to Raward_N by name, where N is the child count. A child with another
+        // name gives null and is skipped, which would shift the slot indices.
+        for (int i = 1; i <= _RewardGroup.childCount; i++)
         {
             Transform tran = RegistCompent<Transform>("Content/RawardGroup/Raward_" + i);
             if (tran != null)

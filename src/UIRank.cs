@@ -52,7 +52,6 @@ public class UIRank : UIPage
         ExtendTool.SetText(RegistCompent<Text>("Content/Toggles/Toggle1/Label"), "Stage");
         // 排行列表
         m_EndLessView = RegistCompent<UIRankEndLessListView>("Content/panel1");
-        RegistCompent<Transform>("Content/panel2").gameObject.SetActive(false); // the stage list starts hidden, as its tab is off
         m_MapLevelView = RegistCompent<UIRankMapLevelListView>("Content/panel2");
         // 关闭按钮
         m_CloseBtn = RegistBtnAndClick("Content/CloseBtn", OnCloseClick);

@@ -28,8 +28,6 @@ public class UITimeItem : UIPage
         m_CloseBtn = RegistBtnAndClick("Content/CloseBtn", OnCloseClick);
 
         this.RegistCompent<Text>("Content/TitleLabel").SetText("Time_Warp");
-        // The offer list view sits on the page's content; getting it puts it there when missing.
-        this.RegistCompent<UITimeItemListView>("Content");
     }
 
     private void OnCloseClick(string obj)

@@ -73,3 +73,30 @@ public static class ExampleRun
         }
     }
 }
+
+// The example run in this process, in an application domain of its own (the game's statics stay apart from the
+// other tests'), so that a test can look at where the script leaves the objects of the scene.
+public sealed class ExampleInProcess : MarshalByRefObject
+{
+    public static ExampleInProcess Create()
+    {
+        var domain = AppDomain.CreateDomain("example", null, AppDomain.CurrentDomain.SetupInformation);
+        return (ExampleInProcess)domain.CreateInstanceAndUnwrap(typeof(ExampleInProcess).Assembly.FullName, typeof(ExampleInProcess).FullName);
+    }
+
+    public string Run(string script)
+    {
+        Environment.SetEnvironmentVariable("GAME_WEB_BASE", "http://127.0.0.1:9");
+        var output = new StringWriter();
+        Console.SetIn(new StringReader(script + "\nquit\n"));
+        Console.SetOut(output);
+        Program.Main(new[] { ExampleRun.NewDataDir() });
+        return output.ToString();
+    }
+
+    public float[] Position(string path)
+    {
+        var p = UnityEngine.GameObject.Find(path).transform.position;
+        return new[] { p.x, p.y, p.z };
+    }
+}

@@ -30,6 +30,7 @@ public class Step10SideTests
             Assert.Contains("UITask/Content/TitleLabel = Tasks", s[1]);
             Assert.Contains("UIFeedback/Content/TitleLabel = Recycle", s[1]);
             Assert.Contains("UITimeItem/Content/TitleLabel = Time warp", s[1]);
+            Assert.Contains("UITimeItem/Content/ScrollView/Viewport/Content/0/titleText = 1 hour warp", s[1]);
         }
     }
 
@@ -100,6 +101,24 @@ public class Step10SideTests
         Assert.Contains("no active object at Content/2/Button", s[2]);
         Assert.Contains("no active object at Toggle/toggleRedPoint", s[2]);
         Assert.Contains("no active object at TaskBtn/taskRedPoint", s[2]);
+    }
+
+    [Fact]
+    public void TheTabsSwitchTheTaskListsAndAFinishedAchievementIsClaimedOnce()
+    {
+        string videos = string.Concat(Enumerable.Repeat("click UISpeed/Content/VideoBtn\nwait 0.5\n", 20));
+        string output = ExampleRun.Run("wait 6\nclick btnSpeed\nwait 1\n" + videos + "click TaskBtn\nwait 1\ntype Toggle1/toggleRedPoint x\n" +
+            "click Content/Toggles/Toggle1\nwait 0.5\nscreen\nclick Content/Other/ScrollView/Viewport/Content/0/Button\nwait 2\n" +
+            "click Content/Other/ScrollView/Viewport/Content/2/Button\nwait 1\ntype Toggle1/toggleRedPoint x\nclick Content/Toggles/Toggle\nwait 0.5\nscreen");
+        string[] s = ExampleRun.Screens(output);
+        Assert.DoesNotContain("no active object at Toggle1/toggleRedPoint", s[0]);
+        Assert.Contains("UITask/Content/Other/ScrollView/Viewport/Content/0/desc = Watch 20 videos", s[0]);
+        Assert.DoesNotContain("UITask/Content/task/", s[0]);
+        Assert.Contains("no active object at Content/Other/ScrollView/Viewport/Content/2/Button", s[1]);
+        Assert.Contains("UITask/UICurrency/DiamondText = 30", s[1]);
+        Assert.Contains("no active object at Toggle1/toggleRedPoint", s[1]);
+        Assert.Contains("UITask/Content/task/ScrollView/Viewport/Content/0/desc = Watch 3 videos", s[1]);
+        Assert.DoesNotContain("UITask/Content/Other/", s[1]);
     }
 
     [Fact]

@@ -55,7 +55,7 @@ public class Step11ServicesTests
         Assert.Contains("[Ads plug-in] rewarded video shown", output);
         string paid = Between(output, "watched to the end", "-- screen end");
         Assert.Contains("UISpeed/Content/Slider/Text = 02:00", paid);
-        Assert.Contains("Content/1/Slider/count = (1/3)", Between(output, "UITask/Content/TitleLabel", "-- screen end"));
+        Assert.Contains("Content/1/Slider/count = (1/3)", Between(output, "UITask/Content/", "-- screen end"));
         string offline = output.Substring(output.LastIndexOf("UISpeed/Content/DiamondBtn"));
         Assert.Contains("UITips/bg/TitleText = No network", offline);
         Assert.Contains("UISpeed/Content/Slider/Text = 02:00", offline); // 04:00 if it had paid

@@ -1,3 +1,4 @@
+using System;
 using Xunit;
 
 // Racing as a player: the example sends the collisions the physics engine would (`collide PATH LAYER`: 10 finish, 2 hazard).
@@ -9,6 +10,11 @@ public class Step9RaceTests
     // A level race from the main page, won.
     const string Win = "click centerNode/btnFight\nwait 2.5\ncollide " + Car + " 10\nwait 4\nclick RewardBtn\nwait 3\n";
     const string ToLevel4 = FirstRace + "click RewardBtn\nwait 4\n" + Win + Win;
+    // After the guide's merge the player races car 2 up to level 4, where the match opens.
+    const string Car2 = "CarRoot/car_02(Clone)";
+    const string Win2 = "click centerNode/btnFight\nwait 2.5\ncollide " + Car2 + " 10\nwait 4\nclick RewardBtn\nwait 3\n";
+    const string ToMatch = FirstRace + "click RewardBtn\nwait 4\nclick centerNode/btnMatch\nwait 0.5\nscreen\n" +
+        "click btnOneKeyBuy\nwait 2\ndrag otherPar/1/gun_Icon otherPar/0/gun_Icon\nwait 2\n" + Win2 + Win2 + "click centerNode/btnMatch\nwait 0.5\nclick btnOk\n";
 
     [Fact]
     public void ALevelRaceCountsDownAndTheCarRunsWhileThePlayerSteers()
@@ -48,17 +54,41 @@ public class Step9RaceTests
     [Fact]
     public void AMatchOpensAboveItsLevelAndAWinAheadOfAnAICarPaysFreeCarsAndRaisesTheMatchLevel()
     {
-        // After the guide's merge the player races car 2; an AI car (car 1) crosses the finish just behind it, so it
-        // must have been moving: a car that stood still would rank ahead with no time run.
-        const string Car2 = "CarRoot/car_02(Clone)";
-        const string Win2 = "click centerNode/btnFight\nwait 2.5\ncollide " + Car2 + " 10\nwait 4\nclick RewardBtn\nwait 3\n";
-        string output = ExampleRun.Run(FirstRace + "click RewardBtn\nwait 4\nclick centerNode/btnMatch\nwait 0.5\nscreen\n" +
-            "click btnOneKeyBuy\nwait 2\ndrag otherPar/1/gun_Icon otherPar/0/gun_Icon\nwait 2\n" + Win2 + Win2 +
-            "click centerNode/btnMatch\nwait 0.5\nclick btnOk\nwait 3\ncollide " + Car2 + " 10\ncollide " + Car + " 10\nwait 4\nscreen\nclick RewardBtn\nwait 3\nscreen");
+        // An AI car (car 1) crosses the finish just behind the player, so it must have been moving: a car that
+        // stood still would rank ahead with no time run.
+        string output = ExampleRun.Run(ToMatch + "wait 3\ncollide " + Car2 + " 10\ncollide " + Car + " 10\nwait 4\nscreen\nclick RewardBtn\nwait 3\nscreen");
         Assert.Contains("UITips/bg/TitleText = Opens at stage 3", output);
         Assert.Contains("UIMacthEndFight/Content/TitleText = You won", output);
         Assert.Contains("UIMacthEndFight/Content/CarGroup/Num = x 1", output);
         Assert.Contains("centerNode/btnMatch/content/LevelText = Level 2", output);
+    }
+
+    [Fact]
+    public void AnAICarTurnsAtTheTurnsOfItsRoadContactsAndDrivesPastThePlacedFinishPiece()
+    {
+        // The match track: pieces 1-6, turning left at 2, right at 3, left at 5; the contacts come as the car reaches each piece.
+        string contacts = "";
+        foreach (var contact in new[] { "0.1 1", "1.9 2", "0.7 3", "1.8 4", "1 5", "1 6", "1.5 -" })
+        {
+            string[] c = contact.Split(' ');
+            contacts += "wait " + c[0] + "\n" + (c[1] == "-" ? "" : "collide " + Car + " MapRoot/" + c[1] + "\n");
+        }
+        var game = ExampleInProcess.Create();
+        game.Run(ToMatch + contacts);
+        float[] ai = game.Position(Car), finish = game.Position("MapRoot/zhongdian");
+        Assert.True(finish[0] < -100, "the finish piece lies at the end of the track");
+        Assert.True(ai[0] < finish[0] && Math.Abs(ai[2] - finish[2]) < 12, "AI car at " + string.Join(", ", ai));
+    }
+
+    [Fact]
+    public void ASpeedPadBoostsTheCarThatRunsOverIt()
+    {
+        // Level 2's road holds a speed pad; its pickup child sends the trigger.
+        string output = ExampleRun.Run(FirstRace + "click RewardBtn\nwait 4\nclick centerNode/btnFight\nwait 2.6\nscreen\n" +
+            "trigger " + Car + " speedpad01(Clone)/item0\nwait 2\nscreen");
+        var progress = System.Text.RegularExpressions.Regex.Matches(output, @"UIProgress/ProgressText = (\d+)%");
+        // Unboosted, the car covers 26% of this track in those 2 s; boosted, 39%.
+        Assert.True(int.Parse(progress[1].Groups[1].Value) - int.Parse(progress[0].Groups[1].Value) >= 33, output);
     }
 
     [Fact]
@@ -76,6 +106,7 @@ public class Step9RaceTests
         Assert.Matches(@"centerNode/btnEndless/content/RecordText = [1-9]\d+m", output);
         Assert.Contains("UIGetTicket/Content/buyBtn/Text = 10", output);
         Assert.Contains("centerNode/btnEndless/content/Num = 1/3", output);
+        Assert.DoesNotContain("Exception: System.ArgumentOutOfRangeException", output); // a speed pad has no items to measure
     }
 
     [Fact]

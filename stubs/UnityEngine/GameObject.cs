@@ -12,7 +12,7 @@ namespace UnityEngine
         internal bool isAsset;
 
         /// <summary>Stand-in only: a placeholder from Resources (or a clone or child of one) is lenient:
-        /// transform.Find creates missing children and GetComponent adds a missing component.</summary>
+        /// transform.Find creates missing children and GetComponent adds a missing engine component.</summary>
         public bool isPlaceholder;
 
         public int layer;
@@ -123,9 +123,14 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             foreach (var c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
-            if (isPlaceholder && !destroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
+            if (isPlaceholder && !destroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && IsEngineType(type))
                 return AddComponent(type);
             return null;
+        }
+        // Only the engine's own components are made on demand; a game script a prefab carries is a line of its .prefab file.
+        static bool IsEngineType(Type type)
+        {
+            return type.Namespace != null && (type.Namespace == "UnityEngine" || type.Namespace.StartsWith("UnityEngine."));
         }
         public T[] GetComponents<T>()
         {

@@ -1,5 +1,10 @@
-// Stand-in for UnityEngine.Resources and UnityEngine.TextAsset (Unity engine): text assets from EngineHost.ResourcesPath, blank placeholders for the rest
-// (a placeholder prefab gets the tags that its <path>.prefab file lists).
+// Stand-in for UnityEngine.Resources and UnityEngine.TextAsset (Unity engine): text assets from EngineHost.ResourcesPath, blank placeholders for the rest.
+// The parts of a prefab that a job needs ship as <path>.prefab: one "child/path<TAB>kind[<TAB>value]" a line, an empty path being the root:
+//   tag NAME       the object's tag
+//   child          the object, made in line order (for code that counts or walks the children)
+//   hidden         the object starts inactive
+//   Toggle PATH    a Toggle in the group of its parent, that shows the object at PATH (from the root) while on and hides it while off
+//   TYPE           a component of that type name: a game script, a renderer or another engine component
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -61,14 +66,9 @@ namespace UnityEngine
                 var go = new GameObject(assetName, true, true);
                 go.isAsset = true;
                 go.isPlaceholder = true;
-                // A prefab whose tags matter ships as <path>.prefab: one "child/path<TAB>tag" a line (an empty path is the root).
                 var prefab = Path.Combine(EngineHost.ResourcesPath, path + ".prefab");
                 if (File.Exists(prefab))
-                    foreach (var line in File.ReadAllLines(prefab))
-                    {
-                        var cells = line.Split('\t');
-                        if (cells.Length == 2) (cells[0].Length == 0 ? go : go.transform.Find(cells[0]).gameObject).tag = cells[1];
-                    }
+                    foreach (var line in File.ReadAllLines(prefab)) AddPart(go, line.Split('\t'));
                 asset = go;
             }
             else
@@ -78,6 +78,37 @@ namespace UnityEngine
             }
             cache[key] = asset;
             return asset;
+        }
+
+        static void AddPart(GameObject root, string[] cells)
+        {
+            if (cells.Length < 2) return;
+            var go = cells[0].Length == 0 ? root : root.transform.Find(cells[0]).gameObject;
+            switch (cells[1])
+            {
+                case "tag": go.tag = cells[2]; break;
+                case "child": break;
+                case "hidden": go.SetActive(false); break;
+                case "Toggle":
+                    var toggle = go.AddComponent<UI.Toggle>();
+                    toggle.group = go.transform.parent.gameObject.GetComponent<UI.ToggleGroup>();
+                    toggle.shows = root.transform.Find(cells[2]).gameObject;
+                    break;
+                default: go.AddComponent(ComponentType(cells[1])); break;
+            }
+        }
+
+        static Type ComponentType(string name)
+        {
+            foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type[] types;
+                try { types = assembly.GetTypes(); }
+                catch (System.Reflection.ReflectionTypeLoadException e) { types = e.Types; }
+                foreach (var type in types)
+                    if (type != null && (type.Name == name || type.FullName == name) && typeof(Component).IsAssignableFrom(type)) return type;
+            }
+            throw new TypeLoadException("No component type " + name);
         }
 
         static TextAsset LoadText(string path)

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI Selectable, Button, Toggle, Slider and InputField (Unity UI): controls that react to HostInput clicks.
+// Stand-in for UnityEngine.UI Selectable, Button, Toggle, ToggleGroup, Slider and InputField (Unity UI): controls that react to HostInput clicks.
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -27,18 +27,33 @@ namespace UnityEngine.UI
         public class ToggleEvent : UnityEvent<bool> { }
         readonly ToggleEvent changed = new ToggleEvent();
         bool on;
+        public ToggleGroup group;
+        /// <summary>Stand-in only: the object that the prefab's own listener shows while on and hides while off.</summary>
+        internal GameObject shows;
         public ToggleEvent onValueChanged { get { return changed; } }
         public bool isOn
         {
             get { return on; }
-            set { if (on == value) return; on = value; changed.Invoke(on); }
+            set
+            {
+                if (on == value) return;
+                on = value;
+                if (on && group != null)
+                    foreach (var other in group.GetComponentsInChildren<Toggle>(true))
+                        if (other != this && other.group == group) other.isOn = false;
+                if (shows != null) shows.SetActive(on);
+                changed.Invoke(on);
+            }
         }
 
+        // In a group one toggle stays on: a click turns another on, not the one that is on off.
         public void OnPointerClick(PointerEventData eventData)
         {
-            if (Usable) isOn = !isOn;
+            if (Usable && !(on && group != null)) isOn = !isOn;
         }
     }
+
+    public class ToggleGroup : MonoBehaviour { }
 
     public class Slider : Selectable
     {
