@@ -31,7 +31,7 @@ public class AppLog : MonoBehaviour
             // Keeps the holder object alive across scene loads, so later scenes still reach the
             // same instance.
             DontDestroyOnLoad(own);
-            InitAndroid();
+            g_Instance.InitAndroid(cfg_AID, cfg_Name, cfg_ChannelID);
         }
     }
 

@@ -534,7 +534,7 @@ public class CarControl : MonoBehaviour
         {
             if (!RaceMgr.Inst.isEndless)
             {
-                Global.gPlayerData.MapFailCount = 0;
+                Global.gPlayerData.MapFailCount++;
             }
         }
 
@@ -1299,6 +1299,8 @@ public class CarControl : MonoBehaviour
             PageMgr.ShowPage<UIEndlessEndFight>();
         }else if (Global.gPlayerData.iGuideId == GuideEnum.Guide02)
         {           
+            UIRoot.Instance.EnableEventSystem(true);
+            UIRoot.Instance.EnableUICamera(true);
             RaceMgr.Inst.StartNormal();
         }
         else if (RaceMgr.Inst.isAIMode)

@@ -35,9 +35,9 @@ public class ServerMgr
     private Dictionary<string, string> headers;  //请求头
 
     private JsonData carInfoList = new JsonData();
-    private List<JsonData> taskInfoList = new List<JsonData>();
-    private List<JsonData> carBuyNumList = new List<JsonData>();
-    private List<JsonData> m_CarModelDataList = new List<JsonData>();
+    private JsonData taskInfoList = JsonMapper.ToObject("[]");
+    private JsonData carBuyNumList = JsonMapper.ToObject("[]");
+    private JsonData m_CarModelDataList = JsonMapper.ToObject("[]");
     private Dictionary<string, string> m_AloneDataDic = new Dictionary<string, string>();
 
     //发送数据间隔时间（暂定60秒）

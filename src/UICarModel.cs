@@ -617,7 +617,7 @@ public class CarModelItem
             }
             else
             {
-                m_VideoBtn.gameObject.SetActive(true);
+                m_VideoBtn.gameObject.SetActive(Game.TableMgr.GetInstance().GetCarModelDesc(Data.info.ID).openCondition == (int)CarModelOpenType.Type08);
             }
         }
         else

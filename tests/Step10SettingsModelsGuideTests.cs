@@ -61,14 +61,15 @@ public class Step10SettingsModelsGuideTests
     [Fact]
     public void CarModelsUnlockByTheirConditionAndTheChosenOneAddsItsBuff()
     {
-        // Three sign-in days open model 1 (offline money +6%, earnings +5%); model 8 opens after 5 videos.
+        // Three sign-in days open model 1 (offline money +6%, earnings +5%); model 8 opens after 5 videos, model 2 by merges.
         string dir = SavedPlayer(p => p.signInDays = 3);
         string video = "click items(Clone)/1/btnVideo\nwait 31\n";
-        string output = ExampleRun.Run("wait 6\nscreen\nclick DFBBtn\nwait 1\nclick items(Clone)/1/bg\nwait 1\nscreen\n" +
+        string output = ExampleRun.Run("wait 6\nscreen\nclick DFBBtn\nwait 1\nclick items/1/bg\nwait 1\ntype items/1/btnVideo x\nclick items(Clone)/1/bg\nwait 1\nscreen\n" +
             video + video + video + video + video + "screen\nclick btnClose\nwait 1\nclick DFBBtn\nwait 1\nscreen", dir);
         string[] screens = ExampleRun.Screens(output);
         Assert.Contains("leftTopNode/BUFF/value = Bonus 105%", screens[0]);
         Assert.Contains("rightTopNode/DFBBtn/name", screens[0]);
+        Assert.Contains("no active object at items/1/btnVideo", screens[1]);
         Assert.Contains("UICarModel/Content/openDesc = Watch videos 0/5", screens[1]);
         Assert.Equal(5, output.Split(new[] { "rewarded video shown" }, StringSplitOptions.None).Length - 1);
         Assert.DoesNotContain("openDesc", screens[2]);
@@ -79,11 +80,13 @@ public class Step10SettingsModelsGuideTests
     [Fact]
     public void TheGuideLeadsANewPlayerThroughFightRaceBuyAndMergeAndLaterShowsTheBin()
     {
+        // A death in the guide's race starts it again, from its page.
         string output = ExampleRun.Run("wait 6\nscreen\nclick btnFight\nwait 6\nscreen\nclick FightButton\nwait 3\n" +
-            "collide CarRoot/car_01(Clone) 10\nwait 4\nclick RewardBtn\nwait 4\nscreen\nclick btnOneKeyBuy\nwait 2\nscreen\n" +
+            "collide CarRoot/car_01(Clone) 2\nwait 4\nclick FightButton\nwait 3\ncollide CarRoot/car_01(Clone) 10\nwait 4\nclick RewardBtn\nwait 4\nscreen\nclick btnOneKeyBuy\nwait 2\nscreen\n" +
             "drag otherPar/1/gun_Icon otherPar/0/gun_Icon\nwait 2\nscreen");
         string[] screens = ExampleRun.Screens(output);
         Assert.Contains("UIGuide/bgImg/Text = Tap to start", screens[0]);
+        Assert.DoesNotContain("nothing took: click FightButton", output);
         Assert.Contains("UIGuideFight/XinShouZhiDao/Text1 = Hold to turn left", screens[1]);
         Assert.Contains("UIGuide/bgImg/Text = Tap to buy a car", screens[2]);
         Assert.Contains("UIGuide/bgImg/Text = Drag to merge", screens[3]);

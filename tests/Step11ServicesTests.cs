@@ -31,20 +31,27 @@ public class Step11ServicesTests
         string a = ExampleRun.NewDataDir(), b = ExampleRun.NewDataDir();
         using (var server = new ExampleRun.Server())
         {
-            ExampleRun.Run("wait 6\n" + OpenDebug + "click btns/guideBtn\nclick btnOneKeyBuy\n" + OpenDebug +
-                "type InputField_level 5\ntype InputField_diamond 77\nclick btns/yesBtn", a, server.Base, Debug);
+            // A merge advances four merge tasks; cars 1 and 2 are bought once each.
+            ExampleRun.Run("wait 6\n" + OpenDebug + "click btns/guideBtn\nclick btnOneKeyBuy\nwait 1\ndrag gunsNode/1/gun_Icon gunsNode/0/gun_Icon\nwait 1\n" +
+                "click getButton\n" + OpenDebug + "type InputField_level 5\ntype InputField_diamond 77\ntype InputField_car 4\nclick btns/yesBtn\n" +
+                "click btnShop\nwait 0.5\nclick Content/1/UIShopButton", a, server.Base, Debug);
             ExampleRun.Run("wait 6", a, server.Base); // the next start uploads the record
-            string restored = ExampleRun.Run("wait 6\nscreen\nclick SettingsBtn\nscreen", b, server.Base);
+            // Offline, the upload on a pause fails, so the server keeps the record.
+            ExampleRun.Run("wait 6\nnet off\n" + OpenDebug + "type InputField_diamond 99\nclick btns/yesBtn\npause\nwait 2", a, server.Base, Debug);
+            string restored = ExampleRun.Run("wait 6\nscreen\nclick SettingsBtn\nscreen\nclick UISettings/Content/ClosBtn\nclick TaskBtn\nwait 0.5\nscreen\n" +
+                "click UITask/Content/CloseBtn\nclick btnShop\nwait 0.5\nscreen", b, server.Base);
             Assert.Contains("UISettings/Content/nameValue = Player100001", restored); // the login's name and ID
             Assert.Contains("UISettings/Content/IdValue = 100001", restored);
             Assert.Contains("img_LvExp_res_bg/Level = 5", restored);
             Assert.Contains("Text_diamond_num = 77", restored);
-            Assert.Contains("Text_gold_num = 19.9k", restored);
-            Assert.Contains("gunsNode/1/lv_bg/lv_text = 1", restored);
+            Assert.Contains("Text_gold_num = 19.65k", restored);
+            Assert.Contains("gunsNode/0/lv_bg/lv_text = 2", restored);
+            Assert.Contains("Content/0/Slider/count = (1/10)", restored);
+            Assert.Contains("Content/1/UIShopButton/priceText = 267.5", restored); // 250 before a buy
         }
         string offline = ExampleRun.Run("wait 6\nscreen", b);
         Assert.Contains("img_LvExp_res_bg/Level = 5", offline);
-        Assert.Contains("gunsNode/1/lv_bg/lv_text = 1", offline);
+        Assert.Contains("gunsNode/0/lv_bg/lv_text = 2", offline);
     }
 
     [Fact]
@@ -66,6 +73,7 @@ public class Step11ServicesTests
     {
         string dir = ExampleRun.NewDataDir();
         string first = ExampleRun.Run("wait 6", dir);
+        Assert.Contains("[AppLog plug-in] AppLogInit(158435, qmpy3d, Main)", first);
         Assert.Contains("TalkingDataGA.OnEvent first_start_loading", first);
         Assert.Contains("TalkingDataGA.OnEvent first_enter_game", first);
         Assert.Contains("[AppLog plug-in] OnAppLogEvent(gt_log_in, {\"lev\":1})", first);

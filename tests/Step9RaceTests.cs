@@ -42,13 +42,15 @@ public class Step9RaceTests
         // Levels 1-10 offer a revive only at full progress (conf can_revive_percentage). The car drives off piece 8
         // (`leave`), flies, finds no road below and dies; the revived run goes on from piece 7, not from the start.
         string output = ExampleRun.Run(FirstRace + "click RewardBtn\nwait 4\nclick centerNode/btnFight\nwait 2.5\ncollide " + Car + " 2\nwait 2\nscreen\n" +
-            "click RewardBtn\nwait 1\nscreen\nclick centerNode/btnFight\nwait 14\nleave " + Car + " MapRoot/8\nwait 2.5\nscreen\nclick ResurgenceBtn\nwait 0.3\nscreen\nwait 2\nscreen");
+            "click RewardBtn\nwait 1\nscreen\nclick centerNode/btnFight\nwait 14\nleave " + Car + " MapRoot/8\nwait 2.5\nscreen\nclick ResurgenceBtn\nwait 0.3\nscreen\nwait 2\nscreen\n" +
+            "collide " + Car + " 10\nwait 4");
         Assert.Contains("UIEndFight/Content/TitleText = Challenge failed", output);
         Assert.Contains("UIEndFight/Content/Group_V/RewardBtn/Text = Back", output);
         Assert.Contains("centerNode/btnFight/LevelText = Level 2", output);
         Assert.Contains("UIResurgence/ResurgenceBtn/Text = Revive", output);
         Assert.Contains("UICountDown/TimeText = 3", output);
         Assert.Matches(@"UIProgress/ProgressText = [3-9]\d%", output.Substring(output.LastIndexOf("UICountDown")));
+        Assert.Contains("finish_map_2 {LoseCount_1=lose}", output); // the hazard's death counts; the revived fall does not
     }
 
     [Fact]

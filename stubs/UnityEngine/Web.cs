@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.WWW and UnityEngine.Network (Unity engine): real HTTP on a background thread; GAME_WEB_BASE redirects every request.
+// Stand-in for UnityEngine.WWW and UnityEngine.Network (Unity engine): real HTTP on a background thread, failing while the device is not
+// reachable; GAME_WEB_BASE redirects every request.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,6 +20,7 @@ namespace UnityEngine
         volatile bool done;
         readonly Thread fetch;
         readonly int startFrame = Time.frameCount;
+        readonly bool reachable = EngineHost.InternetReachability != NetworkReachability.NotReachable;
         string errorText;
         byte[] body = new byte[0];
 
@@ -61,6 +63,8 @@ namespace UnityEngine
         {
             try
             {
+                // A device without network fails every request, as a failed name lookup does.
+                if (!reachable) throw new WebException("Cannot resolve destination host", WebExceptionStatus.NameResolutionFailure);
                 var req = (HttpWebRequest)WebRequest.Create(target);
                 req.Method = postData != null ? "POST" : "GET";
                 if (postData != null) req.ContentType = "application/x-www-form-urlencoded";
