@@ -80,18 +80,20 @@ public class Step10SettingsModelsGuideTests
     [Fact]
     public void TheGuideLeadsANewPlayerThroughFightRaceBuyAndMergeAndLaterShowsTheBin()
     {
-        // A death in the guide's race starts it again, from its page.
-        string output = ExampleRun.Run("wait 6\nscreen\nclick btnFight\nwait 6\nscreen\nclick FightButton\nwait 3\n" +
-            "collide CarRoot/car_01(Clone) 2\nwait 4\nclick FightButton\nwait 3\ncollide CarRoot/car_01(Clone) 10\nwait 4\nclick RewardBtn\nwait 4\nscreen\nclick btnOneKeyBuy\nwait 2\nscreen\n" +
-            "drag otherPar/1/gun_Icon otherPar/0/gun_Icon\nwait 2\nscreen");
+        // The race shows its steering hints as the car nears each turn; a death starts it again, from its page.
+        string output = ExampleRun.Run("wait 6\nscreen\nclick btnFight\nwait 6\nscreen\nclick FightButton\nwait 3.2\nscreen\nwait 1\nscreen\n" +
+            "collide CarRoot/car_01(Clone) 2\nwait 4\nclick FightButton\nwait 3\ncollide CarRoot/car_01(Clone) 10\nwait 4\nclick RewardBtn\nwait 4\nscreen\n" +
+            "click btnOneKeyBuy\nwait 2\nscreen\ndrag otherPar/1/gun_Icon otherPar/0/gun_Icon\nwait 2\nscreen");
         string[] screens = ExampleRun.Screens(output);
         Assert.Contains("UIGuide/bgImg/Text = Tap to start", screens[0]);
         Assert.DoesNotContain("nothing took: click FightButton", output);
-        Assert.Contains("UIGuideFight/XinShouZhiDao/Text1 = Hold to turn left", screens[1]);
-        Assert.Contains("UIGuide/bgImg/Text = Tap to buy a car", screens[2]);
-        Assert.Contains("UIGuide/bgImg/Text = Drag to merge", screens[3]);
-        Assert.Contains("gunsNode/0/lv_bg/lv_text = 2", screens[4]);
-        Assert.DoesNotContain("UIGuide/", screens[4]);
+        Assert.Contains("UIGuideFight/XinShouZhiDao/Text1 = Release to turn left", screens[1]);
+        Assert.Contains("UIGuide/bgImg/Text = Hold to turn right", screens[2]);
+        Assert.Contains("UIGuide/bgImg/Text = Release to turn left", screens[3]);
+        Assert.Contains("UIGuide/bgImg/Text = Tap to buy a car", screens[4]);
+        Assert.Contains("UIGuide/bgImg/Text = Drag to merge", screens[5]);
+        Assert.Contains("gunsNode/0/lv_bg/lv_text = 2", screens[6]);
+        Assert.DoesNotContain("UIGuide/", screens[6]);
         foreach (string step in new[] { "finish_guide_1", "finish_guide_2", "finish_guide_3", "finish_guide {" })
             Assert.Contains("TalkingDataGA.OnEvent " + step, output);
 

@@ -21,7 +21,7 @@ public class Step9RaceTests
     {
         string output = ExampleRun.Run("wait 6\nclick UIGuide/bgImg/otherPar/btnFight\nwait 1\nscreen\nwait 5\nclick FightButton\nwait 0.6\nscreen\n" +
             "wait 1.5\npress\nwait 0.5\nrelease\nwait 0.5\nscreen");
-        Assert.Contains("UIGuideFight/XinShouZhiDao/Text1 = Hold to turn left", output);
+        Assert.Contains("UIGuideFight/XinShouZhiDao/Text1 = Release to turn left", output);
         Assert.Contains("UICountDown/TimeText = 2", output);
         Assert.Matches(@"UIProgress/ProgressText = [1-9]\d?%", output);
     }
@@ -59,7 +59,7 @@ public class Step9RaceTests
         // An AI car (car 1) crosses the finish just behind the player, so it must have been moving: a car that
         // stood still would rank ahead with no time run.
         string output = ExampleRun.Run(ToMatch + "wait 3\ncollide " + Car2 + " 10\ncollide " + Car + " 10\nwait 4\nscreen\nclick RewardBtn\nwait 3\nscreen");
-        Assert.Contains("UITips/bg/TitleText = Opens at stage 3", output);
+        Assert.Contains("UITips/bg/TitleText = Opens after stage 3", output);
         Assert.Contains("UIMacthEndFight/Content/TitleText = You won", output);
         Assert.Contains("UIMacthEndFight/Content/CarGroup/Num = x 1", output);
         Assert.Contains("centerNode/btnMatch/content/LevelText = Level 2", output);
