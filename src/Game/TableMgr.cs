@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using LitJson;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -1528,10 +1529,10 @@ namespace Game
 			// below throws.
 			roadDesc.szSpeedAddPercent = TableReader.GetStringFromTable(cfg_RoadTableName, Index, "AISpeedAddPercent");
 			String[] AISpeedAddPercent =  roadDesc.szSpeedAddPercent.Split(',');
-			// float.Parse uses the current culture, so the sheet's decimal separator must match
-			// it.
-			roadDesc.speedAddPercent = float.Parse(AISpeedAddPercent[0]);
-			roadDesc.speedSubPercent = float.Parse(AISpeedAddPercent[1]);
+			// The numbers are read with a dot as the decimal separator, whatever the device's
+			// culture.
+			roadDesc.speedAddPercent = float.Parse(AISpeedAddPercent[0], CultureInfo.InvariantCulture);
+			roadDesc.speedSubPercent = float.Parse(AISpeedAddPercent[1], CultureInfo.InvariantCulture);
 			return roadDesc;
 		}
 
@@ -1572,8 +1573,8 @@ namespace Game
 			// Needs two comma-separated numbers, the same as in the road table.
 			roadDesc.szSpeedAddPercent = TableReader.GetStringFromTable(cfg_MatchRoadTableName, Index, "AISpeedAddPercent");
 			String[] AISpeedAddPercent = roadDesc.szSpeedAddPercent.Split(',');
-			roadDesc.speedAddPercent = float.Parse(AISpeedAddPercent[0]);
-			roadDesc.speedSubPercent = float.Parse(AISpeedAddPercent[1]);
+			roadDesc.speedAddPercent = float.Parse(AISpeedAddPercent[0], CultureInfo.InvariantCulture);
+			roadDesc.speedSubPercent = float.Parse(AISpeedAddPercent[1], CultureInfo.InvariantCulture);
 			return roadDesc;
 		}
 
@@ -1894,16 +1895,16 @@ namespace Game
             // RelativePos must be three numbers separated by "|", for example "0|1.5|-2" gives x
             // 0, y 1.5 and z -2. Fewer parts throw at the index.
             String[] Pos = szRelativePos.Split('|');
-            desc.RelativePos.x = float.Parse(Pos[0]);
-            desc.RelativePos.y = float.Parse(Pos[1]);
-            desc.RelativePos.z = float.Parse(Pos[2]);
+            desc.RelativePos.x = float.Parse(Pos[0], CultureInfo.InvariantCulture);
+            desc.RelativePos.y = float.Parse(Pos[1], CultureInfo.InvariantCulture);
+            desc.RelativePos.z = float.Parse(Pos[2], CultureInfo.InvariantCulture);
 
             string szRelativeAngle = TableReader.GetStringFromTable(cfg_SceneObjTableName, Index, "RelativeAngle");
             // RelativeAngle uses the same three-part "|" format as RelativePos.
             String[] Angle = szRelativeAngle.Split('|');
-            desc.RelativeAngle.x = float.Parse(Angle[0]);
-            desc.RelativeAngle.y = float.Parse(Angle[1]);
-            desc.RelativeAngle.z = float.Parse(Angle[2]);
+            desc.RelativeAngle.x = float.Parse(Angle[0], CultureInfo.InvariantCulture);
+            desc.RelativeAngle.y = float.Parse(Angle[1], CultureInfo.InvariantCulture);
+            desc.RelativeAngle.z = float.Parse(Angle[2], CultureInfo.InvariantCulture);
             desc.GridGroupID = TableReader.GetIntFromTable(cfg_SceneObjTableName, Index, "GridGroupID");
             
             return desc;

@@ -108,7 +108,7 @@ namespace Tools
         {
             string value = GetStringFromTable(tableName, RowFirstCellContent, CellName);
             double number_value = 0;
-            double.TryParse(value, out number_value);
+            double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out number_value);
             return number_value;	//出错返回0
         }
 
@@ -116,7 +116,7 @@ namespace Tools
         {
             string value = GetStringFromTable(tableName, RowFirstCellContent, CellName);
             float single_value = 0;
-            float.TryParse(value, out single_value);
+            float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out single_value);
             return single_value;
         }
 
@@ -185,7 +185,7 @@ namespace Tools
         public static double GetNumberFromTable(string tableName, int RowIndex, string CellName)
         {
             string tableValue = GetStringFromTable(tableName, RowIndex, CellName);
-            double numValue = Convert.ToDouble(tableValue);
+            double numValue = Convert.ToDouble(tableValue, CultureInfo.InvariantCulture);
             return numValue;
         }
 
@@ -196,7 +196,7 @@ namespace Tools
         {
             string tableValue = GetStringFromTable(tableName, RowIndex,
                 CellName);
-            float numValue = Convert.ToSingle(tableValue);
+            float numValue = Convert.ToSingle(tableValue, CultureInfo.InvariantCulture);
             return numValue;
         }
 
@@ -242,11 +242,11 @@ namespace Tools
             decimal numValue = new decimal(0);
             if (tableValue.Contains("e") || tableValue.Contains("E"))
             {
-                numValue = Decimal.Parse(tableValue, NumberStyles.Float | NumberStyles.AllowDecimalPoint);
+                numValue = Decimal.Parse(tableValue, NumberStyles.Float | NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture);
             }
             else
             {
-                numValue = decimal.Parse(tableValue);
+                numValue = decimal.Parse(tableValue, CultureInfo.InvariantCulture);
             }
 
             return numValue;
