@@ -24,9 +24,10 @@ namespace Tools
 			if (File.Exists(path))
 			{
 				BinaryFormatter formatter = new BinaryFormatter();
-				FileStream file = File.Open(path, FileMode.Open);
-				model = (T)formatter.Deserialize(file);
-				file.Close();
+				using (FileStream file = File.Open(path, FileMode.Open))
+				{
+					model = (T)formatter.Deserialize(file);
+				}
 			}
 		}
 
@@ -41,18 +42,25 @@ namespace Tools
 				{
 					lock (lockObj)
 					{
-						if (File.Exists(path))
+						// The new save is written beside the old one and replaces it only when complete,
+						// so a save that fails or is cut off leaves the old one in place.
+						string tempPath = path + ".tmp";
+						using (FileStream file = File.Create(tempPath))
 						{
-							File.Delete(path);
+							BinaryFormatter formatter = new BinaryFormatter();
+
+							formatter.Serialize(file, model);
+							file.Flush();
 						}
 
-						FileStream file = File.Create(path);
-						BinaryFormatter formatter = new BinaryFormatter();
-
-						formatter.Serialize(file, model);
-						file.Flush();
-						file.Close();
-						file.Dispose();
+						if (File.Exists(path))
+						{
+							File.Replace(tempPath, path, null);
+						}
+						else
+						{
+							File.Move(tempPath, path);
+						}
 					}
 				}
 				catch (Exception e)
