@@ -490,7 +490,7 @@ public class CarItem
     }
     /// <summary>
     /// Destroys the child PlayEffect objects, stores -1 as the saved id, hides every child and
-    /// clears the ownership, grey and drag flags.
+    /// clears the ownership, grey and drag flags and the box data.
     /// </summary>
     public void DestroyGun()
     {
@@ -509,6 +509,7 @@ public class CarItem
         ishaveGuns = false;
         isgrey = false;
         isDarging = false;
+        m_CurCacheCarData = null;
     }
     public void ChangeGrey()
     {
