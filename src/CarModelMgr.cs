@@ -89,6 +89,7 @@ public class CarModelMgr {
 								// VideoNum values of 0 or less as owned.
 								carData.info.VideoNum = -1;
 								carData.state = CarModelLockState.LockState01;
+								isHaveNewCarModel = true;
 								ThirdPartEventTool.UnitCarModelNum(Global.gPlayerData.CarModelDataDic.Count);
 								ThirdPartAppLogEventTool.SendGetItem("获得车模", "获得车模", "观看视频解锁", Global.gPlayerData.CarModelDataDic.Count);
 							}
@@ -101,23 +102,22 @@ public class CarModelMgr {
 								Global.gPlayerData.CarModelDataDic[carData.info.ID] =  new CarModelInfo(carData.info.ID, 1, carData.info.VideoNum);
 							}	
 						}
-						// This also fires for models that were already unlocked, so the event is
-						// raised whenever any video model is owned.
+						// An owned video model becomes the active model when none is set yet.
 						if (carData.info.VideoNum == -1)
 						{
-							isHaveNewCarModel = true;
 							if (Global.gPlayerData.CarModelUseId == 0)
 							{
 								Global.gPlayerData.CarModelUseId = carData.info.ID;
+								isHaveNewCarModel = true;
 							}
 						}
 					}
 				}
-				// The flag is never reset, so once set it raises the event for every remaining
-				// page as well.
+				// Raised once for each page that unlocked a model or set the active model.
 				if (isHaveNewCarModel)
 				{					
 					EventManager.Trigger("UpdateOpenCarModel");
+					isHaveNewCarModel = false;
 				}
 			}
 			ServerMgr.GetInstance().SendServerCarModelData();
@@ -450,8 +450,8 @@ public class CarModelMgr {
 		List<CarModelDesc> list = GetCarModelDescByType(type);
 		for (int i = 0; i < list.Count; i++)
 		{
-			// Returns the first model of this type that the player already owns or whose threshold
-			// has been met.
+			// Returns the first model of this type whose threshold has been met and that the
+			// player doesn't own yet, else the last model of this type that the player owns.
 			if (openCondition < list[i].openValue)
 			{
 				if (!carModelData.ContainsKey(list[i].id))
@@ -460,7 +460,10 @@ public class CarModelMgr {
 				}	
 			}
 			modelInfo = list[i];
-			break;
+			if (!carModelData.ContainsKey(list[i].id))
+			{
+				break;
+			}
 		}
 			
 		return modelInfo;

@@ -251,6 +251,8 @@ public class SoundMgr
         if (source == null)
         {
             source = m_SourceObj.AddComponent<AudioSource>();
+            // Effects and music share one volume.
+            source.volume = m_BGMusic.volume;
             SourceList.Add(source);
         }
         return source;
