@@ -60,8 +60,9 @@ public class UIAppraise : UIPage
     {
         base.Refresh();
 
-        // Each show starts at the question panel with the reward panel hidden, whatever state the
-        // dialog was closed in.
+        // Each show starts at the question panel with the reward panel hidden and nothing claimed,
+        // whatever state the dialog was closed in.
+        isReceive = false;
         rewardDiamondText.text = rewardDiamond+"";
 
         mainCanvas.gameObject.SetActive(true);

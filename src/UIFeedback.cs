@@ -33,19 +33,10 @@ public class UIFeedback : UIPage
         m_YesBtn = RegistBtnAndClick("Content/yesBtn", OnBtnYes);
         ExtendTool.SetText(RegistCompent<Text>("Content/TitleLabel"), "recycleTitle");
         ExtendTool.SetText(RegistCompent<Text>("Content/Desc1"), "recycleDesc1");
-        var num = Global.gPlayerData.iOwnDaiBi;
-        // The coin value is fixed here at Awake from the balance at that moment; e.g. 12 held at a
-        // rate of 500 gives 6000 coins.
-        money = num * Excel_Conf.GetConfigIntValue(Excel_Conf.daibi_recycle);
-        string numStr = ExtendTool.GetFormatCoin(num, 0);
-        string moneyStr = ExtendTool.GetFormatCoin(money, 0);
-        ExtendTool.SetText(RegistCompent<Text>("Content/Desc2"), "recycleDesc2", numStr, moneyStr);
         ExtendTool.SetText(RegistCompent<Text>("Content/Desc3"), "recycleDesc3");
         ExtendTool.SetText(RegistCompent<Text>("Content/Desc4"), "recycleDesc4");
         ExtendTool.SetText(RegistCompent<Text>("Content/Desc5"), "recycleDesc5");
         ExtendTool.SetText(RegistCompent<Text>("Content/yesBtn/Text"), "recycleBtn");
-        RegistCompent<Text>("Content/moneyNum").text = moneyStr;
-        RegistCompent<Text>("Content/daibiNum").text = numStr;
     }
 
     void OnBtnYes(string obj)
@@ -56,7 +47,7 @@ public class UIFeedback : UIPage
         m_YesBtn.interactable = false;
 
         // The balance is zeroed before the coins are added, and the amount added is the one
-        // computed at Awake.
+        // computed when the page was shown.
         Global.gPlayerData.iOwnDaiBi = 0;
         Global.gPlayerData.ChangeMoney(money);
         MoneyEffectMgr.GetInstance().ShowMoneyEffect(GetCurrency().MoneyTrans.position, MoneyType.Money);
@@ -72,6 +63,15 @@ public class UIFeedback : UIPage
     public override void Refresh()
     {
         base.Refresh();
+        var num = Global.gPlayerData.iOwnDaiBi;
+        // The coin value is computed at each show from the balance at that moment; e.g. 12 held at a
+        // rate of 500 gives 6000 coins.
+        money = num * Excel_Conf.GetConfigIntValue(Excel_Conf.daibi_recycle);
+        string numStr = ExtendTool.GetFormatCoin(num, 0);
+        string moneyStr = ExtendTool.GetFormatCoin(money, 0);
+        ExtendTool.SetText(RegistCompent<Text>("Content/Desc2"), "recycleDesc2", numStr, moneyStr);
+        RegistCompent<Text>("Content/moneyNum").text = moneyStr;
+        RegistCompent<Text>("Content/daibiNum").text = numStr;
     }
     
     public override void Active()
