@@ -82,10 +82,15 @@ public class TaskListView : MonoBehaviour
     }
 
     /// <summary>
-    /// 2 = finished but unclaimed, 1 = in progress, 0 = claimed.
+    /// 2 = finished but unclaimed, 1 = in progress, 0 = claimed. A task without progress info
+    /// (newly unlocked) is in progress, as its row shows it.
     /// </summary>
     private int getState(TaskProgressInfo x)
     {
+        if (x == null)
+        {
+            return 1;
+        }
         if(x.currentNum >= x.targetNum)
         {
             if(x.receiveNum >= x.targetNum)
@@ -106,14 +111,14 @@ public class TaskListView : MonoBehaviour
     // 排序
     private void sort()
     {
-        // Higher state first, so claimable tasks lead, then in-progress, then claimed; ties and
-        // tasks without progress info go by ascending ID.
+        // Higher state first, so claimable tasks lead, then in-progress (with tasks without
+        // progress info), then claimed; ties go by ascending ID.
         datas.Sort((a, b) =>
         {
-            if (Global.gPlayerData.TaskInfoDic.ContainsKey(a.ID) && Global.gPlayerData.TaskInfoDic.ContainsKey(b.ID))
+            if (Global.gPlayerData.TaskInfoDic.ContainsKey(a.ID) || Global.gPlayerData.TaskInfoDic.ContainsKey(b.ID))
             {
-                TaskProgressInfo tmpA = Global.gPlayerData.TaskInfoDic[a.ID];
-                TaskProgressInfo tmpB = Global.gPlayerData.TaskInfoDic[b.ID];
+                TaskProgressInfo tmpA = Global.gPlayerData.TaskInfoDic.ContainsKey(a.ID) ? Global.gPlayerData.TaskInfoDic[a.ID] : null;
+                TaskProgressInfo tmpB = Global.gPlayerData.TaskInfoDic.ContainsKey(b.ID) ? Global.gPlayerData.TaskInfoDic[b.ID] : null;
                 int stateA = getState(tmpA);
                 int stateB = getState(tmpB);
                 if (stateA < stateB)
