@@ -256,7 +256,7 @@ public class UIbroadside : UIPage
     {
         RefreshLoginRedPoint();
         RefreshTaskRedPoint();
-        RefreshTotalRedPoint();
+        RefreshRecycleBtnShow();
     }
 
     void RefreshLoginRedPoint()

@@ -17,10 +17,14 @@ public class Step10SideTests
         using (var server = new ExampleRun.Server())
         {
             string open = "click UIbroadside/Content/ShowBtn\nwait 0.5\n";
+            // A new player holding some tokens, so that the sidebar offers Recycle.
+            string dir = ExampleRun.NewDataDir();
+            using (var file = System.IO.File.Create(System.IO.Path.Combine(dir, "PlayerData.data")))
+                new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(file, new PlayerData { iOwnDaiBi = 50 });
             string output = ExampleRun.Run("wait 6\ntype LoginBtn/loginRedPoint x\ntype TaskBtn/taskRedPoint x\n" + open + "screen\n" +
                 DebugSetup + open + "click group_v/SettingsBtn\n" + open + "click group_v/LoginBtn\n" + open + "click group_v/TaskBtn\n" +
                 open + "click group_v/TimeBtn\n" + open + "click group_v/recycleBtn\nwait 1\nscreen",
-                webBase: server.Base, extraArg: "--debug");
+                dir, server.Base, "--debug");
             string[] s = ExampleRun.Screens(output);
             Assert.DoesNotContain("no active object at LoginBtn/loginRedPoint", s[0]); // not signed in today
             Assert.Contains("no active object at TaskBtn/taskRedPoint", s[0]);         // nothing to claim
