@@ -40,8 +40,8 @@ public class RankListView : MonoBehaviour
                     RankItem list = go.AddComponent<RankItem>();
                     list.init(users[i], datas[i]);
                     }
-                    PageMgr.ClosePage<UIMask>();
                 }
+                PageMgr.ClosePage<UIMask>();
             });
         
         });
