@@ -174,6 +174,8 @@ public class TaskItem : ItemCell
         else
         {//需要解锁
             button.interactable = false;
+            m_GetText.gameObject.SetActive(false);
+            button.gameObject.SetActive(true);
             priceText.SetText("unLock");
         }
     }

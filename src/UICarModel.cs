@@ -290,15 +290,14 @@ public class UICarModel : UIPage
     {
         CarModelDesc carModelDesc = Game.TableMgr.GetInstance().GetCarModelDesc(m_CurChooseModelId);
         //更新属性描述
+        // Hides every pooled line first, then re-enables one per attribute, so lines left over
+        // from a model with more attributes, or with any when this one has none, stay hidden.
+        for (int i = 0; i < m_AttDescTxtList.Count; i++)
+        {
+            m_AttDescTxtList[i].gameObject.SetActive(false);
+        }
         if (carModelDesc.attDesc != null && carModelDesc.attDesc.Length > 0)
         {
-            // Hides every pooled line first, then re-enables one per attribute, so lines left over
-            // from a model with more attributes stay hidden.
-            for (int i = 0; i < m_AttDescTxtList.Count; i++)
-            {
-                m_AttDescTxtList[i].gameObject.SetActive(false);
-            }
-
             for (int i = 0; i < carModelDesc.attDesc.Length; i++)
             {
                 // Grows the pool when there are more attributes than lines. For example, with one
