@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -376,9 +377,9 @@ public class SceneObjCoin : MonoBehaviour
         // an earlier parse.
         if (strs != null &&
             strs.Length >= 3 &&
-            float.TryParse(strs[0], out AddSpeed) &&
-            float.TryParse(strs[1], out AddTime) &&
-            float.TryParse(strs[2], out KeepTime))
+            float.TryParse(strs[0], NumberStyles.Float, CultureInfo.InvariantCulture, out AddSpeed) &&
+            float.TryParse(strs[1], NumberStyles.Float, CultureInfo.InvariantCulture, out AddTime) &&
+            float.TryParse(strs[2], NumberStyles.Float, CultureInfo.InvariantCulture, out KeepTime))
         {
         }
     }
