@@ -3,8 +3,8 @@
  * doubled after a rewarded ad. Awake collects the reward slots, then InitUI fills them from the
  * level table; Refresh runs InitUI again whenever the page is shown. The close button and the
  * background grant coins and diamonds once. The video button grants them doubled, but only when
- * the ad callback reports success. Both paths first disable the two buttons, and Active enables
- * them again.
+ * the ad callback reports success. Both paths first disable the two buttons and the background,
+ * and Active enables them again.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -23,6 +23,7 @@ public class UILevelUp : UIPage
 {
     private Button _btnClose;
     private Button _btnVideo;
+    private Button _btnBg;
     private Text _LvText;
 
     private Transform _RewardGroup;
@@ -132,7 +133,7 @@ public class UILevelUp : UIPage
             }
         }
         // A background tap does the same as the close button and grants the base rewards.
-        RegistBtnAndClick("bg", onBtnClose);
+        _btnBg = RegistBtnAndClick("bg", onBtnClose);
     }
     void onBtnVideo(string obj)
     {
@@ -232,6 +233,7 @@ public class UILevelUp : UIPage
     {
         _btnClose.interactable = isInter;
         _btnVideo.interactable = isInter;
+        _btnBg.interactable = isInter;
     }
 
     /// <summary>

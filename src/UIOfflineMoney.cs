@@ -55,6 +55,8 @@ public class UIOfflineMoney : UIPage
     // video
     private void OnVideoClick(string obj)
     {
+        // No other claim or second ad while this ad is pending; a failed ad enables them again.
+        m_CloseBtn.interactable = m_DiamondBtn.interactable = m_VideoBtn.interactable = false;
         ThirdPartAppLogEventTool.SendAdRequest("激励视频", "离线奖励翻倍", "离线奖励界面", 0);
         ThirdPartMgr.GetInstance().ShowRewardedAd(RewardResut, StartLoadCallBack);
     }
@@ -80,6 +82,7 @@ public class UIOfflineMoney : UIPage
         }
         else
         {
+            m_CloseBtn.interactable = m_DiamondBtn.interactable = m_VideoBtn.interactable = true;
             Debugger.Log("观看免费领取加速视频失败");
         }
     }
@@ -137,6 +140,7 @@ public class UIOfflineMoney : UIPage
     public override void Active()
     {
         base.Active();
+        m_CloseBtn.interactable = m_DiamondBtn.interactable = m_VideoBtn.interactable = true;
         // m_data must hold a decimal; the unboxing cast throws for any other boxed type.
         money = (decimal)m_data;
         float addBuff = CarModelMgr.GetInstance().GetCarModelAddBuffByType(CarModelAttributeType.Type01);
