@@ -66,7 +66,7 @@ public class UIExchange : UIPage
             CurDaiBi = 1;
         }
         //最大值
-        if (CurDaiBi >= GetMaxDaiBi())
+        if (CurDaiBi >= GetMaxDaiBi() && GetMaxDaiBi() >= 1)
         {
             CurDaiBi = GetMaxDaiBi();
         }

@@ -5,8 +5,7 @@ using Tools;
 
 
 /// <summary>
-/// Free-coin offer paid per ad; the payout shrinks the more often it is taken on the same day of
-/// the month.
+/// Free-coin offer paid per ad; the payout shrinks the more often it is taken on the same day.
 /// </summary>
 public class UIFreeMoney : UIPage
 {
@@ -63,8 +62,8 @@ public class UIFreeMoney : UIPage
     private void GetReward()
     {
         Global.gPlayerData.FreeGetCoinNum++;
-        // Only the day of the month is kept, so the daily reset compares days and not full dates.
-        Global.gPlayerData.FreeGetCoinTime = DateTime.Now.Day;
+        // The date is kept as yyyyMMdd, so the daily reset compares full dates.
+        Global.gPlayerData.FreeGetCoinTime = int.Parse(DateTime.Now.ToString("yyyyMMdd"));
         Global.gPlayerData.ChangeMoney(money);
     }
 
@@ -80,7 +79,7 @@ public class UIFreeMoney : UIPage
     {
         // A new day resets the claim count before the amount is worked out.
         int coinTime = Global.gPlayerData.FreeGetCoinTime;
-        int nowTime = DateTime.Now.Day;
+        int nowTime = int.Parse(DateTime.Now.ToString("yyyyMMdd"));
         if (nowTime != coinTime)
         {
             Global.gPlayerData.FreeGetCoinNum = 0;

@@ -15,6 +15,7 @@ public class UIUnLockCarReward : UIPage
     private Button m_VideoButton;
     private Button m_CloseBtn;
     private int diamond;
+    private int shareDiamond;
     public UIUnLockCarReward() : base(UIType.PopUp, UIMode.DoNothing, UICollider.None)
     {
         uiPath = "UIPrefab/UIUnLockCarReward";
@@ -55,7 +56,7 @@ public class UIUnLockCarReward : UIPage
     {
         if (isSuccess)
         {
-            Global.gPlayerData.ChangeDiamond(diamond);
+            Global.gPlayerData.ChangeDiamond(shareDiamond);
 
 
             #region 打点
@@ -63,7 +64,7 @@ public class UIUnLockCarReward : UIPage
             if (StorageTool.GetLocalAreaType() == LocalAreaType.China)
             {
                 ThirdPartEventTool.UnitEvent(ThirdPartEventType.unlock_new_car_award_csj);
-                ThirdPartAppLogEventTool.SendGetCoins("钻石", "解锁新车视频奖励", diamond, Global.gPlayerData.iOwnDiamond);
+                ThirdPartAppLogEventTool.SendGetCoins("钻石", "解锁新车视频奖励", shareDiamond, Global.gPlayerData.iOwnDiamond);
             } 
             #endregion
             PageMgr.ClosePage<UIUnLockCarReward>();
@@ -92,9 +93,10 @@ public class UIUnLockCarReward : UIPage
         var carDesc = TableMgr.GetInstance().GetCarDesc(carParkingId);
         m_GetButton.gameObject.SetActive(carDesc.diamond>0);
         m_VideoButton.gameObject.SetActive(carDesc.share_diamond > 0 && LoadingMgr.Inst.IsShowVideoBtn);
-        // A direct diamond amount takes priority. The ad amount is used only when diamond is 0.
+        // The direct amount is shown when there is one, else the ad amount; the ad pays share_diamond.
         // For example, diamond 0 with share_diamond 20 gives the ad button alone with x 20.
         diamond =carDesc.diamond>0? carDesc.diamond: carDesc.share_diamond;
+        shareDiamond = carDesc.share_diamond;
         m_DiamondTxt.text = "x " + diamond.ToString();
         // Closing without a reward is possible only when an ad reward exists, so a
         // direct-claim-only page must be left by claiming.
