@@ -228,7 +228,7 @@ public class UIDebugContent : UIPage
     {
         // Matches an empty string, digits only, or a number with a nonzero digit followed by one
         // unit: "1.5k" and "20aa" pass, "0k" and "k" fail.
-        string d = @"^(((([0-9]+\.[0-9]*[1-9][0-9]*)|([0-9]*[1-9][0-9]*\.[0-9]+)|([0-9]*[1-9][0-9]*))+(k|m|b|t|aa|ab|ac|ad|ae))|([0-9]*))$";
+        string d = @"^(((([0-9]+\.[0-9]*[1-9][0-9]*)|([0-9]*[1-9][0-9]*\.[0-9]+)|([0-9]*[1-9][0-9]*))(k|m|b|t|aa|ab|ac|ad|ae))|([0-9]*))$";
         Regex reg = new Regex(d);
         if (reg.IsMatch(txt))
         {

@@ -92,9 +92,9 @@ public class UIFreeBonus : UIPage
         {
             totalcurr += list[i].weigth;
 
-            // Since the test is less-or-equal, the first row also wins a roll equal to its own
-            // weight; e.g. weights 3 and 7 give the first row rolls 0 to 3.
-            if (seed <= totalcurr)
+            // Each row wins the rolls below its running sum; e.g. weights 3 and 7 give the first
+            // row rolls 0 to 2.
+            if (seed < totalcurr)
             {
                 //进入到概率区
                 return list[i].id;

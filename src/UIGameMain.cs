@@ -706,7 +706,7 @@ public class UIGameMain : UIPage
         }
         if (Light_L != null)
         {
-            Light_R_Eff = PlayEffect.PlayGameEffect("car_light_start", new Vector3(0, 0, 0), Vector3.forward, Light_L.gameObject, startShowTotalTime);
+            Light_L_Eff = PlayEffect.PlayGameEffect("car_light_start", new Vector3(0, 0, 0), Vector3.forward, Light_L.gameObject, startShowTotalTime);
         }
     }
     private void LoopLight()

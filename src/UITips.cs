@@ -41,7 +41,7 @@ public class UITips : UIPage
         // Killing the previous tween lets a new tip restart the slide cleanly instead of two
         // tweens fighting over the position.
         if (m_FinishTween != null)
-            DOTween.Kill(m_FinishTween.id);
+            m_FinishTween.Kill();
         m_FinishTween = DOTween.To(
             () => tweenValue,
             (x) => tweenValue = x,
