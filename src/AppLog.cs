@@ -91,7 +91,7 @@ public class AppLog : MonoBehaviour
     {
         if( m_JClass != null )
         {
-            m_JClass.Call("OnAppLogPause");
+            m_JClass.Call("OnAppLogResume");
         }
     }
 

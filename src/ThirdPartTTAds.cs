@@ -143,7 +143,7 @@ public class ThirdPartTTAds : MonoBehaviour
             return;
         }
         m_OnRewardAdback = onRewardAdBack;
-        if (m_RewardType == TTAdsLoadType.UnLoad)
+        if (m_RewardType != TTAdsLoadType.Loaded)
         {
             LoadRewardVideoAndroid();
         }
@@ -170,9 +170,8 @@ public class ThirdPartTTAds : MonoBehaviour
             return;
         }
         m_OnInterstitialAdClose = onAdClose;
-        if (m_FullScreenType == TTAdsLoadType.UnLoad)
+        if (m_FullScreenType != TTAdsLoadType.Loaded)
         {
-            m_FullScreenType = TTAdsLoadType.StartLoad;
             LoadFullScreenVideoAndroid();
         }
         else
@@ -321,9 +320,9 @@ public class ThirdPartTTAds : MonoBehaviour
 
 
         Debugger.Log("onRewardVideoClose");
-        LoadRewardVideoAndroid();//预加载
         DoRewardAdBack(m_bCanReward);
         m_bCanReward = false;
+        LoadRewardVideoAndroid();//预加载
     }
     //激励视频广告播放完毕后回调
     public void onRewardVideoComplete(string ID)
@@ -344,7 +343,7 @@ public class ThirdPartTTAds : MonoBehaviour
     {
 
         Debugger.Log("onRewardVideoVerify");
-        m_bCanReward = true;
+        m_bCanReward = b;
     }
     //插屏视频广告开始加载
     public void onFullScreenVideoStartLoad(string ID)
@@ -386,8 +385,8 @@ public class ThirdPartTTAds : MonoBehaviour
     public void onFullScreenVideoClose(string ID)
     {
         Debugger.Log("onFullScreenVideoClose");
-        LoadFullScreenVideoAndroid();//预加载
         DoIntersititialAdBack(true);
+        LoadFullScreenVideoAndroid();//预加载
     }
     //插屏视频广告播放完毕后回调
     public void onFullScreenVideoComplete(string ID)

@@ -19,6 +19,7 @@ namespace AndroidPlugins
         public void AppLogInit(int aid, string appName, string channel) { Record("AppLogInit", aid, appName, channel); }
         public void OnAppLogEvent(string eventName, string paramsJson) { Record("OnAppLogEvent", eventName, paramsJson); }
         public void OnAppLogPause() { Record("OnAppLogPause"); }
+        public void OnAppLogResume() { Record("OnAppLogResume"); }
         public void setAppLogRegister(string method, bool isSuccess) { Record("setAppLogRegister", method, isSuccess); }
         public void setAppLogPurchase(string contentType, string contentName, string contentId, int contentNum, string paymentChannel, string currency, bool isSuccess, int currencyAmount)
         {
