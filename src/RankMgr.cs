@@ -166,7 +166,7 @@ public class RankMgr
                         {
                             RankScoreData tepData = new RankScoreData();
                             tepData.name = rank["name"].ToString();
-                            tepData.score = (double)rank["score"];
+                            tepData.score = Convert.ToDouble(rank["score"].ToJson(), System.Globalization.CultureInfo.InvariantCulture);
                             tepData.sort = (int)rank["sort"];
                             sdata.result.ranks.Add(tepData);
                         }
@@ -178,17 +178,17 @@ public class RankMgr
                 else
                 {
                     RankServerData sdata = new RankServerData();
-                    string sss = jsonData["result"]["ranks"].ToJson();
                     sdata.result = new RankResultData();
                     sdata.result.ranks = new List<RankScoreData>();
                     if (((IDictionary)jsonData["result"]).Contains("ranks"))
                     {
+                        string sss = jsonData["result"]["ranks"].ToJson();
                         JsonData ranks = jsonData["result"]["ranks"];
                         foreach (JsonData rank in ranks)
                         {
                             RankScoreData tepData = new RankScoreData();
                             tepData.name = rank["name"].ToString();
-                            tepData.score = (double)rank["score"];
+                            tepData.score = Convert.ToDouble(rank["score"].ToJson(), System.Globalization.CultureInfo.InvariantCulture);
                             tepData.sort = (int)rank["sort"];
                             sdata.result.ranks.Add(tepData);
                         }

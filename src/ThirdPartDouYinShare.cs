@@ -168,10 +168,10 @@ public class ThirdPartDouYinShare : MonoBehaviour
 
 
 
-    void Start()
+    void Awake()
     {
-        // m_Java is created here, so share and record calls made before Start has run find it
-        // null.
+        // m_Java is created here, when the component is added, so share and record calls made
+        // right after GetInstance find it.
         InitAndroid();
     }
 
@@ -220,6 +220,7 @@ public class ThirdPartDouYinShare : MonoBehaviour
     void RecordFail(string result)
     {
         Debug.Log("RecordFail:" + result);
+        m_RecordState = RecordState.Invail;
         string[] strList = result.Split(SplitSignal);
         if (strList != null)
         {
@@ -283,8 +284,8 @@ public class ThirdPartDouYinShare : MonoBehaviour
 
         if (!string.IsNullOrEmpty(functionName))
         {
-            // State changes before the Java call, so a Java-side failure still leaves the new
-            // state set.
+            // State changes before the Java call; a failure the Java side reports back through
+            // RecordFail sets it to Invail.
             m_RecordState = eChangeState;
             m_Java.Call(functionName);
         }

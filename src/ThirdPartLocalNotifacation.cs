@@ -138,7 +138,14 @@ public class ThirdPartLocalNotifacation : MonoBehaviour
         }
         DateTime time2200 = new DateTime(dt.Year, dt.Month, dt.Day, 22, 0, 0);
         DateTime time0900 = new DateTime(dt.Year, dt.Month, dt.Day, 8, 59, 59);
-        time0900 = time0900.AddDays(1);
+        if (dt > time0900)
+        {
+            time0900 = time0900.AddDays(1);
+        }
+        else
+        {
+            time2200 = time2200.AddDays(-1);
+        }
         if (dt >= time2200 && dt <= time0900)
         {
             return time0900;
