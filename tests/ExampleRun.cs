@@ -75,22 +75,30 @@ public static class ExampleRun
 }
 
 // The example run in this process, in an application domain of its own (the game's statics stay apart from the
-// other tests'), so that a test can look at where the script leaves the objects of the scene.
-public sealed class ExampleInProcess : MarshalByRefObject
+// other tests'), so that a test can look at where the script leaves the objects of the scene. A test's subclass adds
+// the calls that it makes in that domain after the script.
+public class ExampleInProcess : MarshalByRefObject
 {
     public static ExampleInProcess Create()
     {
-        var domain = AppDomain.CreateDomain("example", null, AppDomain.CurrentDomain.SetupInformation);
-        return (ExampleInProcess)domain.CreateInstanceAndUnwrap(typeof(ExampleInProcess).Assembly.FullName, typeof(ExampleInProcess).FullName);
+        return Create<ExampleInProcess>();
     }
 
-    public string Run(string script)
+    public static T Create<T>() where T : ExampleInProcess
+    {
+        var domain = AppDomain.CreateDomain("example", null, AppDomain.CurrentDomain.SetupInformation);
+        return (T)domain.CreateInstanceAndUnwrap(typeof(T).Assembly.FullName, typeof(T).FullName);
+    }
+
+    // What the game has printed so far.
+    protected readonly StringWriter output = new StringWriter();
+
+    public string Run(string script, string extraArg = null)
     {
         Environment.SetEnvironmentVariable("GAME_WEB_BASE", "http://127.0.0.1:9");
-        var output = new StringWriter();
         Console.SetIn(new StringReader(script + "\nquit\n"));
         Console.SetOut(output);
-        Program.Main(new[] { ExampleRun.NewDataDir() });
+        Program.Main(extraArg == null ? new[] { ExampleRun.NewDataDir() } : new[] { ExampleRun.NewDataDir(), extraArg });
         return output.ToString();
     }
 

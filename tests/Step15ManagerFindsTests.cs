@@ -11,25 +11,14 @@ public class Step15ManagerFindsTests
     const string SkipGuide = "wait 6\nclick UIDebug/btnSpeed (1)\nwait 1\nclick btns/guideBtn\nwait 1\n";
 
     // The example run in an application domain of its own (--debug, to skip the guide), in a culture of choice.
-    public sealed class InGame : MarshalByRefObject
+    public sealed class InGame : ExampleInProcess
     {
-        public static InGame Create()
+        public string RunInCulture(string script, string culture)
         {
-            var domain = AppDomain.CreateDomain("step15", null, AppDomain.CurrentDomain.SetupInformation);
-            return (InGame)domain.CreateInstanceAndUnwrap(typeof(InGame).Assembly.FullName, typeof(InGame).FullName);
-        }
-
-        public string Run(string script, string culture)
-        {
-            Environment.SetEnvironmentVariable("GAME_WEB_BASE", "http://127.0.0.1:9");
-            var output = new StringWriter();
-            Console.SetIn(new StringReader(script + "\nquit\n"));
-            Console.SetOut(output);
             var old = Thread.CurrentThread.CurrentCulture;
             Thread.CurrentThread.CurrentCulture = new CultureInfo(culture);
-            try { Program.Main(new[] { ExampleRun.NewDataDir(), "--debug" }); }
+            try { return Run(script, "--debug"); }
             finally { Thread.CurrentThread.CurrentCulture = old; }
-            return output.ToString();
         }
 
         // A free big box runs out in empty slot SLOT, an ordinary car comes there, and the box countdown is cut:
@@ -51,15 +40,15 @@ public class Step15ManagerFindsTests
     public void OnACommaDecimalDeviceTheTablesDotDecimalsReadTheSame()
     {
         // car.txt's add_gold of car 1 is 1.07: one car bought raises the next price from 100 to 107.
-        string output = InGame.Create().Run(SkipGuide + "click btnOneKeyBuy\nwait 0.1\nscreen", "de-DE");
+        string output = ExampleInProcess.Create<InGame>().RunInCulture(SkipGuide + "click btnOneKeyBuy\nwait 0.1\nscreen", "de-DE");
         Assert.Contains("btnOneKeyBuy/content/text_price = 107\n", output);
     }
 
     [Fact]
     public void AnOrdinaryCarInTheSlotOfAnExpiredFreeBigBoxStays()
     {
-        var game = InGame.Create();
-        game.Run(SkipGuide, "en-US");
+        var game = ExampleInProcess.Create<InGame>();
+        game.RunInCulture(SkipGuide, "en-US");
         Assert.Equal(1, game.CarAfterAnExpiredFreeBox(5));
     }
 

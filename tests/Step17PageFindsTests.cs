@@ -11,22 +11,13 @@ using Xunit;
 public class Step17PageFindsTests
 {
     // The example started in an application domain of its own; the methods below then act in that domain.
-    public sealed class InGame : MarshalByRefObject
+    public sealed class InGame : ExampleInProcess
     {
         public static InGame Start(string script)
         {
-            var domain = AppDomain.CreateDomain("step17", null, AppDomain.CurrentDomain.SetupInformation);
-            var game = (InGame)domain.CreateInstanceAndUnwrap(typeof(InGame).Assembly.FullName, typeof(InGame).FullName);
+            var game = Create<InGame>();
             game.Run(script);
             return game;
-        }
-
-        void Run(string script)
-        {
-            Environment.SetEnvironmentVariable("GAME_WEB_BASE", "http://127.0.0.1:9");
-            Console.SetIn(new StringReader(script + "\nquit\n"));
-            Console.SetOut(new StringWriter());
-            Program.Main(new[] { ExampleRun.NewDataDir() });
         }
 
         static void Click(string path)

@@ -10,24 +10,13 @@ public class Step18ServiceFindsTests
 {
     // The example in an application domain of its own (as ExampleInProcess), started with "wait 6"; a test then calls
     // the game's services there and runs frames.
-    public sealed class Game : MarshalByRefObject
+    public sealed class Game : ExampleInProcess
     {
-        readonly StringWriter output = new StringWriter();
-
         public static Game Create(bool start = true)
         {
-            var domain = AppDomain.CreateDomain("step18", null, AppDomain.CurrentDomain.SetupInformation);
-            var game = (Game)domain.CreateInstanceAndUnwrap(typeof(Game).Assembly.FullName, typeof(Game).FullName);
-            if (start) game.Start();
+            var game = Create<Game>();
+            if (start) game.Run("wait 6");
             return game;
-        }
-
-        void Start()
-        {
-            Environment.SetEnvironmentVariable("GAME_WEB_BASE", "http://127.0.0.1:9");
-            Console.SetIn(new StringReader("wait 6\nquit\n"));
-            Console.SetOut(output);
-            Program.Main(new[] { ExampleRun.NewDataDir() });
         }
 
         public string Output { get { return output.ToString(); } }
