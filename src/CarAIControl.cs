@@ -434,12 +434,14 @@ public class CarAIControl : CarControl {
     }
 
     /// <summary>
-    /// Returns a unit vector at right angles to _dir in the xz plane. When z is 0 it returns -z.
-    /// For example, _dir (1,0,1) gives (-1,0,1) normalised.
+    /// Returns a unit vector at right angles to _dir in the xz plane. When z is 0 it returns -z, and
+    /// when x is 0 it returns +x. For example, _dir (1,0,1) gives (-1,0,1) normalised.
     /// </summary>
     private Vector3 GetVerticalDir(Vector3 _dir) {
         if (_dir.z == 0.0f) {
             return new Vector3(0.0f, 0.0f, -1.0f);
+        } else if (_dir.x == 0.0f) {
+            return new Vector3(1.0f, 0.0f, 0.0f);
         } else {
             return new Vector3(-_dir.z / (_dir.x), 0.0f, 1.0f).normalized;
         }

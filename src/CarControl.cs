@@ -556,10 +556,11 @@ public class CarControl : MonoBehaviour
     {
         EnableDriftEffects(false);
         var from = m_Trans.forward;
-        // The finish collider's forward is negated to give the direction the car drives out along.
+        // The finish collider's forward is negated to give the direction the car drives out along
+        // and faces.
         var tmpContactP = -m_ContactPoint;
         tmpContactP.y = 0;
-        StartTurnFwd(from, -tmpContactP);
+        StartTurnFwd(from, tmpContactP);
         // A slow car is raised to full speed, and a boosted car is capped to it. Either way it
         // enters Finish at exactly MoveSpeed, then decelerates.
         if (CurMoveSpeed <= MoveSpeed * 0.5f)
@@ -732,15 +733,14 @@ public class CarControl : MonoBehaviour
                         degTilt = TurnTiltAngle;
                         break;
                     case CarState.DriftRight:
-                        degTilt = TurnTiltAngle;
+                        degTilt = -TurnTiltAngle;
                         break;
                     default:
-                        degTilt = 0f;
+                        // Outside a drift the car's current z roll is kept. CorrectRotation limits
+                        // roll to ±fMaxRotationZ only in Move and Fly.
+                        degTilt = m_Trans.eulerAngles.z;
                         break;
                 }
-                // The lean is added to the car's current z roll at every write. CorrectRotation
-                // limits roll to ±fMaxRotationZ only in Move and Fly.
-                degTilt += m_Trans.eulerAngles.z;
             }
             else
             {
