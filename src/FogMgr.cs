@@ -84,8 +84,20 @@ public class FogMgr
         }
         else
         {
-            // Without a tween the target values apply at once and any running tweens are left
-            // alone.
+            // Without a tween the target values apply at once and any running tweens are killed,
+            // so they cannot write over them.
+            if (fogColorDoTween != null)
+            {
+                fogColorDoTween.Kill();
+            }
+            if (fogStartDoTween != null)
+            {
+                fogStartDoTween.Kill();
+            }
+            if (fogEndDoTween != null)
+            {
+                fogEndDoTween.Kill();
+            }
             RenderSettings.fogColor = tarColor;
             RenderSettings.fogStartDistance = fStartParam;
             RenderSettings.fogEndDistance = fEndParam;

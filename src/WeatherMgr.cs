@@ -115,8 +115,13 @@ public class WeatherMgr
 				continue;
 			}
 
-			// Unlike the camera loop, every descendant is matched by name, and m_CurLight keeps
-			// the last light found, even from an earlier weather if none matches now.
+			// As in the camera loop, only direct children of the light root are weather variants.
+			// m_CurLight keeps the last light found, even from an earlier weather if none matches now.
+			if (item.parent != m_LightObj.transform)
+			{
+				continue;
+			}
+
 			if (item.name == Desc.LightPrefab)
 			{
 				item.gameObject.SetActive(true);
@@ -132,6 +137,10 @@ public class WeatherMgr
         {
             if (!isTween)
             {
+                if (lightDoTween != null)
+                {
+                    lightDoTween.Kill(false);
+                }
                 Lightintensity = Desc.intensity;
                 onLightChanged();
                 onLightChangeFinish();
@@ -185,14 +194,14 @@ public class WeatherMgr
 
 	void PlayLightTween(float finalParam)
 	{
+		if (lightDoTween!=null) {
+			lightDoTween.Kill(false);
+		}
 		Lightintensity = m_CurLight.intensity;
 		// A change of 0.05 or less is skipped, so the car lights keep their earlier state in that
 		// case.
 		if (Mathf.Abs(Lightintensity - finalParam) <= 0.05f) {
 			return;
-		}
-		if (lightDoTween!=null) {
-			lightDoTween.Kill(false);
 		}
 		// The tween runs for 3 seconds. The car light check runs only at the end; for example, a
 		// change from 1.4 to 0.3 turns the car lights on after the tween finishes.
