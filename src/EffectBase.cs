@@ -20,9 +20,8 @@ public class EffectBase
     public EffectBase(GameObject go)
     {
         obj = go;
-        // Passing false skips inactive children, so systems under children that are inactive now
-        // are never controlled.
-        AllParInChildren = go.GetComponentsInChildren<ParticleSystem>(false);
+        // Passing true finds the systems of an effect that is inactive now, which Active switches on.
+        AllParInChildren = go.GetComponentsInChildren<ParticleSystem>(true);
         MaxN = AllParInChildren.Length;
 
     }

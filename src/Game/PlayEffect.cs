@@ -32,11 +32,11 @@ namespace Game
                 //初始化位置，方向, 尺寸
                 obj.transform.localScale = Vector3.one;
                 obj.transform.localPosition = vPos;
+                obj.transform.localRotation = Quaternion.identity;
                 if (vDir != Vector3.zero)
                 {
-                    obj.transform.forward = vDir;
+                    obj.transform.localRotation = Quaternion.LookRotation(vDir);
                 }
-                obj.transform.localRotation = Quaternion.identity;
 
                 PlayEffect script_version = obj.AddMissingComponent<PlayEffect>();
                 script_version.m_CallBack = action;
