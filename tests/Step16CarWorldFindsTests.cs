@@ -15,10 +15,10 @@ public class Step16CarWorldFindsTests
     public void ADriftLeansTheCarByItsTiltAngleAndTheCarFacesTheWayItDrivesOutOfTheFinish()
     {
         // Car 1 leans 10° in a drift (car table turnTiltAngle), however long its yaw tween runs.
-        float[] drifting = World.Create().RunAndReadEuler(ToRace + "press\nwait 0.4", Car);
+        float[] drifting = ExampleInProcess.Create<World>().RunAndReadEuler(ToRace + "press\nwait 0.4", Car);
         Assert.True(Math.Abs(Signed(drifting[2])) <= 10.01f, "roll " + drifting[2]);
         // The finish sends the car on along -z (the finish collider faces +z); it turns to face -z (yaw 180).
-        float[] finished = World.Create().RunAndReadEuler(ToRace + "collide " + Car + " 10\nwait 1", Car);
+        float[] finished = ExampleInProcess.Create<World>().RunAndReadEuler(ToRace + "collide " + Car + " 10\nwait 1", Car);
         Assert.True(Math.Abs(Math.Abs(Signed(finished[1])) - 180f) < 1f, "yaw " + finished[1]);
     }
 
@@ -35,7 +35,7 @@ public class Step16CarWorldFindsTests
     public void AnInstantWeatherChangeOutlastsAnEarlierTweenAndKeepsItsLightOn()
     {
         // Dusk (light 0.5, fog 30-160) is tweened in; a second later the fog weather (0.8, fog 20-120) is set at once.
-        float[] r = World.Create().WeatherAfterTweenThenInstant();
+        float[] r = ExampleInProcess.Create<World>().WeatherAfterTweenThenInstant();
         Assert.Equal(1f, r[0]); // the chosen light prefab's light child stays on
         Assert.Equal(0.8f, r[1], 3);
         Assert.Equal(20f, r[2], 3);
@@ -45,24 +45,18 @@ public class Step16CarWorldFindsTests
     [Fact]
     public void AnEffectFacesItsDirectionAndAnEffectMadeInactiveControlsItsParticles()
     {
-        float[] r = World.Create().Effects();
+        float[] r = ExampleInProcess.Create<World>().Effects();
         Assert.True(Math.Abs(r[0] - 1f) < 1e-4f, "effect forward x " + r[0]);
         Assert.Equal(1f, r[1]); // Active on the active effect plays its particles
         Assert.Equal(0f, r[2]); // Disable stops them
     }
 
     // The game in an application domain of its own, so its singletons start afresh.
-    public sealed class World : MarshalByRefObject
+    public sealed class World : ExampleInProcess
     {
-        public static World Create()
-        {
-            var domain = AppDomain.CreateDomain("step16", null, AppDomain.CurrentDomain.SetupInformation);
-            return (World)domain.CreateInstanceAndUnwrap(typeof(World).Assembly.FullName, typeof(World).FullName);
-        }
-
         public float[] RunAndReadEuler(string script, string path)
         {
-            new ExampleInProcess().Run(script);
+            Run(script);
             var e = GameObject.Find(path).transform.eulerAngles;
             return new[] { e.x, e.y, e.z };
         }
