@@ -79,14 +79,15 @@ public class RaceMgr : MonoBehaviour
 
 
     /// <summary>
-    /// Stop pays income and closes the fight page, then the mode restarts from the given group. The
-    /// start tick and the drift flag keep their values from the last DoStart.
+    /// Stop pays income and closes the fight page, then the mode restarts from the given group and
+    /// the start tick is recorded again. The drift flag keeps its value from the last DoStart.
     /// </summary>
     public void Restart(int startGoupIndex)
     {
         Stop();
         curRaceMode.Restart(startGoupIndex);
         IsPlaying = true;
+        m_StartPlayTime = System.DateTime.Now.Ticks;
 
     }
     public void StartContinue()
@@ -100,7 +101,7 @@ public class RaceMgr : MonoBehaviour
         IsPlaying = false;
         WeatherMgr.GetInstance().ResetWeather();
         FogMgr.GetInstance().CloseFog();
-        // Income is credited for the time from the tick recorded in DoStart until now.
+        // Income is credited for the time from the tick recorded in DoStart or Restart until now.
         PowerUpMgr.FightTimeAddEarnings(m_StartPlayTime, System.DateTime.Now.Ticks);
         SceneObjMgr.GetInstance().Finish();
         PageMgr.ClosePage<UIFight>();
