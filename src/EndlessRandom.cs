@@ -172,7 +172,12 @@ public partial class EndlessRandom
                 }
                 return true;
             });
-            // The filter is lazy and runs again for each pass over NewWeightCandidates.
+            // The filter is lazy and runs again for each pass over NewWeightCandidates. When every
+            // candidate contains an excluded ID, the full list is used.
+            if (!NewWeightCandidates.Any())
+            {
+                NewWeightCandidates = weightCandidates;
+            }
             TotalWeight = GetTotalWeight(NewWeightCandidates);
             return GetWeightRandomData(NewWeightCandidates, TotalWeight);
         }
