@@ -69,10 +69,12 @@ public class RaceNormal : RaceBase
     public override bool IsCheckCanReivive()
     {
         // Ranges are checked in config order and the first range containing the level decides.
-        // Overlapping ranges are never merged, and a level in no range cannot revive.
+        // Overlapping ranges are never merged, and a level in no range cannot revive. The level is
+        // the current mode's: the match level in an AI match.
+        int mapLevel = RaceMgr.Inst.GetMapLevel();
         for (var i = 0; i < m_ReiviveData.Count; i++)
         {
-            if (Global.gPlayerData.IMapLevel >= m_ReiviveData[i].minMapLevel && Global.gPlayerData.IMapLevel <= m_ReiviveData[i].maxMapLevel)
+            if (mapLevel >= m_ReiviveData[i].minMapLevel && mapLevel <= m_ReiviveData[i].maxMapLevel)
                 return CarMgr.GetInstance().GetCurProgress() >= m_ReiviveData[i].rate;
         }
 
