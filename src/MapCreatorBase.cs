@@ -118,7 +118,7 @@ public abstract class MapCreatorBase
                 {
                     _posX -= (lastGrid.length - grid.width);
                     _posZ -= (lastGrid.width + gridGap);
-                    PushAutoTurnPoints(lastGrid.roadTrans.localPosition);
+                    PushAutoTurnPoints(lastGrid.position());
                 }
                 else
                 {
@@ -140,7 +140,7 @@ public abstract class MapCreatorBase
                 {
                     _posX -= (lastGrid.width + gridGap);
                     _posZ -= (lastGrid.length - grid.width);
-                    PushAutoTurnPoints(lastGrid.roadTrans.localPosition);
+                    PushAutoTurnPoints(lastGrid.position());
                 }
                 else
                 {

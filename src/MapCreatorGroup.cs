@@ -150,8 +150,7 @@ public class MapCreatorGroup : MapCreatorBase
             return;
         }
         MeshRenderer[] meshRenderers = road.GetComponentsInChildren<MeshRenderer>();
-        // The position update runs once per MeshRenderer found. With two or more renderers,
-        // _posX/_posZ move more than once, so the piece ends up further back.
+        // The position update runs once, for the first MeshRenderer found.
         foreach (MeshRenderer mesh in meshRenderers)
         {
             if (mesh != null)
@@ -174,6 +173,7 @@ public class MapCreatorGroup : MapCreatorBase
                     road.transform.eulerAngles = new Vector3(0.0f, 90.0f, 0.0f);
                     road.transform.position = new Vector3(this._posX, lastGrid.liftHeight, this._posZ);
                 }
+                break;
             }
         }
     }

@@ -108,8 +108,8 @@ public class MapCreatorNormal : MapCreatorBase
     }
 	
 	/// <summary>
-	/// Runs for every build, unlike the group creator. As there, it moves once per MeshRenderer
-	/// found.
+	/// Runs for every build, unlike the group creator. As there, it moves once, when the first
+	/// MeshRenderer is found.
 	/// </summary>
 	protected override void SetEndGrid(RoadItem road, MapGrid grid, MapGrid lastGrid, float gridGap)
 	{
@@ -133,6 +133,7 @@ public class MapCreatorNormal : MapCreatorBase
 					road.transform.eulerAngles = new UnityEngine.Vector3(0.0f, 90.0f, 0.0f);
 					road.transform.position = new UnityEngine.Vector3(this._posX, lastGrid.liftHeight, this._posZ);
 				}
+				break;
 			}
 		}
 	}

@@ -295,7 +295,7 @@ public class NewMapRoad
                     _posX -= (lastGrid.length - grid.width);
                     _posZ -= (lastGrid.width + gridGap);
 
-                    PushAutoTurnPoints(lastGrid.roadTrans.localPosition);
+                    PushAutoTurnPoints(lastGrid.position());
                     CreateAICorner(lastGrid.roadTrans);
                     CreateRoadComponent(lastGrid.roadTrans);
                 }
@@ -319,7 +319,7 @@ public class NewMapRoad
                     _posX -= (lastGrid.width + gridGap);
                     _posZ -= (lastGrid.length - grid.width);
 
-                    PushAutoTurnPoints(lastGrid.roadTrans.localPosition);
+                    PushAutoTurnPoints(lastGrid.position());
                     CreateAICorner(lastGrid.roadTrans);
                     CreateRoadComponent(lastGrid.roadTrans);
                 }
@@ -418,10 +418,10 @@ public class NewMapRoad
                 float gap = lastGrid.length + gridGap;
                 float width = (lastGrid.width - grid.length) / 2;
 
-                posZ -= (lastGrid.dir == E_MapGridDir.Forward ? gap : width);
-                posX -= (lastGrid.dir == E_MapGridDir.Forward ? width : gap);
+                float endZ = posZ - (lastGrid.dir == E_MapGridDir.Forward ? gap : width);
+                float endX = posX - (lastGrid.dir == E_MapGridDir.Forward ? width : gap);
 
-                road.transform.position = new Vector3(posX, lastGrid.liftHeight, posZ);
+                road.transform.position = new Vector3(endX, lastGrid.liftHeight, endZ);
             }
         }
 
