@@ -207,7 +207,10 @@ public class CarMgr {
 		string[] resultValues = Excel_Conf.GetConfigStringValue ("AICarNum").Split (',');
 		int num = 3;
 		if (resultValues != null && resultValues.Length == 3) {
-			Int32.TryParse (resultValues [DeviceInfo.GetDeviceLevel () - 1], out num);
+			int count;
+			if (Int32.TryParse (resultValues [DeviceInfo.GetDeviceLevel () - 1], out count)) {
+				num = count;
+			}
 		}
 		return num;
 	}

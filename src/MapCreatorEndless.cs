@@ -274,11 +274,10 @@ public class MapCreatorEndless : MapCreatorBase
         var triggerLength = nextRegionList.First().Key;
         if (CarMgr.GetInstance().GetCurRunLength() > triggerLength)
         {
-            // Triggers within 10 units of the last change are not dequeued and stay at the head of
-            // the queue.
+            // Triggers within 10 units of the last change are dequeued without a change.
+            var val = nextRegionList.Dequeue();
             if (triggerLength > LastChangeWeatherMiles + 10f)
             {
-                var val = nextRegionList.Dequeue();
                 LastChangeWeatherMiles = val.Key;
                 var regionData = val.Value;
                 WeatherMgr.GetInstance().ChangeWeather(val.Value.weather, regionData.skyColor, true);

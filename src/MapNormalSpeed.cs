@@ -43,12 +43,12 @@ public class MapNormalSpeed {
             float maxHistorySpeed = Global.gPlayerData.fMaxHistorySpeed;    
             float lastSpeed = Global.gPlayerData.fLastSpeed;
             // A last speed of zero means no speed is stored yet. Both stored values are seeded
-            // from the level speed, floored at the minimum, but this first race is run at the
-            // minimum.
+            // from the level speed, floored at the minimum (the last speed also capped at the
+            // maximum), but this first race is run at the minimum.
             if (lastSpeed == 0)
             {
                 RoadDesc roadDesc = RaceMgr.Inst.GetRoadDesc(mapLevel);
-                Global.gPlayerData.fLastSpeed = Mathf.Max((float)roadDesc.speedmax,m_MinSpeed);
+                Global.gPlayerData.fLastSpeed = Mathf.Min(Mathf.Max((float)roadDesc.speedmax,m_MinSpeed), m_MaxSpeed);
                 Global.gPlayerData.fMaxHistorySpeed = Mathf.Max((float)roadDesc.speedmax,m_MinSpeed);
                 mapSpeed = m_MinSpeed;
             }

@@ -50,8 +50,8 @@ public class RaceEndless : RaceBase {
         {
             ResetReviveCount();
         }
-        // A red value below 0 marks that no colour is stored. A colour set before the ground
-        // exists is applied on the next start.
+        // A red value below 0 marks that no colour is stored. The last colour set is applied
+        // again on the next start.
         if (colorCache.r >= 0)
         {
             ChangeBottomColor(colorCache);
@@ -60,9 +60,9 @@ public class RaceEndless : RaceBase {
     Color colorCache = new Color(-1, -1, -1);
     public override void ChangeBottomColor(Color Color)
     {
+        colorCache = Color;
         if (m_SceneBottom == null)
         {
-            colorCache = Color;
             return;
         }
         MeshRenderer mr = m_SceneBottom.GetComponentInChildren<MeshRenderer>();
