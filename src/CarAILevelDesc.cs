@@ -19,9 +19,9 @@ public struct CarAILevelDesc
     public Dictionary<int, int>  RandomDict;
 
     /// <summary>
-    /// Example with 1:30 and 2:70: nRandom falls in 0–99, values 0–30 give level 1 because the
-    /// running sum 30 is at least nRandom, and 31–99 give level 2; if all weights are 0, Range(0,0)
-    /// yields 0 and the first key is returned.
+    /// Example with 1:30 and 2:70: nRandom falls in 0–99, values 0–29 give level 1 because the
+    /// running sum 30 exceeds nRandom, and 30–99 give level 2; a level of weight 0 is never drawn,
+    /// unless all weights are 0: then Range(0,0) yields 0 and the first key is returned.
     /// </summary>
     public int GetRandomLevel()
     {
@@ -36,7 +36,7 @@ public struct CarAILevelDesc
                 foreach (var item in RandomDict)
                 {
                     nMinRandom += item.Value;
-                    if (nMinRandom >= nRandom)
+                    if (nMinRandom > nRandom || nSum == 0)
                     {
                         return item.Key;
                     }
