@@ -42,22 +42,22 @@ public class FogMgr
         m_curFogColor = RenderSettings.fogColor;
         m_curFogStartDis = RenderSettings.fogStartDistance;
         m_curFogEndDis = RenderSettings.fogEndDistance;
+        // Any earlier tweens are killed first, so neither a second set of tweens nor an instant
+        // change is overwritten by them.
+        if (fogColorDoTween != null)
+        {
+            fogColorDoTween.Kill();
+        }
+        if (fogStartDoTween != null)
+        {
+            fogStartDoTween.Kill();
+        }
+        if (fogEndDoTween != null)
+        {
+            fogEndDoTween.Kill();
+        }
         if (isTween)
         {
-            // Any earlier tweens are killed first, so two sets of tweens never write the same fog
-            // setting at once.
-            if (fogColorDoTween != null)
-            {
-                fogColorDoTween.Kill();
-            }
-            if (fogStartDoTween != null)
-            {
-                fogStartDoTween.Kill();
-            }
-            if (fogEndDoTween != null)
-            {
-                fogEndDoTween.Kill();
-            }
             // Each tween runs for 3 seconds with linear easing; its OnUpdate copies the tweened
             // field into RenderSettings every frame.
             fogColorDoTween = DOTween.To(() =>
@@ -84,20 +84,7 @@ public class FogMgr
         }
         else
         {
-            // Without a tween the target values apply at once and any running tweens are killed,
-            // so they cannot write over them.
-            if (fogColorDoTween != null)
-            {
-                fogColorDoTween.Kill();
-            }
-            if (fogStartDoTween != null)
-            {
-                fogStartDoTween.Kill();
-            }
-            if (fogEndDoTween != null)
-            {
-                fogEndDoTween.Kill();
-            }
+            // Without a tween the target values apply at once.
             RenderSettings.fogColor = tarColor;
             RenderSettings.fogStartDistance = fStartParam;
             RenderSettings.fogEndDistance = fEndParam;
