@@ -8,7 +8,6 @@ using Xunit;
 // Step 15: saves, data tables and the merge board.
 public class Step15ManagerFindsTests
 {
-    const string SkipGuide = "wait 6\nclick UIDebug/btnSpeed (1)\nwait 1\nclick btns/guideBtn\nwait 1\n";
 
     // The example run in an application domain of its own (--debug, to skip the guide), in a culture of choice.
     public sealed class InGame : ExampleInProcess
@@ -40,7 +39,7 @@ public class Step15ManagerFindsTests
     public void OnACommaDecimalDeviceTheTablesDotDecimalsReadTheSame()
     {
         // car.txt's add_gold of car 1 is 1.07: one car bought raises the next price from 100 to 107.
-        string output = ExampleInProcess.Create<InGame>().RunInCulture(SkipGuide + "click btnOneKeyBuy\nwait 0.1\nscreen", "de-DE");
+        string output = ExampleInProcess.Create<InGame>().RunInCulture(Step7MainScreenTests.SkipGuide + "click btnOneKeyBuy\nwait 0.1\nscreen", "de-DE");
         Assert.Contains("btnOneKeyBuy/content/text_price = 107\n", output);
     }
 
@@ -48,7 +47,7 @@ public class Step15ManagerFindsTests
     public void AnOrdinaryCarInTheSlotOfAnExpiredFreeBigBoxStays()
     {
         var game = ExampleInProcess.Create<InGame>();
-        game.RunInCulture(SkipGuide, "en-US");
+        game.RunInCulture(Step7MainScreenTests.SkipGuide, "en-US");
         Assert.Equal(1, game.CarAfterAnExpiredFreeBox(5));
     }
 

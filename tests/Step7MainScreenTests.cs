@@ -8,7 +8,7 @@ using Xunit;
 // through the debug panel's skip button (--debug), as a tester does.
 public class Step7MainScreenTests
 {
-    const string SkipGuide = "wait 6\nclick UIDebug/btnSpeed (1)\nwait 1\nclick btns/guideBtn\nwait 1\n";
+    internal const string SkipGuide = "wait 6\nclick UIDebug/btnSpeed (1)\nwait 1\nclick btns/guideBtn\nwait 1\n";
     // The task page's coin bar shows the exact balance (the main page's coin text refreshes at most
     // every 2 real seconds).
     const string ReadCoins = "click TaskBtn\nwait 0.1\nscreen\nclick UITask/Content/CloseBtn\n";
