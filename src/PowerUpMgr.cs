@@ -37,8 +37,7 @@ public class PowerUpMgr
     {
         // Looks up the table row of the highest locked car and returns its unlock_buy_gold_level,
         // which is the top id the shop scan uses.
-        int maxLockedCarId = Game.TableMgr.GetInstance().GetCarDesc(Global.gPlayerData.iMaxLockedCarId).unlock_buy_gold_level;
-        return maxLockedCarId;
+        return Game.TableMgr.GetInstance().GetCarDesc(Global.gPlayerData.iMaxLockedCarId).unlock_buy_gold_level;
     }
 
     // 获取单车收益对添加花费的比值，并找到比值最小的车辆
@@ -52,11 +51,11 @@ public class PowerUpMgr
         decimal min = new decimal(9999999);
         for (int i = begin; i <= maxid; i++)
         {
-            decimal cDecimal = getShopPirce(i);
-            decimal eDecimal = getCarEarings(i);
+            decimal price = getShopPirce(i);
+            decimal earnings = getCarEarings(i);
             // Price divided by income per second. The smallest ratio wins, and because the test is
             // strict, a tie keeps the lower id.
-            decimal division = cDecimal / eDecimal;
+            decimal division = price / earnings;
             if (division < min)
             {
                 min = division;
@@ -78,7 +77,7 @@ public class PowerUpMgr
         CarDesc gunDesc = Game.TableMgr.GetInstance().GetCarDesc(gunId);
         // Price grows geometrically with the number of this car already bought, stored at index id
         // minus 1. For example, buy_gold 100, add_gold 1.1 and 2 bought give 100 × 1.21 = 121.
-        float addNum = Mathf.Pow(gunDesc.add_gold, (float)Global.gPlayerData.buyCarsNum[gunId -1]);
+        float addNum = Mathf.Pow(gunDesc.add_gold, Global.gPlayerData.buyCarsNum[gunId -1]);
         
         return gunDesc.buy_gold * (decimal)addNum;
     }
@@ -203,7 +202,7 @@ public class PowerUpMgr
         int freeUpGradeGunTime = Excel_Conf.GetConfigIntValue(Excel_Conf.FreeUpGradeGunTime);
         // A tick is 100 ns, so dividing by 10,000,000 gives whole seconds since the last free
         // upgrade.
-        float seconds = (nowTimeTicks - newTimeTicks) / 10000000L;
+        float seconds = (nowTimeTicks - newTimeTicks) / TimeSpan.TicksPerSecond;
 
         // A stored value of 0 means no free upgrade has happened yet, so the cooldown check is
         // skipped.
@@ -371,7 +370,7 @@ public class PowerUpMgr
         int allweight = 0;
         for (int i = 0; i < weightlist.Count; i++)
         {
-            allweight += (int)weightlist[i];
+            allweight += weightlist[i];
         }
 
         // Weighted pick. Weights 50, 30 and 20 give a roll in 0–99; a roll of 65 is not under 50
@@ -380,7 +379,7 @@ public class PowerUpMgr
         int sumWeight = 0;
         for (int i = 0; i < weightlist.Count; i++)
         {
-            sumWeight += (int)weightlist[i];
+            sumWeight += weightlist[i];
             if (indexrd < sumWeight)
                 return levellist[i];
         }
@@ -398,7 +397,7 @@ public class PowerUpMgr
     public static void ResetShotBuff()
     {
         // Multiplier of 1 plus the shop's additive buff; for example, a buff of 0.2 gives 1.2.
-        m_ShopBuff = (decimal)1 + (decimal)ShopMgr.GetInstance().GetOtherShopBuff(ShopItemEffectType.Add);
+        m_ShopBuff = 1 + (decimal)ShopMgr.GetInstance().GetOtherShopBuff(ShopItemEffectType.Add);
     }
     /// <summary>
     /// 关卡时间金币加成
@@ -409,7 +408,7 @@ public class PowerUpMgr
     {
         // Elapsed time is converted from ticks to whole seconds and paid at the cached per-second
         // income.
-        int time = (int)((endTime - startTime) / (10000000));
+        int time = (int)((endTime - startTime) / TimeSpan.TicksPerSecond);
         Global.gPlayerData.nOwnMoney += m_CarAllEarnings * time;
         int freeCartime= Excel_Conf.GetConfigIntValue(Excel_Conf.freeCarsTime);
         // One non-AD free drop is made per full freeCarsTime interval; for example, 125 s with an

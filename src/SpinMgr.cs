@@ -42,7 +42,7 @@ public class SpinMgr
         var newTime = DateTime.Now.Ticks;
         // DateTime ticks are 100 ns each, so dividing by 10,000,000 gives whole seconds spent
         // offline.
-        int resultSenond = (int)((newTime - outLineTime) / 10000000);
+        int resultSenond = (int)((newTime - outLineTime) / TimeSpan.TicksPerSecond);
 
         int time = Excel_Conf.GetConfigIntValue(Excel_Conf.SPIN_MaxIntervalTimes);
         var num = maxLuckDrawNum - Global.gPlayerData.SpinRewardNum;
