@@ -834,11 +834,11 @@ public class CarItem
         // used to look up the slot in _curArrItem.
         int index = Util.Str2Int(go.name);
         List<CarItem> arrCarItem = UIGameMain.Instance.m_MergeCarMgr._curArrItem;
-        var temp = arrCarItem[index].CurCacheCarData;
+        var cacheData = arrCarItem[index].CurCacheCarData;
         
-        if (temp != null)
+        if (cacheData != null)
         {
-            if (temp.BoxType == CarBoxType.Type04)
+            if (cacheData.BoxType == CarBoxType.Type04)
             {
                 Debugger.Log("打开面板");
                 m_ShowFreeBigBoxTime = 0;
@@ -901,9 +901,9 @@ public class CarItem
     /// automatically after m_ShowBoxEffectMaxTime. Type04 instead gets a lifetime of
     /// m_ShowFreeBigBoxMaxTime, after which Update removes it.
     /// </summary>
-    public void ActiveGuns(CacheCarData gunid)
+    public void ActiveGuns(CacheCarData carData)
     {
-        m_CurCacheCarData = gunid;
+        m_CurCacheCarData = carData;
         if (!ishaveGuns)
         {
             SetActive(true);
@@ -911,9 +911,9 @@ public class CarItem
             ishaveGuns = true;
             SelectIconObj.SetActive(false);
         }
-        m_CarBoxIsOpen = gunid.IsOpen;
-        curgunid = gunid.carId;
-        Global.gPlayerData.curItemCarId[index] = gunid.carId;
+        m_CarBoxIsOpen = carData.IsOpen;
+        curgunid = carData.carId;
+        Global.gPlayerData.curItemCarId[index] = carData.carId;
         UpdateEarnings();
         // Cleared here so only a Type04 box, set in the switch below, carries a lifetime.
         m_ShowFreeBigBoxTime = 0;
@@ -922,7 +922,7 @@ public class CarItem
         m_LvBg.gameObject.SetActive(false);
         {
             string effectName = null;
-            switch (gunid.BoxType)
+            switch (carData.BoxType)
             {
                 case CarBoxType.Type01:
                     effectName = "typeBox_1";
@@ -952,7 +952,7 @@ public class CarItem
             m_BoxEffectObj = ResourceMgr.LoadEffect(effectName);
             m_BoxEffectObj.SetActive(true);
             Util.SetParent(m_BoxEffectObj, gameObject);
-            if (gunid.BoxType != CarBoxType.Type04)
+            if (carData.BoxType != CarBoxType.Type04)
             {
                 m_ShowBoxEffectTime = m_ShowBoxEffectMaxTime;
             }

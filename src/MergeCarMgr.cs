@@ -90,13 +90,13 @@ public class MergeCarMgr
     {
         if (CacheCarDataLength > 0)
         {
-            int index = 0;
-            int num = GetNoHaveCarsLength();
-            if (num > 0)
+            int placeCount = 0;
+            int freeSlots = GetNoHaveCarsLength();
+            if (freeSlots > 0)
             {
                 // Example: 5 queued cars and 3 empty slots place 3 cars.
-                index = CacheCarDataLength >= num ? num : CacheCarDataLength;
-                for (int i = 0; i < index; i++)
+                placeCount = CacheCarDataLength >= freeSlots ? freeSlots : CacheCarDataLength;
+                for (int i = 0; i < placeCount; i++)
                 {
                     CreateItem(GetCacheCarData(), null);
                 }
@@ -151,7 +151,7 @@ public class MergeCarMgr
         int num = GetHaveCarsLength();
         if (num == GameDefine.CarMaxNum)
         {
-            bool flag = true;
+            bool allDifferent = true;
             // GetRange copies, so sorting does not reorder the slot list.
             var _curArrItemSort = _curArrItem.GetRange(0, GameDefine.CarMaxNum);
             _curArrItemSort.Sort((a, b) =>
@@ -169,13 +169,13 @@ public class MergeCarMgr
                 {
                     if (curId == _curArrItemSort[i].GunId)
                     {
-                        flag = false;
+                        allDifferent = false;
                         break;
                     }
                     curId = _curArrItemSort[i].GunId;
                 }
             }
-            if (flag)
+            if (allDifferent)
             {
                 carItemIcon = _curArrItemSort[0];
             }
@@ -258,8 +258,8 @@ public class MergeCarMgr
     {
         CurGunItemCount = Game.TableMgr.GetInstance().GetUserLevelDataDesc(Global.gPlayerData.iPlayerLv).max_plane;
         RectTransform gunNodeRectTrans = gunNodeTrans as RectTransform;
-        GameObject m = (GameObject)Resources.Load("UIPrefab/gunItem", typeof(GameObject));
-        RectTransform carItemRectTrans = m.GetComponent<RectTransform>();
+        GameObject prefab = (GameObject)Resources.Load("UIPrefab/gunItem", typeof(GameObject));
+        RectTransform carItemRectTrans = prefab.GetComponent<RectTransform>();
 
         float gunNodeWidth = gunNodeRectTrans.rect.width;
         float gunNodeHeight = gunNodeRectTrans.rect.height;
@@ -272,13 +272,13 @@ public class MergeCarMgr
         int lineCount = 2;
         // Two per row by default; when more than ColMax rows would be needed, the row width grows.
         // Example: 8 slots give ceil(8/3) = 3 per row.
-        if (((float)CurGunItemCount / (float)lineCount) > ColMax)
+        if (((float)CurGunItemCount / lineCount) > ColMax)
         {
-            lineCount = Mathf.CeilToInt((float)CurGunItemCount / (float)ColMax);
+            lineCount = Mathf.CeilToInt((float)CurGunItemCount / ColMax);
         }
 
         Vector2 itempos = Vector2.zero;
-        int res = 0;
+        int slotNum = 0;
 
         int resNum = CurGunItemCount;
         for (int i = 0; i < ColMax; i++)
@@ -310,15 +310,15 @@ public class MergeCarMgr
                     break;
             }
 
-            float hhh = (carItemRectTrans.rect.width * half) * cur + RowOffset * (cur + 1);
-            itempos.x = -hhh / 2;
+            float rowWidth = (carItemRectTrans.rect.width * half) * cur + RowOffset * (cur + 1);
+            itempos.x = -rowWidth / 2;
             itempos.y = TopOffset + i * ColOffset;
 
             for (int j = 0; j < lineCount; j++)
             {
-                res++;
+                slotNum++;
                 // Stops once every slot is placed, even mid-row.
-                if (res > CurGunItemCount)
+                if (slotNum > CurGunItemCount)
                 {
                     return;
                 }
@@ -327,21 +327,21 @@ public class MergeCarMgr
                 itempos.x = itempos.x + RowOffset + carItemRectTrans.rect.width;
 
                 // Existing slots are moved rather than rebuilt, so the cars in them stay.
-                if (_arrayItem.Count >= res)
+                if (_arrayItem.Count >= slotNum)
                 {
-                    go = _arrayItem[res - 1].gameObject;
+                    go = _arrayItem[slotNum - 1].gameObject;
                     RectTransform goRectTrans = go.transform as RectTransform;
                     goRectTrans.anchoredPosition = itempos;
-                    _arrayItem[res - 1].UpdateCenterPos();
+                    _arrayItem[slotNum - 1].UpdateCenterPos();
                 }
                 else
                 {
-                    go = GameObject.Instantiate(m, gunNodeTrans);
-                    go.name = "gunItem" + (res - 1);
-                    go.transform.SetSiblingIndex(res - 1);
+                    go = GameObject.Instantiate(prefab, gunNodeTrans);
+                    go.name = "gunItem" + (slotNum - 1);
+                    go.transform.SetSiblingIndex(slotNum - 1);
                     RectTransform goRectTrans = go.transform as RectTransform;
                     goRectTrans.anchoredPosition = itempos;
-                    CarItem carItem = new CarItem(go.transform, _earningTrans, _itemDrag, res - 1);
+                    CarItem carItem = new CarItem(go.transform, _earningTrans, _itemDrag, slotNum - 1);
                     _arrayItem.Add(carItem);
                 }
             }
@@ -352,9 +352,9 @@ public class MergeCarMgr
     {
     }
 
-    public void CreateItem(CacheCarData gunid, System.Action<CarItem> cb)
+    public void CreateItem(CacheCarData carData, System.Action<CarItem> cb)
     {
-        RandIndexCreateItem(gunid, cb);
+        RandIndexCreateItem(carData, cb);
     }
 
     public void CreateItem(int gunid, System.Action<CarItem> cb)
@@ -367,24 +367,24 @@ public class MergeCarMgr
     /// Picks a random free slot for a boxed car; cb gets null when none is free, and cb may be
     /// null.
     /// </summary>
-    private void RandIndexCreateItem(CacheCarData gunid, System.Action<CarItem> cb)
+    private void RandIndexCreateItem(CacheCarData carData, System.Action<CarItem> cb)
     {
-        List<int> v = new List<int>();
+        List<int> freeIndexes = new List<int>();
         int hasLen = 0;
         for (int i = 0; i < CurGunItemCount; i++)
         {
             if (_arrayItem[i].isCanCreate)
             {
                 hasLen++;
-                v.Add(i);
+                freeIndexes.Add(i);
             }
         }
         if (hasLen > 0)
         {
             hasLen = Random.Range(0, hasLen);
-            CarItem gunItem = _arrayItem[v[hasLen]];
-            gunItem.ActiveGuns(gunid);
-            v.Clear();
+            CarItem gunItem = _arrayItem[freeIndexes[hasLen]];
+            gunItem.ActiveGuns(carData);
+            freeIndexes.Clear();
             if (cb != null)
             {
                 cb(gunItem);
@@ -401,14 +401,14 @@ public class MergeCarMgr
 
     private void RandIndexCreateItem(int gunid, System.Action<CarItem> cb)
     {
-        List<int> v = new List<int>();
+        List<int> freeIndexes = new List<int>();
         int hasLen = 0;
         for (int i = 0; i < CurGunItemCount; i++)
         {
             if (_arrayItem[i].isCanCreate)
             {
                 hasLen++;
-                v.Add(i);
+                freeIndexes.Add(i);
             }
         }
         if (hasLen > 0)
@@ -422,9 +422,9 @@ public class MergeCarMgr
             {
                 hasLen = Random.Range(0, hasLen);
             }
-            CarItem gunItem = _arrayItem[v[hasLen]];
+            CarItem gunItem = _arrayItem[freeIndexes[hasLen]];
             gunItem.ActiveGuns(gunid);
-            v.Clear();
+            freeIndexes.Clear();
             // Unlike the boxed overload, cb is called without a null check here.
             cb(gunItem);
             EventManager.Trigger("RefreshEarnings");
