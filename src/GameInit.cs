@@ -54,9 +54,9 @@ public class GameInit : MonoBehaviour
 
         // Created at run time and not marked persistent, so it lives in the scene that is active
         // at this point.
-        GameObject gameObject = new GameObject();
-        gameObject.name = "RaceMgr";
-        gameObject.AddMissingComponent<RaceMgr>();
+        GameObject raceMgrObj = new GameObject();
+        raceMgrObj.name = "RaceMgr";
+        raceMgrObj.AddMissingComponent<RaceMgr>();
 
         FogMgr.GetInstance();
 
@@ -156,9 +156,9 @@ public class GameInit : MonoBehaviour
     /// Only focus loss acts here: the time is stamped, the data saved, then the "UP" comparison
     /// sent. Regaining focus returns at once.
     /// </summary>
-    void OnApplicationFocus(bool isFocus2)
+    void OnApplicationFocus(bool isFocus)
     {
-        if (isFocus2) return;
+        if (isFocus) return;
 
         Global.gPlayerData.LastOffLineTime = System.DateTime.Now;
         Global.gPlayerData.SaveData();
@@ -166,13 +166,13 @@ public class GameInit : MonoBehaviour
     }
 
     /// <summary>
-    /// Unity passes true when the app is paused, so isFocus2 holds the pause flag. On resume, any
+    /// Unity passes true when the app is paused. On resume, any
     /// merge-car drag in progress is reset, so a drag started before the pause is not left hanging.
     /// </summary>
-    void OnApplicationPause(bool isFocus2)
+    void OnApplicationPause(bool isPause)
     {
-        Debug.Log("OnApplicationPause=" + isFocus2);
-        if (!isFocus2)
+        Debug.Log("OnApplicationPause=" + isPause);
+        if (!isPause)
         {
             EventManager.Trigger("RefreshLineReward");
             if(UIGameMain.Instance != null)
