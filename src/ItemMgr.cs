@@ -64,7 +64,7 @@ public class ItemMgr
         List<ItemDesc> allItemList = Game.TableMgr.GetInstance().GetItemDescList();
         // Holds the type of the row last made buyable or bought; -1 means no row has been seen
         // yet.
-        int id = -1;
+        int lastType = -1;
         for (int i = 0; i < allItemList.Count; i++)
         {
             Item item = new Item();
@@ -72,22 +72,22 @@ public class ItemMgr
             if (Global.gPlayerData.buyItemDic.ContainsKey(allItemList[i].ID))
             {
                 item.curType = BuyTypeEnum.HaveBuy;
-                id = allItemList[i].type;
+                lastType = allItemList[i].type;
             }
             else if (Global.gPlayerData.buyItemDic.ContainsKey(allItemList[i].ID - 1))
             {
                 item.curType = BuyTypeEnum.CanBuy;
-                id = allItemList[i].type;
+                lastType = allItemList[i].type;
             }
-            else if (id == -1)
+            else if (lastType == -1)
             {
                 item.curType = BuyTypeEnum.CanBuy;
-                id = allItemList[i].type;
+                lastType = allItemList[i].type;
             }
-            else if (allItemList[i].type != id)
+            else if (allItemList[i].type != lastType)
             {
                 item.curType = BuyTypeEnum.CanBuy;
-                id = allItemList[i].type;
+                lastType = allItemList[i].type;
             }
             else
             {

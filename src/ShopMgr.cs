@@ -134,15 +134,15 @@ public class ShopMgr
     /// <returns></returns>
     public ShopLockEnum isShopUnLock(int carid)
     {
-        CarDesc temp = Game.TableMgr.GetInstance().GetCarDesc(Global.gPlayerData.iMaxLockedCarId);
+        CarDesc maxLockedCar = Game.TableMgr.GetInstance().GetCarDesc(Global.gPlayerData.iMaxLockedCarId);
         // Checks run gold first, then diamond, so a car id under both thresholds reports Coin; ids
         // above both are UnLock.
-        if (carid <= temp.unlock_buy_gold_level)
+        if (carid <= maxLockedCar.unlock_buy_gold_level)
         {
             return ShopLockEnum.Coin;
         }
 
-        if (carid <= temp.unlock_buy_diamond_level)
+        if (carid <= maxLockedCar.unlock_buy_diamond_level)
         {
             return ShopLockEnum.Diamond;
         }
@@ -156,8 +156,7 @@ public class ShopMgr
     /// <returns></returns>
     public int getShopLockgunid()
     {
-        CarDesc temp = Game.TableMgr.GetInstance().GetCarDesc(Global.gPlayerData.iMaxLockedCarId);
-        return temp.unlock_buy_gold_level;
+        return Game.TableMgr.GetInstance().GetCarDesc(Global.gPlayerData.iMaxLockedCarId).unlock_buy_gold_level;
     }
 
     /// <summary>
@@ -171,20 +170,20 @@ public class ShopMgr
         if (ShopCarList == null)
         {
             ShopCarList = new List<CarDesc>();
-            int tempID = -1;
+            int lastGoldLevel = -1;
             for (int i = 0; i < tempCarList.Count; i++)
             {
                 // Keeps the first car of each run of equal unlock_buy_gold_level values. Example:
                 // levels 3,3,5,5,3 give three entries, because runs are compared only to the
                 // previous car, not deduplicated overall.
-                if (tempID == -1)
+                if (lastGoldLevel == -1)
                 {
                     ShopCarList.Add(tempCarList[i]);
-                    tempID = tempCarList[i].unlock_buy_gold_level;
+                    lastGoldLevel = tempCarList[i].unlock_buy_gold_level;
                 }
-                else if (tempCarList[i].unlock_buy_gold_level != tempID)
+                else if (tempCarList[i].unlock_buy_gold_level != lastGoldLevel)
                 {
-                    tempID = tempCarList[i].unlock_buy_gold_level;
+                    lastGoldLevel = tempCarList[i].unlock_buy_gold_level;
                     ShopCarList.Add(tempCarList[i]);
                 }
             }
