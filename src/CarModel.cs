@@ -221,7 +221,7 @@ public class CarModel : MonoBehaviour
         m_IsLock = false;
         m_Animator.speed             = 1f;
         m_ShadowObj.SetActive(true);
-        m_Animator.SetInteger("state",(int)type);
+        m_Animator.SetInteger(Str_Action,(int)type);
     }
 
     public void StopAnimation()

@@ -156,7 +156,7 @@ public class CarModelMgr {
 
 			// Pages are rounded up and the last one is padded: 13 models give 3 pages, with 5
 			// LockState03 slots.
-			int pageNum = Mathf.CeilToInt(((float)descList.Count) / pageShowCount);
+			int pageNum = Mathf.CeilToInt(descList.Count / pageShowCount);
 			for (int p = 0; p < pageNum; p++)
 			{
 				List<CarModelData> pageList = new List<CarModelData>();

@@ -1965,9 +1965,9 @@ namespace Game
             desc.icon = TableReader.GetStringFromTable(cfg_CarModelTableName, Index, "icon");
             desc.iconShadow = TableReader.GetStringFromTable(cfg_CarModelTableName, Index, "iconShadow");
             desc.openDesc = TableReader.GetStringFromTable(cfg_CarModelTableName, Index, "openDesc");
-            string go = TableReader.GetStringFromTable(cfg_CarModelTableName, Index, "attDesc");
+            string attDesc = TableReader.GetStringFromTable(cfg_CarModelTableName, Index, "attDesc");
             // attDesc is split on "|" into one string per entry, in the same order as attType.
-            desc.attDesc = Util.Str2StringArray(go, '|');
+            desc.attDesc = Util.Str2StringArray(attDesc, '|');
             return desc;
         }
 	}
