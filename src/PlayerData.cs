@@ -20,7 +20,7 @@ public class PlayerData
     //买的车数量统计
     public int[] buyCarsNum = new int[50];
     //当前拥有的现金
-    public decimal nOwnMoney = (decimal)20000;
+    public decimal nOwnMoney = 20000;
     //当前拥有的邦币
     public int iOwnDiamond ;
     /// <summary>
