@@ -31,8 +31,8 @@ public class DouYinShareMgr
     /// </summary>
     public bool StartRecordVideo()
     {
-        bool isCarRecord = ThirdPartDouYinShare.GetInstance().IsCanRecord();
-        if (isCarRecord)
+        bool isCanRecord = ThirdPartDouYinShare.GetInstance().IsCanRecord();
+        if (isCanRecord)
         {
             ThirdPartDouYinShare.GetInstance().Record(ThirdPartDouYinShare.RecordType.Start, FinishCallBack, FailCallBack);
         }
@@ -40,7 +40,7 @@ public class DouYinShareMgr
         {
             Debugger.Log("无法录屏，当前设备不支持");
         }
-        return isCarRecord;
+        return isCanRecord;
     }
 
     public void EndRecordVideo()
