@@ -58,8 +58,6 @@ public class RankMgr
     }
     public void GetRankDataByType(RankType type, System.Action callBack)
     {
-        long nowtimeTicks = DateTime.Now.Ticks;
-
         //判断是否到了刷新时间
         bool isCanRefresh = false;
         if (type == RankType.EndLess)
@@ -182,7 +180,6 @@ public class RankMgr
                     sdata.result.ranks = new List<RankScoreData>();
                     if (((IDictionary)jsonData["result"]).Contains("ranks"))
                     {
-                        string sss = jsonData["result"]["ranks"].ToJson();
                         JsonData ranks = jsonData["result"]["ranks"];
                         foreach (JsonData rank in ranks)
                         {
