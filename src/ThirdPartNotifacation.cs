@@ -383,8 +383,8 @@ public class ThirdPartNotifacation : MonoBehaviour
         // "ab12cd34".
         string data = state.Replace("<", string.Empty).Replace(">", string.Empty).Replace(" ", string.Empty).ToLower();
         JsonData tempData = new JsonData();
-        Dictionary<string, string> m_reqHeaders = new Dictionary<string, string>();
-        m_reqHeaders["Content-Type"] = "application/json";
+        Dictionary<string, string> headers = new Dictionary<string, string>();
+        headers["Content-Type"] = "application/json";
         tempData["opType"] = "TOKEN";
         // playerID comes from TalkingDataGA.GetDeviceId here, while every other request uses
         // SystemInfo.deviceUniqueIdentifier.
@@ -406,7 +406,7 @@ public class ThirdPartNotifacation : MonoBehaviour
             Debugger.Log("IosDeviceTokenCallBack={0},json={1}", state, jsonData);
             Tools.HttpTool.GetInstance().Post(cfg_TokenUrl + option,
                 System.Text.Encoding.Default.GetBytes(jsonData),
-                OnHttpBack, OnHttpFail, m_reqHeaders);
+                OnHttpBack, OnHttpFail, headers);
         }
         catch (Exception e)
         {
@@ -645,15 +645,14 @@ public class ThirdPartNotifacation : MonoBehaviour
             }
             if (((IDictionary)roleDataJson).Contains("money"))
             {
-                // The money value is kept as a string; the local variable name does not match the
-                // key.
-                string endlessBet = roleDataJson["money"].ToString();
-                roleData.money = endlessBet;
+                // The money value is kept as a string.
+                string money = roleDataJson["money"].ToString();
+                roleData.money = money;
             }
             if (((IDictionary)roleDataJson).Contains("twoSpeedTime"))
             {
-                int clickAdTime = Util.Str2Int(roleDataJson["twoSpeedTime"].ToString());
-                roleData.twoSpeedTime = clickAdTime;
+                int twoSpeedTime = Util.Str2Int(roleDataJson["twoSpeedTime"].ToString());
+                roleData.twoSpeedTime = twoSpeedTime;
             }
             if (((IDictionary)roleDataJson).Contains("carBuyNumList"))
             {
