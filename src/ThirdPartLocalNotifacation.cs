@@ -88,9 +88,9 @@ public class ThirdPartLocalNotifacation : MonoBehaviour
     private void OfflineNotifacation()
     {
         DateTime dt = System.DateTime.Now;
-        bool isToday = dt.Hour >= 12;
+        bool isPastNoon = dt.Hour >= 12;
         DateTime tempDt = new DateTime(dt.Year, dt.Month, dt.Day, 12, 0, 0);
-        if (isToday)
+        if (isPastNoon)
         {
             tempDt = tempDt.AddDays(1);
         }
