@@ -339,11 +339,11 @@ public class ThirdPartTTAds : MonoBehaviour
         DoRewardAdBack(false, true);
     }
     //激励视频广告奖励校验结果回调, 若服务端返回62001表示奖励校验成功
-    public void onRewardVideoVerify(bool b, int i, string s)
+    public void onRewardVideoVerify(bool rewardVerify, int rewardAmount, string rewardName)
     {
 
         Debugger.Log("onRewardVideoVerify");
-        m_bCanReward = b;
+        m_bCanReward = rewardVerify;
     }
     //插屏视频广告开始加载
     public void onFullScreenVideoStartLoad(string ID)
@@ -419,9 +419,8 @@ public class ThirdPartTTAds : MonoBehaviour
             Debugger.Log("onRewardVideoonVerify param error");
             return;
         }
-        bool b = false;
-        b = Convert.ToBoolean(strs[0]);
-        onRewardVideoVerify(b, Convert.ToInt32(strs[1]), strs[2]);
+        bool rewardVerify = Convert.ToBoolean(strs[0]);
+        onRewardVideoVerify(rewardVerify, Convert.ToInt32(strs[1]), strs[2]);
     }
     //插屏视频广告播放错误时回调
     public void onFullScreenError(string param)
@@ -470,7 +469,7 @@ public class ThirdPartTTAds : MonoBehaviour
                 //播放广告成功
                 foreach (var item in Global.gPlayerData.TaskInfoDic)
                 {
-                    if (item.Value.taskSubType == 2)
+                    if (item.Value.taskSubType == (int)TaskSubTypeEnum.WacthVideo)
                     {
                         item.Value.currentNum++;
                     }
