@@ -522,8 +522,8 @@ public class ServerMgr
 
         string jsonCarBuyNumList = LitJson.JsonMapper.ToJson(carBuyNumList);
         data.carBuyNumList = jsonCarBuyNumList;
-        data.carAddBuffLevel = ItemMgr.GetInstance().GetBuyItemLevelByType(1);
-        data.carReducePriceLevel = ItemMgr.GetInstance().GetBuyItemLevelByType(2);
+        data.carAddBuffLevel = ItemMgr.GetInstance().GetBuyItemLevelByType((int)ShopItemEffectType.Add);
+        data.carReducePriceLevel = ItemMgr.GetInstance().GetBuyItemLevelByType((int)ShopItemEffectType.Discount);
         data.twoSpeedTime = (int)Global.gPlayerData.SpeedUpTime;
         data.fiveEarningTime = (int)Global.gPlayerData.Money5Time;
         data.carModelUseId = Global.gPlayerData.CarModelUseId;
@@ -591,8 +591,8 @@ public class ServerMgr
     //发数据到服务器(比较数据)
     public void CompareData(string type = "UP", Action<string> SuccessCallback = null, Action<string> ErrorCallBack = null)
     {
-        int carAddBuffLevel = ItemMgr.GetInstance().GetBuyItemLevelByType(1);
-        int carReducePriceLevel = ItemMgr.GetInstance().GetBuyItemLevelByType(2);
+        int carAddBuffLevel = ItemMgr.GetInstance().GetBuyItemLevelByType((int)ShopItemEffectType.Add);
+        int carReducePriceLevel = ItemMgr.GetInstance().GetBuyItemLevelByType((int)ShopItemEffectType.Discount);
         if (Global.gPlayerData.iPlayerLv > ServerData.playerLevel
             || Global.gPlayerData.iMaxEndlessDistance > ServerData.distanceMax
             || Global.gPlayerData.IMapLevel > ServerData.mapLevel
@@ -683,8 +683,8 @@ public class ServerMgr
 
             string jsonCarBuyNumList = LitJson.JsonMapper.ToJson(carBuyNumList);
             data.carBuyNumList = jsonCarBuyNumList;
-            data.carAddBuffLevel = ItemMgr.GetInstance().GetBuyItemLevelByType(1);
-            data.carReducePriceLevel = ItemMgr.GetInstance().GetBuyItemLevelByType(2);
+            data.carAddBuffLevel = ItemMgr.GetInstance().GetBuyItemLevelByType((int)ShopItemEffectType.Add);
+            data.carReducePriceLevel = ItemMgr.GetInstance().GetBuyItemLevelByType((int)ShopItemEffectType.Discount);
             data.twoSpeedTime = (int)Global.gPlayerData.SpeedUpTime;
             data.fiveEarningTime = (int)Global.gPlayerData.Money5Time;
             data.carModelUseId = Global.gPlayerData.CarModelUseId;
@@ -781,7 +781,7 @@ public class ServerMgr
     {
         //判断数据间隔时间
         long curSendTime = System.DateTime.Now.Ticks;
-        long curIntervalTime = (curSendTime - m_CurSendTime) / 10000000;
+        long curIntervalTime = (curSendTime - m_CurSendTime) / TimeSpan.TicksPerSecond;
 
         Debugger.Log("curIntervalTime=" + curIntervalTime);
 
@@ -837,7 +837,7 @@ public class ServerMgr
         }
         //判断数据间隔时间
         long curSendTime = System.DateTime.Now.Ticks;
-        long curIntervalTime = (curSendTime - m_CurSendTime) / 10000000;
+        long curIntervalTime = (curSendTime - m_CurSendTime) / TimeSpan.TicksPerSecond;
 
         Debugger.Log("curIntervalTime=" + curIntervalTime);
 
@@ -893,8 +893,8 @@ public class ServerMgr
 
             string jsonCarBuyNumList = LitJson.JsonMapper.ToJson(carBuyNumList);
             data["carBuyNumList"] = jsonCarBuyNumList;
-            data["carAddBuffLevel"] = ItemMgr.GetInstance().GetBuyItemLevelByType(1);
-            data["carReducePriceLevel"] = ItemMgr.GetInstance().GetBuyItemLevelByType(2);
+            data["carAddBuffLevel"] = ItemMgr.GetInstance().GetBuyItemLevelByType((int)ShopItemEffectType.Add);
+            data["carReducePriceLevel"] = ItemMgr.GetInstance().GetBuyItemLevelByType((int)ShopItemEffectType.Discount);
 
             Dictionary<int, TaskProgressInfo> taskInfoDic = Global.gPlayerData.TaskInfoDic;
             taskInfoList.Clear();
