@@ -769,8 +769,6 @@ public class ServerMgr
     //Money5Time
     public void SendServerFiveEarningTime()
     {
-        PlayerServerData data = new PlayerServerData();
-        data.fiveEarningTime = (int)Global.gPlayerData.Money5Time;
         m_AloneDataDic.Clear();
         m_AloneDataDic["fiveEarningTime"] = ((int)Global.gPlayerData.Money5Time).ToString();
         SendServerAlone(m_AloneDataDic);
