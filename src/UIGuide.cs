@@ -22,7 +22,7 @@ public class UIGuide : UIPage
     /// Off-screen offset used to park the overlay, background and finger out of view without
     /// deactivating them.
     /// </summary>
-    private Vector3 pos = new Vector3(5000, 0, 0);
+    private Vector3 hidePos = new Vector3(5000, 0, 0);
     private GameObject guide1Obj;
 
     private Image finger2Img;
@@ -87,7 +87,7 @@ public class UIGuide : UIPage
 
             // Starts from the current text position so each branch only overrides the axes it
             // needs.
-            var tmpPos = Txt.rectTransform.anchoredPosition;
+            var txtPos = Txt.rectTransform.anchoredPosition;
             if (_guideData.guideId != GuideEnum.Trash)
             {
                 // Each highlighted object is moved under otherPar so it renders above the dim
@@ -103,7 +103,7 @@ public class UIGuide : UIPage
             }
 
             // Covers guide ids 1 to 4; id 0 and the Trash guide fall to the other branch.
-            if ((int)_guideData.guideId != 0 && (int)_guideData.guideId <= 4)
+            if ((int)_guideData.guideId != 0 && _guideData.guideId <= GuideEnum.Guide04)
             {
                 fingerImg.transform.localPosition = Vector3.zero;
 
@@ -126,7 +126,7 @@ public class UIGuide : UIPage
                         fingerImg.rectTransform.anchoredPosition = p;
                     });
 
-                    tmpPos.y = p.y - 120;
+                    txtPos.y = p.y - 120;
                     Txt.SetText("ClickGame");
                 }
                 else if (_guideData.guideId == GuideEnum.Guide02)
@@ -135,10 +135,10 @@ public class UIGuide : UIPage
                     // touches reach the race controls.
                     bgImg.raycastTarget = false;
                     bgImg.gameObject.SetActive(false);
-                    bgImg.transform.localPosition = pos;
-                    fingerImg.transform.localPosition = pos;
+                    bgImg.transform.localPosition = hidePos;
+                    fingerImg.transform.localPosition = hidePos;
 
-                    tmpPos.y = 287;
+                    txtPos.y = 287;
                     if (_guideData.isDown)
                     {
                         Txt.SetText("TrunRight");
@@ -168,8 +168,8 @@ public class UIGuide : UIPage
                         fingerImg.rectTransform.anchoredPosition = p;
                     });
 
-                    tmpPos.y = p.y + 120;
-                    tmpPos.x = p.x;
+                    txtPos.y = p.y + 120;
+                    txtPos.x = p.x;
                     Txt.SetText("ClickBuyCar");
                 }
                 else if (_guideData.guideId == GuideEnum.Guide04)
@@ -196,11 +196,11 @@ public class UIGuide : UIPage
                     });
 
                     Txt.SetText("DragCar");
-                    tmpPos.y = p.y - 120;
-                    tmpPos.x = 0;
+                    txtPos.y = p.y - 120;
+                    txtPos.x = 0;
                 }
 
-                Txt.rectTransform.anchoredPosition = tmpPos;
+                Txt.rectTransform.anchoredPosition = txtPos;
             }
             else
             {
@@ -234,17 +234,17 @@ public class UIGuide : UIPage
                     // Taller screens need the hint text placed lower.
                     if (Util.Flag_ExternScreen())
                     {
-                        tmpPos.y = -398;
+                        txtPos.y = -398;
                     }
                     else
                     {
-                        tmpPos.y = -253;
+                        txtPos.y = -253;
                     }
 
-                    tmpPos.x = 0;
+                    txtPos.x = 0;
                 }
 
-                Txt.rectTransform.anchoredPosition = tmpPos;
+                Txt.rectTransform.anchoredPosition = txtPos;
             }
         }
     }
@@ -260,7 +260,7 @@ public class UIGuide : UIPage
         base.Hide();
         Actived = false;
         // Guide ids up to 4 and the Trash guide restore their objects when the overlay hides.
-        if (_guideData != null && (int)_guideData.guideId <= 4)
+        if (_guideData != null && _guideData.guideId <= GuideEnum.Guide04)
         {
             EndLastGuide();
         }
@@ -321,7 +321,7 @@ public class UIGuide : UIPage
                 curTween.Kill();
             }
             EndLastGuide();
-            transform.localPosition = pos;
+            transform.localPosition = hidePos;
         }
     }
 }
