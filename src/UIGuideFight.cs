@@ -40,17 +40,17 @@ public class UIGuideFight : UIPage
 
     private void DelayShowFightBtn()
     {
-        float number = 0;
+        float alpha = 0;
         if (tween != null)
         {
             tween.Kill();
         }
-        tween = DOTween.To(() => { return number; }, x =>
+        tween = DOTween.To(() => { return alpha; }, x =>
         {
-            number = x;
+            alpha = x;
         }, 1, 0.5f).SetEase(Ease.InSine).OnUpdate(() =>
         {
-            m_Color.a = number;
+            m_Color.a = alpha;
             m_FightImage.color = m_Color;
             m_FightText.color = m_Color;
         }).OnComplete(() =>
