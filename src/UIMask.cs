@@ -22,7 +22,7 @@ public class UIMask : UIPage {
     /// Each tick rotates by -10 degrees about z. At one tick every 0.05 s that is about 200 degrees
     /// per second.
     /// </summary>
-    private Vector3 pos = new Vector3(0, 0, -10);
+    private Vector3 rotateStep = new Vector3(0, 0, -10);
 
     public UIMask() : base(UIType.Mask, UIMode.DoNothing, UICollider.None) {
         uiPath = "UIPrefab/UIMask";
@@ -45,7 +45,7 @@ public class UIMask : UIPage {
     }
 
     private void Update() {
-        m_LoadImg.transform.Rotate(pos);
+        m_LoadImg.transform.Rotate(rotateStep);
     }
 
     public override void Hide() {
