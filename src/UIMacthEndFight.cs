@@ -105,8 +105,8 @@ public class UIMacthEndFight : UIPage
             // The multiplier is read from the end_video_car_num config value. For example, 3 cars
             // and a value of 4 grant 12 cars. This grant replaces the normal one and does not add
             // to it.
-            int num = Util.Str2Int(Game.TableMgr.GetInstance().GetConfDesc(Excel_Conf.end_video_car_num).Value);
-            PowerUpMgr.CreateStageFreeCar(m_CarNum*num);
+            int multiple = Util.Str2Int(Game.TableMgr.GetInstance().GetConfDesc(Excel_Conf.end_video_car_num).Value);
+            PowerUpMgr.CreateStageFreeCar(m_CarNum*multiple);
             // 关闭界面
             PageMgr.ClosePage<UIMacthEndFight>();
             PageMgr.ShowPage<UIGameMain>();
