@@ -14,7 +14,7 @@ public class UIOfflineMoney : UIPage
     private Button m_CloseBtn;
     private Button m_DiamondBtn;
     private Button m_VideoBtn;
-    private Text num;
+    private Text m_NumText;
     private Transform m_AssistantImageTrans;
     /// <summary>
     /// Base offline earnings passed in as page data, raised by the car buff in Active.
@@ -40,7 +40,7 @@ public class UIOfflineMoney : UIPage
 
         m_DiamondBtn = RegistBtnAndClick("v_group/DiamondBtn", OnDiamondClick);
         m_VideoBtn = RegistBtnAndClick("v_group/VideoBtn", OnVideoClick);
-        num = RegistCompent<Text>("num");
+        m_NumText = RegistCompent<Text>("num");
         ExtendTool.SetText(RegistCompent<Text>("TitleLabel"), "OfflineBonus");
         ExtendTool.SetText(RegistCompent<Text>("TitleLabel/txt"), "GetFreeCoin");
         ExtendTool.SetText(RegistCompent<Text>("v_group/DiamondBtn/txt1"), "BonusThree");
@@ -151,7 +151,7 @@ public class UIOfflineMoney : UIPage
             // only when the buff is positive.
             money *= 1 + (decimal)addBuff;
         }
-        ExtendTool.FormatCoin(num, money);
+        ExtendTool.FormatCoin(m_NumText, money);
     }
 
     public override void Hide()
