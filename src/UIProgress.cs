@@ -58,9 +58,9 @@ public class UIProgress : UIPage
             int nMinMap = arrList[0];
             int nMaxMap = arrList[1];
 
-            int m_mapLevel = RaceMgr.Inst.GetMapLevel();
+            int mapLevel = RaceMgr.Inst.GetMapLevel();
             // Speeds only show for map levels inside the configured min,max range, inclusive.
-            if (m_mapLevel >= nMinMap && m_mapLevel <= nMaxMap)
+            if (mapLevel >= nMinMap && mapLevel <= nMaxMap)
             {
                 // Stored speed is converted by 3600/500, e.g. 50 becomes 360 km/h.
                 float lastSpeed = Global.gPlayerData.fLastSpeed * 3600 / 500;
@@ -89,14 +89,13 @@ public class UIProgress : UIPage
         if (RaceMgr.Inst.isEndless == true)
         {
             int nCurMile = (int)CarMgr.GetInstance().GetCurRunLength();
-            int iOldMile = nCurMile;
             if (nCurMile != nProgressMileCache)
             {
                 nProgressMileCache = nCurMile;
                 m_ProgressText.text = nProgressMileCache.ToString() + "m";
                 // New record label is shown once per run, the first time the distance passes the
                 // stored best.
-                if (!bIsNewRecordTextShow && iOldMile > Global.gPlayerData.iMaxEndlessDistance)
+                if (!bIsNewRecordTextShow && nCurMile > Global.gPlayerData.iMaxEndlessDistance)
                 {
                     bIsNewRecordTextShow = true;
                     m_newRecordText.gameObject.SetActive(true);
