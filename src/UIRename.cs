@@ -159,11 +159,11 @@ public class UIRename : UIPage
         // ASCIIEncoding turns every non-ASCII char into '?' (63), so such chars are weighted 2,
         // e.g. two CJK chars plus "ab" gives 6. A real '?' also counts as 2, but the regex rejects
         // it anyway.
-        byte[] txtLen = ascii.GetBytes(txt);
+        byte[] txtBytes = ascii.GetBytes(txt);
         int realLen = 0;
-        for (int i = 0; i < txtLen.Length; i++)
+        for (int i = 0; i < txtBytes.Length; i++)
         {
-            if (txtLen[i] == 63)
+            if (txtBytes[i] == 63)
             {
                 realLen += 2;
             }
@@ -181,12 +181,12 @@ public class UIRename : UIPage
     string GetStrByLength(string txt, out int byteLen)
     {
         string returnValue = string.Empty;
-        byte[] txtLen = ascii.GetBytes(txt);
+        byte[] txtBytes = ascii.GetBytes(txt);
         int realLen = 0;
         int strbyte = 0;
-        for (int i = 0; i < txtLen.Length; i++)
+        for (int i = 0; i < txtBytes.Length; i++)
         {
-            if (txtLen[i] == 63)
+            if (txtBytes[i] == 63)
             {
                 realLen += 2;
             }
