@@ -142,10 +142,10 @@ public class UIResurgence : UIPage
             RaceMgr.Inst.Restart((int)m_data);
             if (!RaceMgr.Inst.isEndless)
             {
-                RaceNormal temp = RaceMgr.Inst.CurRaceMode as RaceNormal;
+                RaceNormal raceNormal = RaceMgr.Inst.CurRaceMode as RaceNormal;
                 // Normal races reset their speed for the current map level before continuing; the
                 // cast assumes CurRaceMode is a RaceNormal whenever the race is not endless.
-                temp.GetMapNormalSpeed.SetSpeed(false, Global.gPlayerData.IMapLevel);
+                raceNormal.GetMapNormalSpeed.SetSpeed(false, Global.gPlayerData.IMapLevel);
             }
             RaceMgr.Inst.StartContinue();
             PageMgr.ClosePage<UIResurgence>();
