@@ -27,8 +27,6 @@ public class UIScreencapWebView : UIPage
     {
         base.Active();
 
-        // uid is read but the URL is built from the device id instead.
-        int uid = Global.gPlayerData.iAdCoin;
         string uuid;
 
 
