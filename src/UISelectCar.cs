@@ -62,7 +62,7 @@ public class UISelectCar : UIPage
         List<CarDesc> cds = Game.TableMgr.GetInstance().GetCarDescList();
         for (int i = 0, iMax = cds.Count; i < iMax; i++)
         {
-            GameObject item = GameObject.Instantiate(prefabItem, prefabItem.transform.parent) as GameObject;
+            GameObject item = GameObject.Instantiate(prefabItem, prefabItem.transform.parent);
             selectCarItem cmp = item.AddComponent<selectCarItem>();
             cmp.Init(cds[i]);
             items.Add(cmp);
