@@ -40,43 +40,43 @@ public class UISettings : UIPage
     private void InitState()
     {
         float x = 0f;
-        string twostr = null;
+        string stateText = null;
         string strSprPath = null;
         if(Global.gPlayerData.PlaySound)
         {
             x = -36f;
-            twostr = "ON";
+            stateText = "ON";
             strSprPath = "settings_open";
         }
         else
         {
             x = 36f;
-            twostr = "OFF";
+            stateText = "OFF";
             strSprPath = "settings_close";
         }
         // Only x is changed; y and z keep their prefab values.
         Vector3 localPosition = m_SoundImage.transform.localPosition;
         localPosition.x = x;
         m_SoundImage.transform.localPosition = localPosition;
-        m_SoundTxt.text = twostr;
+        m_SoundTxt.text = stateText;
         m_SoundImage.sprite = ResourceMgr.LoadSprite("UIAtlas/Common/" + strSprPath);
 
         if (Global.gPlayerData.IsShake)
         {
             x = -36f;
-            twostr = "ON";
+            stateText = "ON";
             strSprPath = "settings_open";
         }
         else
         {
             x = 36f;
-            twostr = "OFF";
+            stateText = "OFF";
             strSprPath = "settings_close";
         }
         localPosition = m_ShakeImage.transform.localPosition;
         localPosition.x = x;
         m_ShakeImage.transform.localPosition = localPosition;
-        m_ShakeTxt.text = twostr;
+        m_ShakeTxt.text = stateText;
         m_ShakeImage.sprite = ResourceMgr.LoadSprite("UIAtlas/Common/" + strSprPath);
 
         // The name and ID are refreshed on every Refresh as well as on the rename event.
@@ -119,13 +119,13 @@ public class UISettings : UIPage
         {
             // Slides from OFF (36) to ON (-36). pos is read once, so only x moves during the
             // slide.
-            float number = 36;
+            float knobX = 36;
             Vector3 pos = m_SoundImage.transform.localPosition;
-            tweenSound = DOTween.To(() => number, x => number = x, -36, 0.2f);
+            tweenSound = DOTween.To(() => knobX, x => knobX = x, -36, 0.2f);
             tweenSound.SetEase(Ease.Linear);
             tweenSound.OnUpdate(() =>
             {
-                pos.x = number;
+                pos.x = knobX;
                 m_SoundImage.transform.localPosition = pos;
             });
 
@@ -138,13 +138,13 @@ public class UISettings : UIPage
         else
         {
             // Slides from ON (-36) to OFF (36).
-            float number = -36;
+            float knobX = -36;
             Vector3 pos = m_SoundImage.transform.localPosition;
-            tweenSound = DOTween.To(() => number, x => number = x, 36, 0.2f);
+            tweenSound = DOTween.To(() => knobX, x => knobX = x, 36, 0.2f);
             tweenSound.SetEase(Ease.Linear);
             tweenSound.OnUpdate(() =>
             {
-                pos.x = number;
+                pos.x = knobX;
                 m_SoundImage.transform.localPosition = pos;
             });
 
@@ -169,13 +169,13 @@ public class UISettings : UIPage
 
         if (Global.gPlayerData.IsShake)
         {
-            float number = 36;
+            float knobX = 36;
             Vector3 pos = m_ShakeImage.transform.localPosition;
-            tweenShake = DOTween.To(() => number, x => number = x, -36, 0.2f);
+            tweenShake = DOTween.To(() => knobX, x => knobX = x, -36, 0.2f);
             tweenShake.SetEase(Ease.Linear);
             tweenShake.OnUpdate(() =>
             {
-                pos.x = number;
+                pos.x = knobX;
                 m_ShakeImage.transform.localPosition = pos;
             });
 
@@ -187,13 +187,13 @@ public class UISettings : UIPage
         }
         else
         {
-            float number = -36;
+            float knobX = -36;
             Vector3 pos = m_ShakeImage.transform.localPosition;
-            tweenShake = DOTween.To(() => number, x => number = x, 36, 0.2f);
+            tweenShake = DOTween.To(() => knobX, x => knobX = x, 36, 0.2f);
             tweenShake.SetEase(Ease.Linear);
             tweenShake.OnUpdate(() =>
             {
-                pos.x = number;
+                pos.x = knobX;
                 m_ShakeImage.transform.localPosition = pos;
             });
 
