@@ -61,7 +61,6 @@ public class UIShop : UIPage
         m_OtherText = RegistCompent<Text>("Content/Toggles/Toggle1/Label");
 		m_OtherText.SetText("Other");
         m_DiscountRedPoint = RegistCompent<Image>("Content/Toggles/Toggle1/toggleRedPoint");
-        Transform m_ToggleTransform = RegistCompent<Transform>("Content/Toggles");
         // The page always opens on the car tab, whichever tab was last shown.
         m_ShopTabMark.gameObject.SetActive(true);
         m_OtherTabMark.gameObject.SetActive(false);
