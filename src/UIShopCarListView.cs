@@ -35,7 +35,7 @@ public class UIShopCarListView : MonoBehaviour {
         var freeTime = Global.gPlayerData.fFreeGetCarTime;
         CarDesc maxcarData = TableMgr.GetInstance().GetCarDesc(Global.gPlayerData.iMaxLockedCarId);
 
-        int setCarIndex = 0;
+        int setCarId = 0;
 
         bool isFree = false;
         // The free bonus car takes priority and stops the scan. Otherwise the last Diamond-state
@@ -44,27 +44,27 @@ public class UIShopCarListView : MonoBehaviour {
             var carDesc = carDescList[i];
             if (freeTime == 0 && maxcarData.bonusCar_level != -1 && carDesc.ID == maxcarData.bonusCar_level)
             {
-                setCarIndex = carDesc.ID;
+                setCarId = carDesc.ID;
                 isFree = true;
                 break;
             }
 
             if (ShopMgr.GetInstance().isShopUnLock(carDesc.ID) == ShopLockEnum.Diamond) {
-                setCarIndex = carDesc.ID;             
+                setCarId = carDesc.ID;             
             }
         }
 
         if (isFree)
         {
             // Scroll positions are 0-based and IDs are 1-based.
-            UiList.setPosition(setCarIndex - 1, true);
+            UiList.setPosition(setCarId - 1, true);
         }
         else
         {
             // Scroll is left unchanged for IDs 1–5. Beyond that the view keeps the target about
             // three rows below the top, for example ID 9 scrolls to position 5.
-            if (setCarIndex > 5) {
-                UiList.setPosition(setCarIndex - 4, true);
+            if (setCarId > 5) {
+                UiList.setPosition(setCarId - 4, true);
             }
         }
         
