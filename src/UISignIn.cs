@@ -122,12 +122,12 @@ public class UISignIn : UIPage
         ThirdPartNotifacation.ReportTurnSign(true, SuccessCallback, ErrorCallBack);
     }
 
-    private void SetButtonState(bool isGray)
+    private void SetButtonState(bool isInteractable)
     {
         // The parameter is passed straight to interactable, so false locks both buttons and true
         // unlocks them.
-        this.signInButton.interactable = isGray;
-        this.doubleButton.interactable = isGray;
+        this.signInButton.interactable = isInteractable;
+        this.doubleButton.interactable = isInteractable;
     }
     private void ErrorCallBack(string obj)
     {
