@@ -16,7 +16,7 @@ public class UISpeed : UIPage
 
     private Slider m_Slider;
 
-    private float m_CurSpeedTime;
+    private float m_MaxSpeedTime;
     public const int bucketCount = 12;
 
     private Text m_TimeText;
@@ -35,7 +35,7 @@ public class UISpeed : UIPage
         speedUpTime = Excel_Conf.GetConfigIntValue(Excel_Conf.SpeedUpTime);
         // The slider's full scale is twelve purchases' worth of time. For example, with
         // SpeedUpTime set to 300, the bar fills at 3600 seconds.
-        m_CurSpeedTime = speedUpTime * bucketCount;
+        m_MaxSpeedTime = speedUpTime * bucketCount;
 
         m_BuySpeedDiamond = GameDefine.BuySpeedDiamond;
         registCompents();
@@ -99,8 +99,8 @@ public class UISpeed : UIPage
     {
         // Judging by its use here, JudgeDiamondIsFull returns true when the player has enough
         // diamonds to spend the given amount.
-        var diamond = Global.gPlayerData.JudgeDiamondIsFull(m_BuySpeedDiamond);
-        if (diamond)
+        var isEnough = Global.gPlayerData.JudgeDiamondIsFull(m_BuySpeedDiamond);
+        if (isEnough)
         {
             Global.gPlayerData.ConsumeDiamond(m_BuySpeedDiamond);
             UpdateReward();
@@ -120,7 +120,7 @@ public class UISpeed : UIPage
         {
             // The ratio goes above 1 when the stored time is more than twelve purchases, and the
             // slider clamps it at full.
-            m_Slider.value = Global.gPlayerData.SpeedUpTime / m_CurSpeedTime;
+            m_Slider.value = Global.gPlayerData.SpeedUpTime / m_MaxSpeedTime;
             // The same key is reused each time, so a repeated refresh works on one timer rather
             // than stacking several.
             TimerMgr.Instance.AddTimerRepeat("speedTimeKey", 1f, UpdateTime);
@@ -133,7 +133,7 @@ public class UISpeed : UIPage
     void UpdateTime()
     {
         m_TimeText.text = Util.ChageSecondsToMinutes((int)Global.gPlayerData.SpeedUpTime);
-        m_Slider.value = Global.gPlayerData.SpeedUpTime / m_CurSpeedTime;
+        m_Slider.value = Global.gPlayerData.SpeedUpTime / m_MaxSpeedTime;
         // The timer stops itself once the time runs out, and Hide also stops it.
         if (Global.gPlayerData.SpeedUpTime <= 0)
         {
