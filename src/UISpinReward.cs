@@ -44,13 +44,13 @@ public class UISpinReward : UIPage
         m_IconImage.sprite = ResourceMgr.LoadSprite("UIAtlas/Common/"+desc.icon);
         _NumText.SetText(desc.text);
 
-        // UIGameMain must already be in allPages, otherwise mian is null and the Time prize
+        // UIGameMain must already be in allPages, otherwise gameMain is null and the Time prize
         // throws.
-        UIGameMain mian = PageMgr.allPages["UIGameMain"] as UIGameMain;
+        UIGameMain gameMain = PageMgr.allPages["UIGameMain"] as UIGameMain;
         switch ((SpinTypeEnum)desc.type)
         {
             case SpinTypeEnum.Time:
-                var arrItem = mian.m_MergeCarMgr._curArrItem;
+                var arrItem = gameMain.m_MergeCarMgr._curArrItem;
                 // desc.num is in hours. For example, num 2 pays 7200 seconds of the current
                 // earnings rate.
                 var earningsTime = 3600f * desc.num;
