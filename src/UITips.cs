@@ -36,7 +36,7 @@ public class UITips : UIPage
         object[] args = (object[])data[1];
         m_ContentText.SetText(text, args);
         // The slide starts at StartH (230) and rises to EndH (357) over 0.3 s.
-        float tweenValue = 230;
+        float tweenValue = StartH;
         TipsMgr.GetInstance().IsPlayTween = true;
         // Killing the previous tween lets a new tip restart the slide cleanly instead of two
         // tweens fighting over the position.
