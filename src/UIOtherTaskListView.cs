@@ -16,7 +16,7 @@ public class UIOtherTaskListView : TaskListView
     protected override void OnInit()
     {
         // Type 2 selects non-main tasks; set in OnInit so getData filters on it in Start.
-        curType = 2;
+        curType = (int)TaskTypeEnum.Achievement;
     }
 
     protected override void OnStart()

@@ -13,6 +13,6 @@ public class UITaskListView : TaskListView
     /// </summary>
     protected override void OnInit()
     {
-        this.curType = 1;
+        this.curType = (int)TaskTypeEnum.EveryDay;
     }
 }
