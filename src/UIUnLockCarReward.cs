@@ -89,8 +89,8 @@ public class UIUnLockCarReward : UIPage
     {
         // The reward is read for iMaxLockedCarId, so this page must open after that id has
         // advanced to the new car.
-        int carParkingId = Global.gPlayerData.iMaxLockedCarId;
-        var carDesc = TableMgr.GetInstance().GetCarDesc(carParkingId);
+        int carId = Global.gPlayerData.iMaxLockedCarId;
+        var carDesc = TableMgr.GetInstance().GetCarDesc(carId);
         m_GetButton.gameObject.SetActive(carDesc.diamond>0);
         m_VideoButton.gameObject.SetActive(carDesc.share_diamond > 0 && LoadingMgr.Inst.IsShowVideoBtn);
         // The direct amount is shown when there is one, else the ad amount; the ad pays share_diamond.
