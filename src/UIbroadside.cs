@@ -66,9 +66,9 @@ public class UIbroadside : UIPage
         // Tapping the background toggles the menu as well; since it is only active while open,
         // this closes it.
         RegistBtnAndClick("bg", onContentClick);
-        RegistCompent<Text>("Content/group_v/SettingsBtn/time").SetText("Settings"); ;
-        RegistCompent<Text>("Content/group_v/LoginBtn/time").SetText("Login"); ;
-        RegistCompent<Text>("Content/group_v/TaskBtn/time").SetText("Task"); ;
+        RegistCompent<Text>("Content/group_v/SettingsBtn/time").SetText("Settings");
+        RegistCompent<Text>("Content/group_v/LoginBtn/time").SetText("Login");
+        RegistCompent<Text>("Content/group_v/TaskBtn/time").SetText("Task");
         m_LoginBtn = RegistBtnAndClick("Content/group_v/LoginBtn", onBtnLogin);
         m_TaskBtn = RegistBtnAndClick("Content/group_v/TaskBtn", onBtnTask);
         m_SettingsBtn = RegistBtnAndClick("Content/group_v/SettingsBtn", onBtnSettings);
