@@ -243,26 +243,26 @@ public class UIWheelsurf : UIPage
         Debugger.Log("获得的奖励ID" + rewardId);
         //开始执行选中物品的旋转动画			
         float time = 2.0f / 4;//总时间
-        int rumTime = 3;
+        int roundCount = 3;
         // Integer division: with 6 prizes each slice is 60 degrees.
         int smallLength = 360 / prizeAmount;
         // smallLength / 360 is integer division and is 0 while smallLength < 360, so the duration
         // is 0.5 * 3 = 1.5 seconds.
-        float dotweenTime = time * (rumTime + smallLength / 360);
+        float dotweenTime = time * (roundCount + smallLength / 360);
         // Adds 11 slices before landing on the prize slice: rewardId 2 with 60-degree slices gives
         // (2 + 11) * 60 = 780 degrees, which the modulo below shows as 60.
-        float totalAngularVelocity = (rewardId + 12 - 1) * smallLength;
-        float number = 0f;
+        float totalAngle = (rewardId + 12 - 1) * smallLength;
+        float angle = 0f;
 
         // Blocks the spin, diamond and close buttons until OnComplete sets this back to true.
         m_IsComplete = false;
-        tween = DOTween.To(() => { return number; },
-                          x => { number = x; },
-                          totalAngularVelocity,
+        tween = DOTween.To(() => { return angle; },
+                          x => { angle = x; },
+                          totalAngle,
                           dotweenTime).SetEase(Ease.InOutSine);
         tween.OnUpdate(delegate
         {
-            m_SpinBase02Image.transform.rotation = Quaternion.Euler(0, 0, number % 360);
+            m_SpinBase02Image.transform.rotation = Quaternion.Euler(0, 0, angle % 360);
         });
         tween.OnComplete(delegate
         {
