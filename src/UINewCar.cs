@@ -104,7 +104,7 @@ public class UINewCar : UIPage
                 ThirdPartAppLogEventTool.SendAdShow("激励视频", "解锁新车", "解锁新车界面", Global.gPlayerData.iMaxLockedCarId);
                 ThirdPartAppLogEventTool.SendGetCoins("钻石", "解锁新车视频奖励", diamond, Global.gPlayerData.iOwnDiamond);
             }
-            MoneyEffectMgr.GetInstance().ShowMoneyEffect((Vector2)GetCurrency().DiamondTrans.position, MoneyType.Diamond);
+            MoneyEffectMgr.GetInstance().ShowMoneyEffect(GetCurrency().DiamondTrans.position, MoneyType.Diamond);
         }
         else
         {
@@ -141,9 +141,7 @@ public class UINewCar : UIPage
         CarDesc desc = Game.TableMgr.GetInstance().GetCarDesc(unlockCarType);
         m_Icon.sprite = ResourceMgr.LoadSprite("UIAtlas/Shadow/shadow_" + desc.icon);
         m_nameTxt.text = "Lv." + unlockCarType + " " + Util.GetTransLationText(desc.name);
-        // The table value is cast to int, so any fractional part is dropped before it is shown and
-        // granted.
-        diamond = (int)desc.share_diamond;
+        diamond = desc.share_diamond;
         m_NumTxt.text = diamond.ToString();
         ExtendTool.SetText(m_operationTxt, "CarOperate", desc.desccontrol);
     }
