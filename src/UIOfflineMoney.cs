@@ -78,7 +78,7 @@ public class UIOfflineMoney : UIPage
                 ThirdPartEventTool.UnitEvent(ThirdPartEventType.offline_money_csj);
                 ThirdPartAppLogEventTool.SendAdShow("激励视频", "离线奖励翻倍", "离线奖励界面", 0);
             }
-            MoneyEffectMgr.GetInstance().ShowMoneyEffect((Vector2)UIGameMain.Instance.MoneyTrans.position, MoneyType.Money);
+            MoneyEffectMgr.GetInstance().ShowMoneyEffect(UIGameMain.Instance.MoneyTrans.position, MoneyType.Money);
         }
         else
         {
@@ -100,7 +100,7 @@ public class UIOfflineMoney : UIPage
             Global.gPlayerData.ChangeMoney(money * 3);
             if (StorageTool.GetLocalAreaType() == LocalAreaType.China)
                 ThirdPartEventTool.UnitEvent(ThirdPartEventType.offline_three_bonus_num);
-            MoneyEffectMgr.GetInstance().ShowMoneyEffect((Vector2)UIGameMain.Instance.MoneyTrans.position, MoneyType.Money);
+            MoneyEffectMgr.GetInstance().ShowMoneyEffect(UIGameMain.Instance.MoneyTrans.position, MoneyType.Money);
             // The remaining balance is logged after the cost was taken.
             ThirdPartAppLogEventTool.SendCostCoins("钻石", "3倍离线奖励", costDiamond, Global.gPlayerData.iOwnDiamond);
         }
@@ -117,7 +117,7 @@ public class UIOfflineMoney : UIPage
         // Closing still pays the base amount once.
         Global.gPlayerData.ChangeMoney(money);
         ThirdPartEventTool.UnitEvent(ThirdPartEventType.Offline);
-        MoneyEffectMgr.GetInstance().ShowMoneyEffect((Vector2)UIGameMain.Instance.MoneyTrans.position, MoneyType.Money);
+        MoneyEffectMgr.GetInstance().ShowMoneyEffect(UIGameMain.Instance.MoneyTrans.position, MoneyType.Money);
     }
 
     // 刷新
