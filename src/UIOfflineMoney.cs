@@ -14,7 +14,7 @@ public class UIOfflineMoney : UIPage
     private Button m_CloseBtn;
     private Button m_DiamondBtn;
     private Button m_VideoBtn;
-    private Text num;
+    private Text m_NumText;
     private Transform m_AssistantImageTrans;
     /// <summary>
     /// Base offline earnings passed in as page data, raised by the car buff in Active.
@@ -40,7 +40,7 @@ public class UIOfflineMoney : UIPage
 
         m_DiamondBtn = RegistBtnAndClick("v_group/DiamondBtn", OnDiamondClick);
         m_VideoBtn = RegistBtnAndClick("v_group/VideoBtn", OnVideoClick);
-        num = RegistCompent<Text>("num");
+        m_NumText = RegistCompent<Text>("num");
         ExtendTool.SetText(RegistCompent<Text>("TitleLabel"), "OfflineBonus");
         ExtendTool.SetText(RegistCompent<Text>("TitleLabel/txt"), "GetFreeCoin");
         ExtendTool.SetText(RegistCompent<Text>("v_group/DiamondBtn/txt1"), "BonusThree");
@@ -78,7 +78,7 @@ public class UIOfflineMoney : UIPage
                 ThirdPartEventTool.UnitEvent(ThirdPartEventType.offline_money_csj);
                 ThirdPartAppLogEventTool.SendAdShow("激励视频", "离线奖励翻倍", "离线奖励界面", 0);
             }
-            MoneyEffectMgr.GetInstance().ShowMoneyEffect((Vector2)UIGameMain.Instance.MoneyTrans.position, MoneyType.Money);
+            MoneyEffectMgr.GetInstance().ShowMoneyEffect(UIGameMain.Instance.MoneyTrans.position, MoneyType.Money);
         }
         else
         {
@@ -100,7 +100,7 @@ public class UIOfflineMoney : UIPage
             Global.gPlayerData.ChangeMoney(money * 3);
             if (StorageTool.GetLocalAreaType() == LocalAreaType.China)
                 ThirdPartEventTool.UnitEvent(ThirdPartEventType.offline_three_bonus_num);
-            MoneyEffectMgr.GetInstance().ShowMoneyEffect((Vector2)UIGameMain.Instance.MoneyTrans.position, MoneyType.Money);
+            MoneyEffectMgr.GetInstance().ShowMoneyEffect(UIGameMain.Instance.MoneyTrans.position, MoneyType.Money);
             // The remaining balance is logged after the cost was taken.
             ThirdPartAppLogEventTool.SendCostCoins("钻石", "3倍离线奖励", costDiamond, Global.gPlayerData.iOwnDiamond);
         }
@@ -117,7 +117,7 @@ public class UIOfflineMoney : UIPage
         // Closing still pays the base amount once.
         Global.gPlayerData.ChangeMoney(money);
         ThirdPartEventTool.UnitEvent(ThirdPartEventType.Offline);
-        MoneyEffectMgr.GetInstance().ShowMoneyEffect((Vector2)UIGameMain.Instance.MoneyTrans.position, MoneyType.Money);
+        MoneyEffectMgr.GetInstance().ShowMoneyEffect(UIGameMain.Instance.MoneyTrans.position, MoneyType.Money);
     }
 
     // 刷新
@@ -151,7 +151,7 @@ public class UIOfflineMoney : UIPage
             // only when the buff is positive.
             money *= 1 + (decimal)addBuff;
         }
-        ExtendTool.FormatCoin(num, money);
+        ExtendTool.FormatCoin(m_NumText, money);
     }
 
     public override void Hide()
