@@ -540,7 +540,7 @@ public class CarControl : MonoBehaviour
 
         if (!RaceMgr.Inst.isEndless)
         {
-            RaceNormal currentRace = (RaceMgr.Inst.CurRaceMode as RaceNormal) as RaceNormal;
+            RaceNormal currentRace = RaceMgr.Inst.CurRaceMode as RaceNormal;
             currentRace.GetMapNormalSpeed.SetSpeed(false, RaceMgr.Inst.GetMapLevel());
         }
 
@@ -595,7 +595,7 @@ public class CarControl : MonoBehaviour
 
             if (!RaceMgr.Inst.isEndless)
             {
-                RaceNormal currentRace = (RaceMgr.Inst.CurRaceMode as RaceNormal) as RaceNormal;
+                RaceNormal currentRace = RaceMgr.Inst.CurRaceMode as RaceNormal;
                 currentRace.GetMapNormalSpeed.SetSpeed(true, RaceMgr.Inst.GetMapLevel());
             }
 
@@ -795,7 +795,7 @@ public class CarControl : MonoBehaviour
     bool JudgeDie(float fDeltaTime)
     {
         //判断死亡
-        if (base.transform.position.y < -10.0f)
+        if (transform.position.y < -10.0f)
         {
             // 掉进深渊
         }
@@ -811,7 +811,7 @@ public class CarControl : MonoBehaviour
 
             // The ray starts 0.1 above the car so it does not begin inside the road surface. It
             // reaches 8 units and hits only the Road layer. No hit counts as death.
-            var pos = new Vector3(base.transform.position.x, base.transform.position.y + 0.1f, base.transform.position.z);
+            var pos = new Vector3(transform.position.x, transform.position.y + 0.1f, transform.position.z);
             var ray = new Ray(pos, Vector3.down);
             RaycastHit hit;
             return !Physics.Raycast(ray, out hit, 8.0f, RoadMask);
@@ -1142,7 +1142,7 @@ public class CarControl : MonoBehaviour
 
         m_bisShow = isShow;
 
-        if ((object)m_trailRendererList == null)
+        if (m_trailRendererList == null)
         {
             return;
         }

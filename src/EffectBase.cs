@@ -61,7 +61,7 @@ public class EffectBase
     public EffectBase Clone()
     {
         // The copy builds its own EffectBase and scans its own children.
-        return new EffectBase(UnityEngine.Object.Instantiate(gameObject) as GameObject);
+        return new EffectBase(UnityEngine.Object.Instantiate(gameObject));
     }
 
 }

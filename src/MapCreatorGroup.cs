@@ -42,7 +42,7 @@ public class MapCreatorGroup : MapCreatorBase
         }
 
         WeatherID = CurRoadDesc.weatherID;
-        this.maxSpeed = (float)CurRoadDesc.speedmax;
+        this.maxSpeed = CurRoadDesc.speedmax;
         List<MapGrid> roadGrids = new List<MapGrid>();
         // One group per table block, numbered from zero in block order. CreateGroupGrid appends
         // the grids of each block to roadGrids.

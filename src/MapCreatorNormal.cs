@@ -187,7 +187,7 @@ public class MapCreatorNormal : MapCreatorBase
 	private void CreateMapInfo()
 	{
 		levelCfg = RaceMgr.Inst.GetRoadDesc( RaceMgr.Inst.GetMapLevel() );
-		maxSpeed = (float)levelCfg.speedmax;
+		maxSpeed = levelCfg.speedmax;
 		
 		List<MapGrid> roadGrids = new List<MapGrid>();
 		for (int i = 0; i < levelCfg.blocks.Count; i++)

@@ -48,8 +48,8 @@ public class MapNormalSpeed {
             if (lastSpeed == 0)
             {
                 RoadDesc roadDesc = RaceMgr.Inst.GetRoadDesc(mapLevel);
-                Global.gPlayerData.fLastSpeed = Mathf.Min(Mathf.Max((float)roadDesc.speedmax,m_MinSpeed), m_MaxSpeed);
-                Global.gPlayerData.fMaxHistorySpeed = Mathf.Max((float)roadDesc.speedmax,m_MinSpeed);
+                Global.gPlayerData.fLastSpeed = Mathf.Min(Mathf.Max(roadDesc.speedmax,m_MinSpeed), m_MaxSpeed);
+                Global.gPlayerData.fMaxHistorySpeed = Mathf.Max(roadDesc.speedmax,m_MinSpeed);
                 mapSpeed = m_MinSpeed;
             }
             else
@@ -61,7 +61,7 @@ public class MapNormalSpeed {
         {
             // Outside the range, the table speed is used and the stored speeds are left alone.
             RoadDesc roadDesc = RaceMgr.Inst.GetRoadDesc(mapLevel);
-            mapSpeed = (float)roadDesc.speedmax;          
+            mapSpeed = roadDesc.speedmax;          
         }
 
         return mapSpeed;

@@ -421,7 +421,7 @@ public class SceneObjCoin : MonoBehaviour
             SceneObjMgr.AddCoin(m_CoinParam * PowerUpMgr.CarAllEarnings);
         }
         else
-            SceneObjMgr.AddCoin((decimal)m_desc.Param);
+            SceneObjMgr.AddCoin(m_desc.Param);
     }
     void AddDiamond()
     {
