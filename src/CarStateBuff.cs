@@ -61,8 +61,7 @@ public class CarBuff {
     }
 
     BuffDesc GetRunBuff(CarBuffType eType) {
-        BuffDesc _Buff = m_Bufflist.Find(p => !p.isInvail && p.eType == eType);
-        return _Buff;
+        return m_Bufflist.Find(p => !p.isInvail && p.eType == eType);
     }
 
     bool isCanReAddBuff(CarBuffType eType) {

@@ -31,8 +31,7 @@ public partial class EndlessRandom
     {
         var dir = GetCurDir();
         var desc = GetCurRegion(roadLength);
-        var ret = CreateGoupId(GetCurRangeStr(desc, dir));
-        return ret;
+        return CreateGoupId(GetCurRangeStr(desc, dir));
     }
 
     public int GetRegionId()
@@ -259,13 +258,12 @@ public partial class EndlessRandom
     int GetRandomIntValue(int maxValue)
     {
         // The integer Range excludes maxValue, and returns 0 when maxValue is 0.
-        return UnityEngine.Random.Range(0, maxValue); ;
+        return UnityEngine.Random.Range(0, maxValue);
     }
     int CreateRandomGoupId(List<int> candidates)
     {
         // The id is picked uniformly from the candidate list; the list must not be empty.
-        int newId = candidates[GetRandomIntValue(candidates.Count)];
-        return newId;
+        return candidates[GetRandomIntValue(candidates.Count)];
     }
 
     string[] SplitString(string targetStr, string separator)

@@ -142,8 +142,7 @@ public class GridMeshBuffer {
 
 	private RoadItem GetFreeGrid(string type)
 	{
-		RoadItem grid = m_DataList.Find(p => p.type == type && !p.gameObject.activeSelf);
-		return grid;
+		return m_DataList.Find(p => p.type == type && !p.gameObject.activeSelf);
 	}
 
 	private RoadItem CreateGrid(string type)

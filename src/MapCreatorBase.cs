@@ -281,9 +281,7 @@ public abstract class MapCreatorBase
     private MapGrid CreateMapGrid(int index, int gridId, int groupIndex, int groupId, int innerIndex, GridDesc gridinfo)
     {
 
-        MapGrid grid = null;
-        grid = new MapGrid(index, gridId, groupIndex, groupId, innerIndex, gridinfo.resId, (E_MapGridDir)gridinfo.dir, gridinfo.width, gridinfo.length, gridinfo.height, (E_MapGridAligne)gridinfo.align, gridinfo.liftHeight);
-        return grid;
+        return new MapGrid(index, gridId, groupIndex, groupId, innerIndex, gridinfo.resId, (E_MapGridDir)gridinfo.dir, gridinfo.width, gridinfo.length, gridinfo.height, (E_MapGridAligne)gridinfo.align, gridinfo.liftHeight);
     }
 
     protected MapGrid CreateResurgenceGrid(MapGrid firstGrid, float width, float length)
