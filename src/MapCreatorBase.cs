@@ -269,8 +269,8 @@ public abstract class MapCreatorBase
                 mat.SetTexture("_MainTex", roadTexture);
                 // The texture tile is 12 units. For a position of 30, the offset is (30%12)/12 =
                 // 0.5, so the texture stays continuous across grids.
-                var curUvZSub = (curUvZ % 12) / 12;
-                var curUvXSub = (curUvX % 12) / 12 - grid.scaleX;
+                var curUvZSub = (curUvZ % Grid_Texture_Width) / Grid_Texture_Width;
+                var curUvXSub = (curUvX % Grid_Texture_Width) / Grid_Texture_Width - grid.scaleX;
                 mat.mainTextureOffset = new Vector2(curUvZSub, curUvXSub);
                 mat.mainTextureScale = new Vector2(grid.scaleZ, grid.scaleX);
             }
