@@ -410,11 +410,11 @@ public class CarControl : MonoBehaviour
             CheckToDriftAddSpeed(fDeltaTime);
         }
         // 计算当前朝向
-        var road = CurMoveSpeed * fDeltaTime;
-        var radian = CurMoveSpeed * DriftControl;
+        var distance = CurMoveSpeed * fDeltaTime;
+        var radius = CurMoveSpeed * DriftControl;
         // DriftLeft rotates with a negative angle and DriftRight with a positive one. RotateByY
         // turns positive angles from +x toward +z.
-        var radianDelta = (m_eState == CarState.DriftLeft ? -1 : 1) * road / radian;
+        var radianDelta = (m_eState == CarState.DriftLeft ? -1 : 1) * distance / radius;
         m_CurMoveDir = RotateByY(m_CurMoveDir, radianDelta);
 
         TestEndDrift();
@@ -558,16 +558,16 @@ public class CarControl : MonoBehaviour
         var from = m_Trans.forward;
         // The finish collider's forward is negated to give the direction the car drives out along
         // and faces.
-        var tmpContactP = -m_ContactPoint;
-        tmpContactP.y = 0;
-        StartTurnFwd(from, tmpContactP);
+        var finishDir = -m_FinishForward;
+        finishDir.y = 0;
+        StartTurnFwd(from, finishDir);
         // A slow car is raised to full speed, and a boosted car is capped to it. Either way it
         // enters Finish at exactly MoveSpeed, then decelerates.
         if (CurMoveSpeed <= MoveSpeed * 0.5f)
         {
             CurMoveSpeed = MoveSpeed;
         }
-        m_CurMoveDir = tmpContactP;
+        m_CurMoveDir = finishDir;
         if (CurMoveSpeed > MoveSpeed)
         {
             CurMoveSpeed = MoveSpeed;
@@ -768,10 +768,10 @@ public class CarControl : MonoBehaviour
             .SetEase(Ease.Linear, TurnFwdAngleRate)
             .OnUpdate(() =>
             {
-                var vv = m_Trans.eulerAngles;
-                vv.y = deg;
-                vv.z = tilt;
-                m_Trans.eulerAngles = vv;
+                var euler = m_Trans.eulerAngles;
+                euler.y = deg;
+                euler.z = tilt;
+                m_Trans.eulerAngles = euler;
             });
     }
 
@@ -867,7 +867,7 @@ public class CarControl : MonoBehaviour
         if (layer == 10)
         {
             //需要取反
-            m_ContactPoint = collision.transform.forward;
+            m_FinishForward = collision.transform.forward;
             SetState(CarState.Finish);
         }
         else if (layer == 2 && m_eState != CarState.Invalid)
@@ -1055,16 +1055,16 @@ public class CarControl : MonoBehaviour
         var dirFront = Vector3.Dot(m_Trans.forward, Vector3.back);
         var dirSide = Vector3.Dot(m_Trans.forward, Vector3.left);
 
-        var rote = m_Trans.eulerAngles;
+        var euler = m_Trans.eulerAngles;
         if (dirFront < dirSide)
         {
-            rote.y = 270;
+            euler.y = 270;
         }
         else
         {
-            rote.y = 180;
+            euler.y = 180;
         }
-        m_Trans.eulerAngles = rote;
+        m_Trans.eulerAngles = euler;
     }
 
     float m_fCurDis;
@@ -1404,7 +1404,7 @@ public class CarControl : MonoBehaviour
     Vector3 m_vTargetAngle = Vector3.zero;
     public float DriftRotationSpeed = 675f;
 
-    Vector3 m_ContactPoint = Vector3.zero;
+    Vector3 m_FinishForward = Vector3.zero;
 
     const string cfg_GuadianName = "texiaoguadian";
     float curShowTrialEffectTime = 0f;
