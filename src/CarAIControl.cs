@@ -72,7 +72,7 @@ public class CarAIControl : CarControl {
     }
 
     public override void SetState(CarState eState) {
-        // While waiting, any car state change except Invail is ignored, so a car on the grid
+        // While waiting, any car state change except Invalid is ignored, so a car on the grid
         // cannot start moving or drifting.
         if (m_eAIState == CarAIState.Wait && eState != CarState.Invalid) {
             return;
@@ -356,16 +356,16 @@ public class CarAIControl : CarControl {
 
         Vector3 vCurDir = m_CurMoveDir;
 
-        Vector3 VLittleDirection;
+        Vector3 VSideDirection;
         Vector3 VCircleCenter;
         Vector3 VCircleCenterLast;
-        float _h = m_NextRoad.width;
+        float _RoadWidth = m_NextRoad.width;
         if (DriftRight) {
-            VLittleDirection = Vector3.left;
+            VSideDirection = Vector3.left;
             VCircleCenter = vCurPos + GetVerticalDir(m_CurMoveDir) * _R;
             VCircleCenterLast = vLastDriftStartPoint - GetVerticalDir(vLastDriftStartMoveDir) * _R;
         } else {
-            VLittleDirection = Vector3.back;
+            VSideDirection = Vector3.back;
             VCircleCenter = vCurPos - GetVerticalDir(m_CurMoveDir) * _R;
             VCircleCenterLast = vLastDriftStartPoint + GetVerticalDir(vLastDriftStartMoveDir) * _R;
         }
@@ -376,7 +376,7 @@ public class CarAIControl : CarControl {
         if (isDrifting) {
             vNextTargetPos = CalcTargetPos(DriftRight, VCircleCenterLast, VCircleCenter, vLastDriftStartPoint, vCurPos);
         } else {
-            vNextTargetPos = vCurPos + vCurDir * _R + VLittleDirection * _R;
+            vNextTargetPos = vCurPos + vCurDir * _R + VSideDirection * _R;
         }
         //这种情况其实不可能实现转得过去
         if (DriftRight) {
@@ -385,10 +385,10 @@ public class CarAIControl : CarControl {
             if (vNextPos.z >= vCurPos.z) return true;
             // The predicted turn end is a full road width past the next piece, so waiting longer
             // only makes it worse.
-            if (vNextTargetPos.z <= vNextPos.z - _h) return true;
+            if (vNextTargetPos.z <= vNextPos.z - _RoadWidth) return true;
         } else {
             if (vNextPos.x >= vCurPos.x) return true;
-            if (vNextTargetPos.x <= vNextPos.x - _h) return true;
+            if (vNextTargetPos.x <= vNextPos.x - _RoadWidth) return true;
         }
 
         float _ExtraDis = 0.0f;
