@@ -21,7 +21,7 @@ public class CarMgr {
 	private float playerCarMaxSpeed;
 	private List<CarDesc> CarDescList;
 
-	private int m_TestCarNum;
+	private int m_AICarNum;
 
 	/// <summary>  
 	/// AI车的ai等级对应列表  
@@ -168,7 +168,7 @@ public class CarMgr {
 			m_CurRaceCarList.Add (m_CurCar);
 			m_CurCar.InitPlayerMark (); 
 
-			TestCarNum = CalcAICarNum ();
+			AICarNum = CalcAICarNum ();
 			Vector3 pos = m_CurCar.transform.position;
 			Vector3 fwd = m_CurCar.transform.forward;
 			Vector3 deltaPos = Vector3.left;
@@ -176,7 +176,7 @@ public class CarMgr {
 			float offset = 0.0f;
 			// Cars alternate right/forward and left/back of the player. The offset grows every
 			// second car: with fAiDeltaLength = 5, i = 0 and 1 use 5, while i = 2 and 3 use 10.
-			for (int i = 0; i < TestCarNum; i++) {
+			for (int i = 0; i < AICarNum; i++) {
 				deltaPos = i%2 == 0?Vector3.right:Vector3.left;
 				deltaFwd = i%2 == 0?Vector3.forward:Vector3.back;
 
@@ -233,22 +233,22 @@ public class CarMgr {
 		trans.localEulerAngles = new Vector3 (0, 180.0f, 0);
 	}
 
-	private CarAIControl CreateAICar(int cardId, Vector3 vPos, Vector3 vFwd){
+	private CarAIControl CreateAICar(int carId, Vector3 vPos, Vector3 vFwd){
 
 		int maxlevel = Excel_Conf.GetConfigIntValue(Excel_Conf.MaxCarLevel);
-		if (cardId < 0) {
-			cardId = 0;
-		}else if (cardId > maxlevel) {
-			cardId = maxlevel;
+		if (carId < 0) {
+			carId = 0;
+		}else if (carId > maxlevel) {
+			carId = maxlevel;
 		}
 			
 		// Reuses a pooled car of the same id that has been marked Invail, instead of loading a new
 		// prefab.
-		CarAIControl carAi = CarAIList.Find (p => p.CurDesc.ID == cardId && p.isInvailAI);
+		CarAIControl carAi = CarAIList.Find (p => p.CurDesc.ID == carId && p.isInvailAI);
 
 		if (null == carAi) {
 
-			CarDesc carDesc = Game.TableMgr.GetInstance().GetCarDesc(cardId);
+			CarDesc carDesc = Game.TableMgr.GetInstance().GetCarDesc(carId);
 			GameObject prefab = ResourceMgr.LoadNewCar(carDesc.model);
 			prefab.transform.SetParent (CarRoot.transform);
 			prefab.transform.localScale = new Vector3 (carDesc.mapScale, carDesc.mapScale, carDesc.mapScale);
@@ -283,7 +283,7 @@ public class CarMgr {
 	public void CreateAICar(int carID, List<KeyValuePair<Vector3,Vector3>> PosDirList){  
 		int cardId = carID;
 		if (null != PosDirList && PosDirList.Count > 0) {
-			foreach(KeyValuePair<Vector3, Vector3> dict in PosDirList){
+			foreach(KeyValuePair<Vector3, Vector3> posDir in PosDirList){
 				// A negative id means each position gets a randomly picked car from the table.
 				if (cardId < 0) {
 					if (null == CarDescList) {
@@ -292,7 +292,7 @@ public class CarMgr {
 					//或者随机生成carId
 					carID = CarDescList[UnityEngine.Random.Range(0, CarDescList.Count)].ID;
 				}
-				CreateAICar(carID, dict.Key, dict.Value);
+				CreateAICar(carID, posDir.Key, posDir.Value);
 			}
 		}
 	}
@@ -376,9 +376,9 @@ public class CarMgr {
 		get{ return _isFinish;}
 	}
 
-	public int TestCarNum{
-		get{ return m_TestCarNum; }
-		set{ m_TestCarNum = value; } 
+	public int AICarNum{
+		get{ return m_AICarNum; }
+		set{ m_AICarNum = value; } 
 	}
 
 
