@@ -54,17 +54,17 @@ public struct CarAILevelDesc
         RandomDict.Clear();
         // The expected format is "level,weight;level,weight"; items that don't split into exactly
         // two integers are skipped, and a repeated level overwrites the earlier weight.
-        string[] a = szRandom.Split(';');
-        if (a!=null && a.Length > 0)
+        string[] items = szRandom.Split(';');
+        if (items!=null && items.Length > 0)
         {
-            for (int i = 0; i < a.Length; ++i)
+            for (int i = 0; i < items.Length; ++i)
             {
-                string[] b = a[i].Split(',');
-                if (b!=null && b.Length == 2)
+                string[] pair = items[i].Split(',');
+                if (pair!=null && pair.Length == 2)
                 {
                     int key = 0;
                     int value = 0;
-                    if (int.TryParse(b[0], out key) && int.TryParse(b[1],out value))
+                    if (int.TryParse(pair[0], out key) && int.TryParse(pair[1],out value))
                     {
                         RandomDict[key] = value;
                     }
