@@ -66,7 +66,7 @@ public class FogMgr
             }, (v) =>
             {
                 m_curFogColor = v;
-            }, tarColor, 3).SetEase(Ease.Linear).OnUpdate(DoSetSkyColor);
+            }, tarColor, 3).SetEase(Ease.Linear).OnUpdate(DoSetFogColor);
             fogStartDoTween = DOTween.To(() =>
             {
                 return m_curFogStartDis;
@@ -91,7 +91,7 @@ public class FogMgr
         }
     }
 
-    private void DoSetSkyColor()
+    private void DoSetFogColor()
     {
         RenderSettings.fogColor = m_curFogColor;
     }
