@@ -8,7 +8,7 @@ public class EffectBase
 {
     GameObject obj;
     ParticleSystem[] AllParInChildren;
-    int MaxN;
+    int ParticleCount;
     public GameObject gameObject
     {
         get
@@ -22,7 +22,7 @@ public class EffectBase
         obj = go;
         // Passing true finds the systems of an effect that is inactive now, which Active switches on.
         AllParInChildren = go.GetComponentsInChildren<ParticleSystem>(true);
-        MaxN = AllParInChildren.Length;
+        ParticleCount = AllParInChildren.Length;
 
     }
 
@@ -36,7 +36,7 @@ public class EffectBase
         }
         else
         {
-            for (int i = 0; i < MaxN; i++)
+            for (int i = 0; i < ParticleCount; i++)
             {
                 AllParInChildren[i].Play();
             }
@@ -51,7 +51,7 @@ public class EffectBase
     public void Disable()
     {
         // Set AllParticle to Clear
-        for (int i = 0; i < MaxN; i++)
+        for (int i = 0; i < ParticleCount; i++)
         {
             AllParInChildren[i].Clear();
             AllParInChildren[i].Stop();
