@@ -31,7 +31,7 @@ public partial class EndlessRandom
     {
         var dir = GetCurDir();
         var desc = GetCurRegion(roadLength);
-        return CreateGoupId(GetCurRangeStr(desc, dir));
+        return CreateGoupId(GetCurRangeList(desc, dir));
     }
 
     public int GetRegionId()
@@ -88,7 +88,7 @@ public partial class EndlessRandom
         var weight = GetRandomWeightData(weightCandidates);
         return CreateRandomGoupId(weight.datas);
     }
-    List<WeightData> GetCurRangeStr(EndlessDesc desc, E_MapGridDir dir)
+    List<WeightData> GetCurRangeList(EndlessDesc desc, E_MapGridDir dir)
     {
         return dir == E_MapGridDir.Forward ? desc.groupLeftList : desc.groupRightList;
     }
@@ -320,12 +320,12 @@ public partial class EndlessRandom
             return;
         }
         OffGroupIDList.Clear();
-        int Col = 0;
+        int groupId = 0;
         foreach (var val in groupIdStrList)
         {
-            if (int.TryParse(val, out Col))
+            if (int.TryParse(val, out groupId))
             {
-                OffGroupIDList.Add(Col);
+                OffGroupIDList.Add(groupId);
             }
         }
     }
