@@ -17,10 +17,10 @@ namespace Game
         float m_fCurTime = 0.0f;     //当前时长
         public Action m_CallBack = null;
 
-        public static PlayEffect PlayGameEffect(string eType, Vector3 vPos, Vector3 vDir, GameObject FollowObj = null,
+        public static PlayEffect PlayGameEffect(string effectName, Vector3 vPos, Vector3 vDir, GameObject FollowObj = null,
                                        float TotalTime = 0f, Action action = null)
         {
-            GameObject obj = ResourceMgr.LoadEffect(eType);
+            GameObject obj = ResourceMgr.LoadEffect(effectName);
             if (obj != null)
             {
                 //设置父节点
@@ -38,12 +38,12 @@ namespace Game
                     obj.transform.localRotation = Quaternion.LookRotation(vDir);
                 }
 
-                PlayEffect script_version = obj.AddMissingComponent<PlayEffect>();
-                script_version.m_CallBack = action;
+                PlayEffect playEffect = obj.AddMissingComponent<PlayEffect>();
+                playEffect.m_CallBack = action;
                 // Init resets the timer and switches the object off and on, so its particle
                 // systems restart from the new placement.
-                script_version.Init(TotalTime);
-                return script_version;
+                playEffect.Init(TotalTime);
+                return playEffect;
             }
             // Null when the effect could not be loaded, so callers must check the result before
             // using it.
