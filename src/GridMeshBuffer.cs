@@ -12,7 +12,7 @@ public class GridMeshBuffer {
 
 	private Dictionary<string, int> m_PreLoadDict;
 	private Dictionary<string, int> AvailDict;
-	private Dictionary<string, int> InvailDict;
+	private Dictionary<string, int> UsedDict;
 
 	public GridMeshBuffer()
 	{
@@ -38,7 +38,7 @@ public class GridMeshBuffer {
         };
 
         AvailDict= new Dictionary<string, int>();
-        InvailDict= new Dictionary<string, int>();
+        UsedDict= new Dictionary<string, int>();
         CreateGridRoot();
 		PreLoadGrid();
 	}
@@ -82,7 +82,7 @@ public class GridMeshBuffer {
         List<KeyValuePair<string,RoadItem>> freeList = m_DataList.Where(p => !p.gameObject.activeSelf).Select(p => new KeyValuePair<string, RoadItem>(p.type,p)).ToList();
 		List<KeyValuePair<string,RoadItem>> usedList = m_DataList.Where(p => p.gameObject.activeSelf).Select(p => new KeyValuePair<string, RoadItem>(p.type,p)).ToList();
 		AvailDict.Clear();
-		InvailDict.Clear();
+		UsedDict.Clear();
 		int count = 0;
 		foreach(var item in freeList){
 			count = 0;
@@ -92,9 +92,9 @@ public class GridMeshBuffer {
 		}
 		foreach(var item in usedList){
 			count = 0;
-			InvailDict.TryGetValue(item.Key,out count);
+			UsedDict.TryGetValue(item.Key,out count);
 			count++;
-			InvailDict[item.Key] = count;
+			UsedDict[item.Key] = count;
 		}
 		Debugger.Log("\n");
 		Debugger.Log("\n");
@@ -105,7 +105,7 @@ public class GridMeshBuffer {
 		}
 		Debugger.Log("\n");
 		Debugger.Log(string.Format("使用中："));
-		foreach(KeyValuePair<string,int> item in InvailDict)
+		foreach(KeyValuePair<string,int> item in UsedDict)
 		{
 			Debug.Log(string.Format("Grid种类：{0} — 使用中 数量：{1}",item.Key,item.Value));
 		}
