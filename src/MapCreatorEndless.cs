@@ -69,12 +69,12 @@ public class MapCreatorEndless : MapCreatorBase
         lastGrid = _originGrid;
         // A grid list position is found from grid index startGridIndex+1. If no grid matches, the
         // result is -1 and the list access below throws.
-        var count = GetGroupIndex(startGridIndex + 1);
-        _startGroup = count;
+        var listIndex = GetGroupIndex(startGridIndex + 1);
+        _startGroup = listIndex;
 
         gridIndex = 0;
 
-        var CurrentGrid = mapInfo.mapGrids[count];
+        var CurrentGrid = mapInfo.mapGrids[listIndex];
         _posX = CurrentGrid.position().x;
         _posZ = CurrentGrid.position().z;
         MapGrid resurgenceGrid;
@@ -275,14 +275,14 @@ public class MapCreatorEndless : MapCreatorBase
         if (CarMgr.GetInstance().GetCurRunLength() > triggerLength)
         {
             // Triggers within 10 units of the last change are dequeued without a change.
-            var val = nextRegionList.Dequeue();
+            var trigger = nextRegionList.Dequeue();
             if (triggerLength > LastChangeWeatherMiles + 10f)
             {
-                LastChangeWeatherMiles = val.Key;
-                var regionData = val.Value;
-                WeatherMgr.GetInstance().ChangeWeather(val.Value.weather, regionData.skyColor, true);
+                LastChangeWeatherMiles = trigger.Key;
+                var regionData = trigger.Value;
+                WeatherMgr.GetInstance().ChangeWeather(trigger.Value.weather, regionData.skyColor, true);
                 mapInfo.skyColor = regionData.skyColor;
-                mapInfo.weather = val.Value.weather;
+                mapInfo.weather = trigger.Value.weather;
                 CarMgr.GetInstance().PlayerCarMaxSpeed = regionData.maxSpeed;
                 RaceMgr.Inst.CurRaceMode.ChangeBottomColor(regionData.GroundColor);
             }
