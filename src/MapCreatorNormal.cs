@@ -144,11 +144,11 @@ public class MapCreatorNormal : MapCreatorBase
         return mapInfo.mapGrids[gridIndex].groupIndex;
     }
 
-	private void SetStartGroup(int groupId)
+	private void SetStartGroup(int groupIndex)
 	{
 		// Only ever moves the start group forward. Example: a stop in group 5 gives 4, and a later
 		// stop in group 3 keeps 4.
-		this._startGroup = System.Math.Max( this._startGroup, groupId - 1 );
+		this._startGroup = System.Math.Max( this._startGroup, groupIndex - 1 );
 	}
 	
 	private void SetRateMeshPosition(MapGrid grid, RoadItem rateObject, float scheduleLength, float nearEndLength, float farEndLength)
