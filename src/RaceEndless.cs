@@ -26,10 +26,10 @@ public class RaceEndless : RaceBase {
 
     public override bool IsCheckCanReivive()
     {
-		int realTmpStep = Excel_Conf.GetConfigIntValue (Excel_Conf.cfg_EndlessStartReiviveLength);
+		int reviveLength = Excel_Conf.GetConfigIntValue (Excel_Conf.cfg_EndlessStartReiviveLength);
         // The revive is used up only once the run length reaches the configured distance; before
         // that nothing is spent.
-        if (CarMgr.GetInstance().GetCurRunLength() >= realTmpStep && m_nCurReiviveCount > 0)
+        if (CarMgr.GetInstance().GetCurRunLength() >= reviveLength && m_nCurReiviveCount > 0)
         {
             m_nCurReiviveCount--;
             return true;

@@ -161,10 +161,10 @@ public class RaceMgr : MonoBehaviour
             {
                 foreach (string word in listModes)
                 {
-                    int num = 0;
-                    if (int.TryParse(word, out num))
+                    int modeCode = 0;
+                    if (int.TryParse(word, out modeCode))
                     {
-                        switch (num)
+                        switch (modeCode)
                         {
                             case 1:
                                 if (!isEndless && !isAIMode)

@@ -60,10 +60,10 @@ public class RaceNormal : RaceBase
     protected override void DoStart(bool isRestart = false)
     {
         base.DoStart(isRestart);
-        int Speed_id = RaceMgr.Inst.GetMapLevel();
+        int mapLevel = RaceMgr.Inst.GetMapLevel();
         // The player's top speed is set from the current map level, so GetMapLevel must already be
         // valid when DoStart runs.
-        CarMgr.GetInstance().PlayerCarMaxSpeed = m_MapNormalSpeed.GetSpeed(Speed_id);
+        CarMgr.GetInstance().PlayerCarMaxSpeed = m_MapNormalSpeed.GetSpeed(mapLevel);
         ChangeBottomColor(Color.white);
     }
     public override bool IsCheckCanReivive()
@@ -98,11 +98,11 @@ public class RaceNormal : RaceBase
         var datas = Util.Str2StringArray(canReviveGameModeCfg, ';');
         for (var i = 0; i < datas.Length; i++)
         {
-            var ois = Util.Str2IntArray(datas[i], ',');
+            var values = Util.Str2IntArray(datas[i], ',');
             var data = new RaceNormalReiviveData();
-            data.minMapLevel = ois[0];
-            data.maxMapLevel = ois[1];
-            data.rate = ois[2];
+            data.minMapLevel = values[0];
+            data.maxMapLevel = values[1];
+            data.rate = values[2];
             m_ReiviveData.Add(data);
         }
     }
