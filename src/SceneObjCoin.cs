@@ -127,16 +127,16 @@ public class SceneObjCoin : MonoBehaviour
             return;
         }
 
-        float vDt = Time.deltaTime;
+        float fDeltaTime = Time.deltaTime;
 
         switch (m_eState)
         {
             case SceneObjState.Working:
-                SimulateWorkingState(vDt);
+                SimulateWorkingState(fDeltaTime);
                 break;
 
             case SceneObjState.Prepare:
-                SimulatePrepareState(vDt);
+                SimulatePrepareState(fDeltaTime);
                 break;
 
         }

@@ -47,16 +47,16 @@ public class SceneViewTools : MonoBehaviour
 		int width = Screen.width ;
 		int height = Screen.height ;
 
-		float width1 = 200f*width/1080f;
-		float height1 = 100f*height/1920f ; 
+		float btnWidth = 200f*width/1080f;
+		float btnHeight = 100f*height/1920f ; 
 		float space = 10f*height/1920f;
 		
-		LastBtnPos = new Rect(0, 0, width1, height1);
-		NextBtnPos = new Rect(0, LastBtnPos.y+LastBtnPos.height + space, width1, height1);
-		TextPos = new Rect(0, NextBtnPos.y + NextBtnPos.height + space, width1, height1*0.8f);
-		EnterBtnPos = new Rect(0, TextPos.y + TextPos.height + space, width1*0.8f, height1);
-		EnterAiBtnPos = new Rect(EnterBtnPos.width + space, TextPos.y + TextPos.height + space, width1*0.8f, height1);
-		BackBtnPos = new Rect(0, EnterBtnPos.y + EnterBtnPos.height + space, width1, height1);
+		LastBtnPos = new Rect(0, 0, btnWidth, btnHeight);
+		NextBtnPos = new Rect(0, LastBtnPos.y+LastBtnPos.height + space, btnWidth, btnHeight);
+		TextPos = new Rect(0, NextBtnPos.y + NextBtnPos.height + space, btnWidth, btnHeight*0.8f);
+		EnterBtnPos = new Rect(0, TextPos.y + TextPos.height + space, btnWidth*0.8f, btnHeight);
+		EnterAiBtnPos = new Rect(EnterBtnPos.width + space, TextPos.y + TextPos.height + space, btnWidth*0.8f, btnHeight);
+		BackBtnPos = new Rect(0, EnterBtnPos.y + EnterBtnPos.height + space, btnWidth, btnHeight);
 		
 
 		LevelMax = Excel_Conf.GetConfigIntValue(Excel_Conf.RoadMax);
@@ -110,13 +110,13 @@ public class SceneViewTools : MonoBehaviour
 	private void BuildMap() {
 		int iWeatherid = 0;
 		m_MapCreate.DestroyMap(false);
-		Vector4 Ambient;
-		m_MapCreate.CreateMapByLevel(CurLevel,m_isAILevel,out iWeatherid,out Ambient);
+		Vector4 skyColor;
+		m_MapCreate.CreateMapByLevel(CurLevel,m_isAILevel,out iWeatherid,out skyColor);
 
 		m_CameraObj.transform.position = new Vector3(Run_Pos_Offset.x,Run_Pos_Offset.y,Run_Pos_Offset.z); 
 		m_CameraObj.transform.localRotation = Quaternion.Euler(Run_Rotation);
 
-		WeatherMgr.GetInstance().ChangeWeather(iWeatherid,Ambient,false);
+		WeatherMgr.GetInstance().ChangeWeather(iWeatherid,skyColor,false);
 		isInViewMode = true;
 	}
 
