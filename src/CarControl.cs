@@ -1129,8 +1129,8 @@ public class CarControl : MonoBehaviour
 
     bool m_bisShow = false;
 
-    Vector3 trailRender = new Vector3(90f, 0f, 0f);
-    Vector3 trailRenderHide = new Vector3(180f, 90f, 0f);
+    Vector3 trailShowAngles = new Vector3(90f, 0f, 0f);
+    Vector3 trailHideAngles = new Vector3(180f, 90f, 0f);
     void EnableTrailRenderer(bool isShow)
     {
         // The cached flag skips redundant toggles. It starts false, so a first request to hide
@@ -1152,11 +1152,11 @@ public class CarControl : MonoBehaviour
             m_trailRendererList[i].gameObject.SetActive(isShow);
             if (isShow)
             {
-                m_trailRendererList[i].transform.localEulerAngles = trailRender;
+                m_trailRendererList[i].transform.localEulerAngles = trailShowAngles;
             }
             else
             {
-                m_trailRendererList[i].transform.localEulerAngles = trailRenderHide;
+                m_trailRendererList[i].transform.localEulerAngles = trailHideAngles;
             }
         }
     }
