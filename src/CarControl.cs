@@ -1340,7 +1340,7 @@ public class CarControl : MonoBehaviour
     void SendAppLogEvent(bool isSuccess)
     {
         // DateTime ticks are 100 ns, so dividing by 10,000,000 gives whole elapsed seconds.
-        int diff = (int)((DateTime.Now.Ticks - RaceMgr.Inst.StartPlayTime) / 10000000);
+        int diff = (int)((DateTime.Now.Ticks - RaceMgr.Inst.StartPlayTime) / TimeSpan.TicksPerSecond);
 
         if (RaceMgr.Inst.isEndless)
         {
