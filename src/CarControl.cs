@@ -410,11 +410,11 @@ public class CarControl : MonoBehaviour
             CheckToDriftAddSpeed(fDeltaTime);
         }
         // 计算当前朝向
-        var road = CurMoveSpeed * fDeltaTime;
-        var radian = CurMoveSpeed * DriftControl;
+        var distance = CurMoveSpeed * fDeltaTime;
+        var radius = CurMoveSpeed * DriftControl;
         // DriftLeft rotates with a negative angle and DriftRight with a positive one. RotateByY
         // turns positive angles from +x toward +z.
-        var radianDelta = (m_eState == CarState.DriftLeft ? -1 : 1) * road / radian;
+        var radianDelta = (m_eState == CarState.DriftLeft ? -1 : 1) * distance / radius;
         m_CurMoveDir = RotateByY(m_CurMoveDir, radianDelta);
 
         TestEndDrift();
@@ -540,7 +540,7 @@ public class CarControl : MonoBehaviour
 
         if (!RaceMgr.Inst.isEndless)
         {
-            RaceNormal currentRace = (RaceMgr.Inst.CurRaceMode as RaceNormal) as RaceNormal;
+            RaceNormal currentRace = RaceMgr.Inst.CurRaceMode as RaceNormal;
             currentRace.GetMapNormalSpeed.SetSpeed(false, RaceMgr.Inst.GetMapLevel());
         }
 
@@ -558,16 +558,16 @@ public class CarControl : MonoBehaviour
         var from = m_Trans.forward;
         // The finish collider's forward is negated to give the direction the car drives out along
         // and faces.
-        var tmpContactP = -m_ContactPoint;
-        tmpContactP.y = 0;
-        StartTurnFwd(from, tmpContactP);
+        var finishDir = -m_FinishForward;
+        finishDir.y = 0;
+        StartTurnFwd(from, finishDir);
         // A slow car is raised to full speed, and a boosted car is capped to it. Either way it
         // enters Finish at exactly MoveSpeed, then decelerates.
         if (CurMoveSpeed <= MoveSpeed * 0.5f)
         {
             CurMoveSpeed = MoveSpeed;
         }
-        m_CurMoveDir = tmpContactP;
+        m_CurMoveDir = finishDir;
         if (CurMoveSpeed > MoveSpeed)
         {
             CurMoveSpeed = MoveSpeed;
@@ -595,7 +595,7 @@ public class CarControl : MonoBehaviour
 
             if (!RaceMgr.Inst.isEndless)
             {
-                RaceNormal currentRace = (RaceMgr.Inst.CurRaceMode as RaceNormal) as RaceNormal;
+                RaceNormal currentRace = RaceMgr.Inst.CurRaceMode as RaceNormal;
                 currentRace.GetMapNormalSpeed.SetSpeed(true, RaceMgr.Inst.GetMapLevel());
             }
 
@@ -768,10 +768,10 @@ public class CarControl : MonoBehaviour
             .SetEase(Ease.Linear, TurnFwdAngleRate)
             .OnUpdate(() =>
             {
-                var vv = m_Trans.eulerAngles;
-                vv.y = deg;
-                vv.z = tilt;
-                m_Trans.eulerAngles = vv;
+                var euler = m_Trans.eulerAngles;
+                euler.y = deg;
+                euler.z = tilt;
+                m_Trans.eulerAngles = euler;
             });
     }
 
@@ -795,7 +795,7 @@ public class CarControl : MonoBehaviour
     bool JudgeDie(float fDeltaTime)
     {
         //判断死亡
-        if (base.transform.position.y < -10.0f)
+        if (transform.position.y < -10.0f)
         {
             // 掉进深渊
         }
@@ -811,7 +811,7 @@ public class CarControl : MonoBehaviour
 
             // The ray starts 0.1 above the car so it does not begin inside the road surface. It
             // reaches 8 units and hits only the Road layer. No hit counts as death.
-            var pos = new Vector3(base.transform.position.x, base.transform.position.y + 0.1f, base.transform.position.z);
+            var pos = new Vector3(transform.position.x, transform.position.y + 0.1f, transform.position.z);
             var ray = new Ray(pos, Vector3.down);
             RaycastHit hit;
             return !Physics.Raycast(ray, out hit, 8.0f, RoadMask);
@@ -867,7 +867,7 @@ public class CarControl : MonoBehaviour
         if (layer == 10)
         {
             //需要取反
-            m_ContactPoint = collision.transform.forward;
+            m_FinishForward = collision.transform.forward;
             SetState(CarState.Finish);
         }
         else if (layer == 2 && m_eState != CarState.Invalid)
@@ -1055,16 +1055,16 @@ public class CarControl : MonoBehaviour
         var dirFront = Vector3.Dot(m_Trans.forward, Vector3.back);
         var dirSide = Vector3.Dot(m_Trans.forward, Vector3.left);
 
-        var rote = m_Trans.eulerAngles;
+        var euler = m_Trans.eulerAngles;
         if (dirFront < dirSide)
         {
-            rote.y = 270;
+            euler.y = 270;
         }
         else
         {
-            rote.y = 180;
+            euler.y = 180;
         }
-        m_Trans.eulerAngles = rote;
+        m_Trans.eulerAngles = euler;
     }
 
     float m_fCurDis;
@@ -1129,8 +1129,8 @@ public class CarControl : MonoBehaviour
 
     bool m_bisShow = false;
 
-    Vector3 trailRender = new Vector3(90f, 0f, 0f);
-    Vector3 trailRenderHide = new Vector3(180f, 90f, 0f);
+    Vector3 trailShowAngles = new Vector3(90f, 0f, 0f);
+    Vector3 trailHideAngles = new Vector3(180f, 90f, 0f);
     void EnableTrailRenderer(bool isShow)
     {
         // The cached flag skips redundant toggles. It starts false, so a first request to hide
@@ -1142,7 +1142,7 @@ public class CarControl : MonoBehaviour
 
         m_bisShow = isShow;
 
-        if ((object)m_trailRendererList == null)
+        if (m_trailRendererList == null)
         {
             return;
         }
@@ -1152,11 +1152,11 @@ public class CarControl : MonoBehaviour
             m_trailRendererList[i].gameObject.SetActive(isShow);
             if (isShow)
             {
-                m_trailRendererList[i].transform.localEulerAngles = trailRender;
+                m_trailRendererList[i].transform.localEulerAngles = trailShowAngles;
             }
             else
             {
-                m_trailRendererList[i].transform.localEulerAngles = trailRenderHide;
+                m_trailRendererList[i].transform.localEulerAngles = trailHideAngles;
             }
         }
     }
@@ -1340,7 +1340,7 @@ public class CarControl : MonoBehaviour
     void SendAppLogEvent(bool isSuccess)
     {
         // DateTime ticks are 100 ns, so dividing by 10,000,000 gives whole elapsed seconds.
-        int diff = (int)((DateTime.Now.Ticks - RaceMgr.Inst.StartPlayTime) / 10000000);
+        int diff = (int)((DateTime.Now.Ticks - RaceMgr.Inst.StartPlayTime) / TimeSpan.TicksPerSecond);
 
         if (RaceMgr.Inst.isEndless)
         {
@@ -1404,7 +1404,7 @@ public class CarControl : MonoBehaviour
     Vector3 m_vTargetAngle = Vector3.zero;
     public float DriftRotationSpeed = 675f;
 
-    Vector3 m_ContactPoint = Vector3.zero;
+    Vector3 m_FinishForward = Vector3.zero;
 
     const string cfg_GuadianName = "texiaoguadian";
     float curShowTrialEffectTime = 0f;

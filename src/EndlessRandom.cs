@@ -31,8 +31,7 @@ public partial class EndlessRandom
     {
         var dir = GetCurDir();
         var desc = GetCurRegion(roadLength);
-        var ret = CreateGoupId(GetCurRangeStr(desc, dir));
-        return ret;
+        return CreateGoupId(GetCurRangeList(desc, dir));
     }
 
     public int GetRegionId()
@@ -89,7 +88,7 @@ public partial class EndlessRandom
         var weight = GetRandomWeightData(weightCandidates);
         return CreateRandomGoupId(weight.datas);
     }
-    List<WeightData> GetCurRangeStr(EndlessDesc desc, E_MapGridDir dir)
+    List<WeightData> GetCurRangeList(EndlessDesc desc, E_MapGridDir dir)
     {
         return dir == E_MapGridDir.Forward ? desc.groupLeftList : desc.groupRightList;
     }
@@ -259,13 +258,12 @@ public partial class EndlessRandom
     int GetRandomIntValue(int maxValue)
     {
         // The integer Range excludes maxValue, and returns 0 when maxValue is 0.
-        return UnityEngine.Random.Range(0, maxValue); ;
+        return UnityEngine.Random.Range(0, maxValue);
     }
     int CreateRandomGoupId(List<int> candidates)
     {
         // The id is picked uniformly from the candidate list; the list must not be empty.
-        int newId = candidates[GetRandomIntValue(candidates.Count)];
-        return newId;
+        return candidates[GetRandomIntValue(candidates.Count)];
     }
 
     string[] SplitString(string targetStr, string separator)
@@ -322,12 +320,12 @@ public partial class EndlessRandom
             return;
         }
         OffGroupIDList.Clear();
-        int Col = 0;
+        int groupId = 0;
         foreach (var val in groupIdStrList)
         {
-            if (int.TryParse(val, out Col))
+            if (int.TryParse(val, out groupId))
             {
-                OffGroupIDList.Add(Col);
+                OffGroupIDList.Add(groupId);
             }
         }
     }

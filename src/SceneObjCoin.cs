@@ -127,16 +127,16 @@ public class SceneObjCoin : MonoBehaviour
             return;
         }
 
-        float vDt = Time.deltaTime;
+        float fDeltaTime = Time.deltaTime;
 
         switch (m_eState)
         {
             case SceneObjState.Working:
-                SimulateWorkingState(vDt);
+                SimulateWorkingState(fDeltaTime);
                 break;
 
             case SceneObjState.Prepare:
-                SimulatePrepareState(vDt);
+                SimulatePrepareState(fDeltaTime);
                 break;
 
         }
@@ -421,7 +421,7 @@ public class SceneObjCoin : MonoBehaviour
             SceneObjMgr.AddCoin(m_CoinParam * PowerUpMgr.CarAllEarnings);
         }
         else
-            SceneObjMgr.AddCoin((decimal)m_desc.Param);
+            SceneObjMgr.AddCoin(m_desc.Param);
     }
     void AddDiamond()
     {
