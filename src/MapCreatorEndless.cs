@@ -80,7 +80,7 @@ public class MapCreatorEndless : MapCreatorBase
         MapGrid resurgenceGrid;
         if (CurrentGrid.dir == E_MapGridDir.Forward)
         {
-            // A straight revive grid of length 36 keeps the current width for Left grids. Other
+            // A straight revive grid of length 36 keeps the current width for Forward grids. Other
             // grids get length 72 and a width of at least 8.
             resurgenceGrid = CreateResurgenceGrid(CurrentGrid, CurrentGrid.width, 36);
         }
