@@ -47,17 +47,17 @@ public class DiamondShopItem : ItemCell
 	public override void updateItem(int index)
 	{
 		base.updateItem(index);
-		var data = UIDiamondShopMgr.GetInstance().GetShopList();
+		var shopList = UIDiamondShopMgr.GetInstance().GetShopList();
 		// The scroll list can hold more cells than products; cells past the end of the shop list
 		// are hidden instead of bound.
-		if (index > data.Count - 1)
+		if (index > shopList.Count - 1)
 		{
 			gameObject.SetActive(false);
 			return;
 		}
 
 		gameObject.SetActive(true);
-		this.data = data[index];
+		this.data = shopList[index];
 		// The label shows the diamond amount for the product type, not the store title, e.g.
 		// "X500".
 		nameText.text = "X" + UIDiamondShopMgr.GetInstance().GetDiamondByType(this.data.type);

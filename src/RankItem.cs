@@ -13,7 +13,7 @@ public class RankItem : MonoBehaviour
     Image Icon;
     GameObject selfBg;
     RankListView parent;
-    private void Awake1()
+    private void FindComponents()
     {
         rankTxt = transform.Find("rankTxt").GetComponent<Text>();
         nameTxt = transform.Find("nameTxt").GetComponent<Text>();
@@ -25,7 +25,7 @@ public class RankItem : MonoBehaviour
     }
     public void init(IUserProfile user, IScore data)
     {
-        Awake1();
+        FindComponents();
         gameObject.SetActive(true);
         rankTxt.text = data.rank.ToString();
         if(user!= null)

@@ -37,8 +37,8 @@ public class RankListView : MonoBehaviour
                 for (int i = 0; i < count; i++)
                 {
                     GameObject go = GameObject.Instantiate(itemPrefab, itemPrefab.transform.parent);
-                    RankItem list = go.AddComponent<RankItem>();
-                    list.init(users[i], datas[i]);
+                    RankItem item = go.AddComponent<RankItem>();
+                    item.init(users[i], datas[i]);
                     }
                 }
                 PageMgr.ClosePage<UIMask>();
