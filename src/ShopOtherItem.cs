@@ -19,7 +19,7 @@ public class ShopOtherItem : ItemCell {
     Text m_BuyText;
 
     ItemMgr.BuyTypeEnum curState;//记录商品状态
-    ItemMgr.Item carData;
+    ItemMgr.Item itemData;
 
 
     public override void Init (GameObject go)
@@ -50,34 +50,34 @@ public class ShopOtherItem : ItemCell {
         SoundMgr.GetInstance().Play2DSound(AudioType.umenucl01);
         // Buying is decided here from money alone; the button is hidden for HaveBuy and disabled
         // for UnLock before this point.
-        if (Global.gPlayerData.JudgeMoneyIsFull(carData.item.price))
+        if (Global.gPlayerData.JudgeMoneyIsFull(itemData.item.price))
         {
-            Global.gPlayerData.ConsumeMoney(carData.item.price);
+            Global.gPlayerData.ConsumeMoney(itemData.item.price);
             // Records purchase counts per item ID, creating the entry on the first purchase.
-            if (Global.gPlayerData.buyItemDic.ContainsKey(carData.item.ID))
+            if (Global.gPlayerData.buyItemDic.ContainsKey(itemData.item.ID))
             {
-                Global.gPlayerData.buyItemDic[carData.item.ID]++;
+                Global.gPlayerData.buyItemDic[itemData.item.ID]++;
             }
             else {
-                Global.gPlayerData.buyItemDic.Add(carData.item.ID, 1);
+                Global.gPlayerData.buyItemDic.Add(itemData.item.ID, 1);
             }
 
             //埋点
-            var itemname = Util.GetTranslationStr(carData.item.name, carData.item.level.ToString());
+            var itemname = Util.GetTranslationStr(itemData.item.name, itemData.item.level.ToString());
             // Type 1 is a gain card and type 2 a discount card; any other type is charged and
             // counted but sends no event.
-            if (carData.item.type == 1)
+            if (itemData.item.type == 1)
             {
-                ThirdPartEventTool.UnitBuyGainCard(carData.item.level);
-				ServerMgr.GetInstance().SendServerCarAddBuffLevel(carData.item.ID);
-				ThirdPartAppLogEventTool.SendShopTrade("特权商店", "增益卡", itemname, 1, "金币", carData.item.price.ToString());
+                ThirdPartEventTool.UnitBuyGainCard(itemData.item.level);
+				ServerMgr.GetInstance().SendServerCarAddBuffLevel(itemData.item.ID);
+				ThirdPartAppLogEventTool.SendShopTrade("特权商店", "增益卡", itemname, 1, "金币", itemData.item.price.ToString());
 			
             }
-            else if (carData.item.type == 2)
+            else if (itemData.item.type == 2)
             {
-                ThirdPartEventTool.UnitBuyDiscountCard(carData.item.level);
-				ServerMgr.GetInstance().SendServerCarReducePriceLevel(carData.item.ID);
-				ThirdPartAppLogEventTool.SendShopTrade("特权商店", "打折卡", itemname, 1, "金币", carData.item.price.ToString());
+                ThirdPartEventTool.UnitBuyDiscountCard(itemData.item.level);
+				ServerMgr.GetInstance().SendServerCarReducePriceLevel(itemData.item.ID);
+				ThirdPartAppLogEventTool.SendShopTrade("特权商店", "打折卡", itemname, 1, "金币", itemData.item.price.ToString());
 			
 			}
 
@@ -97,18 +97,18 @@ public class ShopOtherItem : ItemCell {
         base.updateItem(index);
 
         var itemList = ItemMgr.GetInstance().GetItemList();
-        carData = itemList[index];
+        itemData = itemList[index];
 
         // The level and value are passed as format arguments for the name and description text.
-        nameText.SetText(carData.item.name, carData.item.level.ToString());
-        descText.SetText(carData.item.desc, carData.item.value.ToString());
-        m_Icon.sprite = ResourceMgr.LoadSprite("UIAtlas/Common/" + carData.item.icon);
-        m_numTxt.text = carData.item.value + "%";
+        nameText.SetText(itemData.item.name, itemData.item.level.ToString());
+        descText.SetText(itemData.item.desc, itemData.item.value.ToString());
+        m_Icon.sprite = ResourceMgr.LoadSprite("UIAtlas/Common/" + itemData.item.icon);
+        m_numTxt.text = itemData.item.value + "%";
 
-        decimal moneyData = carData.item.price;
+        decimal moneyData = itemData.item.price;
         
 
-        curState = carData.curType;//计算当前状态
+        curState = itemData.curType;//计算当前状态
 
 
         // Reset all widgets first, because recycled cells keep the previous row's state.
