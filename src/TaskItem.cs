@@ -27,7 +27,7 @@ public class TaskItem : ItemCell
     private Text m_TaskName;
     private Image m_Icon;
     private Text m_GetText;
-    private Text m_GetText1;
+    private Text m_ButtonText;
 
     public override void Init(GameObject go)
     {
@@ -51,8 +51,8 @@ public class TaskItem : ItemCell
         // Assumes the row sits exactly four levels below the TaskListView, so changing the prefab
         // nesting breaks this lookup.
         parent = transform.parent.parent.parent.parent.GetComponent<TaskListView>();
-        m_GetText1 = transform.Find("Button/txt").GetComponent<Text>();
-        m_GetText1.SetText("GetReward1");
+        m_ButtonText = transform.Find("Button/txt").GetComponent<Text>();
+        m_ButtonText.SetText("GetReward1");
     }
 
     private void onButtonClick()

@@ -56,12 +56,12 @@ public class TaskListView : MonoBehaviour
     {
         int targetNum;
         int taskID;
-        string [] serverData = null;
+        string [] conditions = null;
         taskID = taskData.ID;
-        serverData = taskData.complete_condition.Split('|');
+        conditions = taskData.complete_condition.Split('|');
         // complete_condition is expected as "x|target"; the second field is parsed and throws if
         // missing or non-numeric.
-        targetNum = int.Parse(serverData[1]);
+        targetNum = int.Parse(conditions[1]);
         if (Global.gPlayerData.TaskInfoDic.ContainsKey(taskID))
         {
             TaskProgressInfo info = Global.gPlayerData.TaskInfoDic[taskID];
@@ -77,8 +77,7 @@ public class TaskListView : MonoBehaviour
     /// </summary>
     protected void getData()
     {
-        List<TaskDesc> tmpDatas = TableMgr.GetInstance().GetTaskDescList();
-        datas = tmpDatas.FindAll(x => x.task_type == curType);
+        datas = TableMgr.GetInstance().GetTaskDescList().FindAll(x => x.task_type == curType);
     }
 
     /// <summary>
@@ -117,10 +116,10 @@ public class TaskListView : MonoBehaviour
         {
             if (Global.gPlayerData.TaskInfoDic.ContainsKey(a.ID) || Global.gPlayerData.TaskInfoDic.ContainsKey(b.ID))
             {
-                TaskProgressInfo tmpA = Global.gPlayerData.TaskInfoDic.ContainsKey(a.ID) ? Global.gPlayerData.TaskInfoDic[a.ID] : null;
-                TaskProgressInfo tmpB = Global.gPlayerData.TaskInfoDic.ContainsKey(b.ID) ? Global.gPlayerData.TaskInfoDic[b.ID] : null;
-                int stateA = getState(tmpA);
-                int stateB = getState(tmpB);
+                TaskProgressInfo infoA = Global.gPlayerData.TaskInfoDic.ContainsKey(a.ID) ? Global.gPlayerData.TaskInfoDic[a.ID] : null;
+                TaskProgressInfo infoB = Global.gPlayerData.TaskInfoDic.ContainsKey(b.ID) ? Global.gPlayerData.TaskInfoDic[b.ID] : null;
+                int stateA = getState(infoA);
+                int stateB = getState(infoB);
                 if (stateA < stateB)
                 {
                     return 1;
