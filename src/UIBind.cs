@@ -12,7 +12,6 @@ using Game;
 public class UIBind : MonoBehaviour
 {
     static bool isBind = false;
-    static Func<string, UnityEngine.Object> gn;
     public static void Bind()
     {
         if (false == isBind)
