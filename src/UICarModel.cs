@@ -261,11 +261,11 @@ public class UICarModel : UIPage
             // openCondition picks the format arguments: 7 inserts the player's iAdCoin and 8 the
             // model's VideoNum, each followed by openValue; any other value passes openValue
             // alone.
-            if (desc.openCondition == 7)
+            if (desc.openCondition == (int)CarModelOpenType.Type07)
             {
                 m_OpenDescTxt.SetText(desc.openDesc, Global.gPlayerData.iAdCoin, desc.openValue);
             }
-            else if (desc.openCondition == 8)
+            else if (desc.openCondition == (int)CarModelOpenType.Type08)
             {
                 m_OpenDescTxt.SetText(desc.openDesc, data.info.VideoNum, desc.openValue);
             }
