@@ -95,14 +95,14 @@ public class UICurrency : MonoBehaviour
     void UpdateMoneyText(decimal oldMoneyData, decimal changeMoneyData)
     {
         var number = 0f;
-        var duration = 1f;
-        var dur = 0.2f;
+        var endValue = 1f;
+        var duration = 0.2f;
         decimal curMoneyData = 0;
 
         // A new change kills the running tween, so the label jumps to the new start value rather
         // than finishing the old one.
         if (tweenChange != null) tweenChange.Kill();
-        tweenChange = DOTween.To(() => { return number; }, x => number = x, duration, dur);
+        tweenChange = DOTween.To(() => { return number; }, x => number = x, endValue, duration);
         tweenChange.OnUpdate(
             () =>
             {
@@ -123,7 +123,7 @@ public class UICurrency : MonoBehaviour
             punchScale.Kill();
             MoneyText.transform.localScale = Vector3.one;
         }
-        punchScale = MoneyText.transform.DOPunchScale(moneyTextValue, dur).OnComplete(()=>{MoneyText.transform.localScale = Vector3.one;});
+        punchScale = MoneyText.transform.DOPunchScale(moneyTextValue, duration).OnComplete(()=>{MoneyText.transform.localScale = Vector3.one;});
     }
 
     void UpdateDaiBiText()
@@ -144,7 +144,7 @@ public class UICurrency : MonoBehaviour
         yield return new WaitForSeconds(0.83f);
         var number = 0f;
         var duration = 0.3f;
-        int curMoneyData = 0;
+        int curDiamond = 0;
 
         if (tweenChangeDiamond != null) tweenChangeDiamond.Kill();
         tweenChangeDiamond = DOTween.To(() => { return number; }, x1 => number = x1, changeDiamond, duration);
@@ -152,8 +152,8 @@ public class UICurrency : MonoBehaviour
             () =>
             {
                 // Truncates the tweened float, so the label rises in whole diamonds.
-                curMoneyData = oldDiamond + (int)number;
-                ExtendTool.FormatCoin(DiamondText,curMoneyData);
+                curDiamond = oldDiamond + (int)number;
+                ExtendTool.FormatCoin(DiamondText,curDiamond);
             }
         );
     }
