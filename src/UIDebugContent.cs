@@ -136,21 +136,21 @@ public class UIDebugContent : UIPage
     {
         if (!string.IsNullOrEmpty(txt))
         {
-            int carLv = 0;
+            int stage = 0;
             try
             {
                 // Stage is capped by the RoadMax config value rather than a table row count.
                 int RoadMax = Excel_Conf.GetConfigIntValue(Excel_Conf.RoadMax);
-                carLv = int.Parse(txt);
-                if (carLv <= 0)
+                stage = int.Parse(txt);
+                if (stage <= 0)
                 {
-                    carLv = 1;
-                    stageInput.text = carLv.ToString();
+                    stage = 1;
+                    stageInput.text = stage.ToString();
                 }
-                else if (carLv > RoadMax)
+                else if (stage > RoadMax)
                 {
-                    carLv = RoadMax;
-                    stageInput.text = carLv.ToString();
+                    stage = RoadMax;
+                    stageInput.text = stage.ToString();
                 }
                 stageImg.color = rightColor;
                 isStageValueValid = true;
@@ -228,8 +228,8 @@ public class UIDebugContent : UIPage
     {
         // Matches an empty string, digits only, or a number with a nonzero digit followed by one
         // unit: "1.5k" and "20aa" pass, "0k" and "k" fail.
-        string d = @"^(((([0-9]+\.[0-9]*[1-9][0-9]*)|([0-9]*[1-9][0-9]*\.[0-9]+)|([0-9]*[1-9][0-9]*))(k|m|b|t|aa|ab|ac|ad|ae))|([0-9]*))$";
-        Regex reg = new Regex(d);
+        string pattern = @"^(((([0-9]+\.[0-9]*[1-9][0-9]*)|([0-9]*[1-9][0-9]*\.[0-9]+)|([0-9]*[1-9][0-9]*))(k|m|b|t|aa|ab|ac|ad|ae))|([0-9]*))$";
+        Regex reg = new Regex(pattern);
         if (reg.IsMatch(txt))
         {
             return true;
@@ -434,21 +434,21 @@ public class UIDebugContent : UIPage
     {
         if (!string.IsNullOrEmpty(txt))
         {
-            int carLv = 0;
+            int matchLevel = 0;
             try
             {
                 int RoadMax = Excel_Conf.GetConfigIntValue(Excel_Conf.matchRoadMax);
-                carLv = int.Parse(txt);
+                matchLevel = int.Parse(txt);
                 // Only values below 0 are raised to 1, so 0 is kept here, unlike level and stage.
-                if (carLv < 0)
+                if (matchLevel < 0)
                 {
-                    carLv = 1;
-                    InputField_MultiCarNum.text = carLv.ToString();
+                    matchLevel = 1;
+                    InputField_MultiCarNum.text = matchLevel.ToString();
                 }
-                else if (carLv > RoadMax)
+                else if (matchLevel > RoadMax)
                 {
-                    carLv = RoadMax;
-                    InputField_MultiCarNum.text = carLv.ToString();
+                    matchLevel = RoadMax;
+                    InputField_MultiCarNum.text = matchLevel.ToString();
                 }
                 Image_MultiCarNum.color = rightColor;
                 is_MultiCarNumValueValid = true;
@@ -471,15 +471,15 @@ public class UIDebugContent : UIPage
     {
         if (!string.IsNullOrEmpty(txt))
         {
-            int carLv = 0;
+            int adCoin = 0;
             try
             {
-                carLv = int.Parse(txt);
+                adCoin = int.Parse(txt);
                 // Negative ad coins become 0.
-                if (carLv < 0)
+                if (adCoin < 0)
                 {
-                    carLv = 0;
-                    InputField_AdCoinNum.text = carLv.ToString();
+                    adCoin = 0;
+                    InputField_AdCoinNum.text = adCoin.ToString();
                 }
                 Image_AdCoin.color = rightColor;
                 isAdCoinNumValueValid = true;
@@ -501,14 +501,14 @@ public class UIDebugContent : UIPage
     {
         if (!string.IsNullOrEmpty(txt))
         {
-            int carLv = 0;
+            int carNum = 0;
             try
             {
-                carLv = int.Parse(txt);
-                if (carLv < 0)
+                carNum = int.Parse(txt);
+                if (carNum < 0)
                 {
-                    carLv = 0;
-                    carNumInput.text = carLv.ToString();
+                    carNum = 0;
+                    carNumInput.text = carNum.ToString();
                 }
                 carNumImg.color = rightColor;
                 isCarNumValueValid = true;
