@@ -23,9 +23,7 @@ public class UIDiamondShop : UIPage
 		
 		// The list is sized once here from the shop list count; later Refresh calls only rebind
 		// cells and never resize the list.
-		var dataList = UIDiamondShopMgr.GetInstance().GetShopList();
-		var count = dataList.Count;
-		_UiList.InitListData<DiamondShopItem>(count);
+		_UiList.InitListData<DiamondShopItem>(UIDiamondShopMgr.GetInstance().GetShopList().Count);
 	}
 
 	private void OnCloseBtn(string obj)
