@@ -97,8 +97,7 @@ public class UIEndlessEndFight : UIPage
             if (diamond > 0)
             {
                 Global.gPlayerData.ChangeDiamond(diamond * 2);
-                var diamondData = diamond * 2;
-                ThirdPartAppLogEventTool.SendGetCoins("钻石", "无尽模式结算观看激励视频", diamondData,
+                ThirdPartAppLogEventTool.SendGetCoins("钻石", "无尽模式结算观看激励视频", diamond * 2,
                     Global.gPlayerData.iOwnDiamond);
             }
 
