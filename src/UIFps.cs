@@ -41,7 +41,7 @@ public class UIFps : UIPage
 
         if (timeNow > f_LastInterval + f_UpdateInterval)
         {
-            time = DateTime.Now.ToLongTimeString().ToString(); 
+            time = DateTime.Now.ToLongTimeString(); 
             // Average over the window, e.g. 28 frames in 0.56 s gives 50 FPS and 20 ms per frame.
             fps = i_Frames / (timeNow - f_LastInterval);
             // The floor on fps keeps the division away from zero.
@@ -59,8 +59,7 @@ public class UIFps : UIPage
                 htmlColorTag = "<color=#00ff00>";
             }
             // The colour tag is placed twice, once for each line it opens and closes.
-            string qwe = (string.Format("{0}" + time + "\nFPS:{1:F2} </color>\n{0}" + "M S:{2:F2}</color>", htmlColorTag, fps, ms));
-            label.text = qwe;
+            label.text = string.Format("{0}" + time + "\nFPS:{1:F2} </color>\n{0}" + "M S:{2:F2}</color>", htmlColorTag, fps, ms);
             i_Frames = 0;
             f_LastInterval = timeNow;
         }
