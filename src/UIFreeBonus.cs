@@ -84,7 +84,7 @@ public class UIFreeBonus : UIPage
         }
 
         // With a total weight of zero the roll is zero.
-        int seed = UnityEngine.Random.Range(0, totalWeigth);
+        int roll = UnityEngine.Random.Range(0, totalWeigth);
 
         var totalcurr = 0;
 
@@ -94,7 +94,7 @@ public class UIFreeBonus : UIPage
 
             // Each row wins the rolls below its running sum; e.g. weights 3 and 7 give the first
             // row rolls 0 to 2.
-            if (seed < totalcurr)
+            if (roll < totalcurr)
             {
                 //进入到概率区
                 return list[i].id;
@@ -115,9 +115,9 @@ public class UIFreeBonus : UIPage
         ThirdPartAppLogEventTool.SendAdSend("激励视频", "空投包奖励道具", "空投包界面");
     }
 
-    private void OnRewardResult(bool obj)
+    private void OnRewardResult(bool isSuccess)
     {
-        if (obj)
+        if (isSuccess)
         {
             // The flag is set before closing so Hide, which runs inside the close, shows the
             // reward hint.

@@ -28,7 +28,7 @@ public class UIFreeMoney : UIPage
     private void registCompents()
     {
         RegistBtnAndClick("Content/CloseBtn", OnCloseClick);
-        RegistBtnAndClick("Content/Button", OnShareClick);
+        RegistBtnAndClick("Content/Button", OnVideoClick);
         icon = RegistCompent<Image>("Content/num/icon");
         num = RegistCompent<Text>("Content/num");
         ExtendTool.SetText(RegistCompent<Text>("Content/TitleLabel"), "freecoins");
@@ -36,7 +36,7 @@ public class UIFreeMoney : UIPage
         ExtendTool.SetText(RegistCompent<Text>("Content/Button/txt"), "mianfei");
     }
 
-    private void OnShareClick(string obj)
+    private void OnVideoClick(string obj)
     {
         ThirdPartAppLogEventTool.SendAdRequest("激励视频", "免费金币", "免费金币界面");
         ThirdPartMgr.GetInstance().ShowRewardedAd(OnRewardResult, StartLoadCallBack);
@@ -47,9 +47,9 @@ public class UIFreeMoney : UIPage
         ThirdPartAppLogEventTool.SendAdSend("激励视频", "免费金币", "免费金币界面");
     }
 
-    void OnRewardResult(bool obj)
+    void OnRewardResult(bool isSuccess)
     {
-        if (obj)
+        if (isSuccess)
         {
             // The reward is paid before the close, and the amount is the one shown when the page
             // was activated.
