@@ -102,7 +102,7 @@ public class UIGameMain : UIPage
     private Tween tweenFreeGetCar1;
     Vector3 dragScale = new Vector3(1.2f, 1.2f, 1.2f);
     private Vector3 scale = Vector3.zero;
-    private Vector3 scale1 = new Vector3(1.2f, 1.2f, 1.2f);
+    private Vector3 trashDragScale = new Vector3(1.2f, 1.2f, 1.2f);
     private PlayEffect Light_R_Eff;
     private PlayEffect Light_L_Eff;
     private PlayEffect Light_bR_Eff;
@@ -363,7 +363,7 @@ public class UIGameMain : UIPage
             _btnTrash.color = Color.white;
             // The tween writes into the scale field, and OnUpdate copies it to the bin. It always
             // starts from 1 rather than from the current scale.
-            tween = DOTween.To(() => Vector3.one, x => scale = x, scale1, time);
+            tween = DOTween.To(() => Vector3.one, x => scale = x, trashDragScale, time);
             tween.SetEase(Ease.Linear);
             tween.OnUpdate(() =>
             {
@@ -377,7 +377,7 @@ public class UIGameMain : UIPage
             // just turns the bin grey again.
             if (_btnTrash.transform.localScale.x > 1)
             {
-                tween = DOTween.To(() => scale1, x => scale = x, Vector3.one, time);
+                tween = DOTween.To(() => trashDragScale, x => scale = x, Vector3.one, time);
                 tween.SetEase(Ease.Linear);
                 tween.OnUpdate(() =>
                 {
@@ -416,15 +416,15 @@ public class UIGameMain : UIPage
         // The offline span is measured from the locally stored LastOffLineTime, not the server
         // value used in SuccessCallBack.
         TimeSpan diff = DateTime.Now - Global.gPlayerData.LastOffLineTime;
-        int temp = (int)diff.TotalSeconds;
+        int offlineSeconds = (int)diff.TotalSeconds;
         // During a race the offline page cannot open. The span is kept in m_OffLineTime, and
         // Active shows it once this page returns. -1 means nothing is pending.
         if (RaceMgr.Inst.IsPlaying)
         {
             Debugger.Log("正在比赛中，先记录时间，等回到主界面在弹出离线奖励");
-            if (temp >= showTime)
+            if (offlineSeconds >= showTime)
             {
-                m_OffLineTime = temp;
+                m_OffLineTime = offlineSeconds;
             }
             else
             {
@@ -432,7 +432,7 @@ public class UIGameMain : UIPage
             }
             return;
         }
-        if (temp < showTime)
+        if (offlineSeconds < showTime)
         {
             return;
         }
@@ -452,8 +452,8 @@ public class UIGameMain : UIPage
         {
             if (jsonData["result"].Contains("offLineTime"))
             {
-                int temp = Util.Str2Int(jsonData["result"]["offLineTime"].ToString());
-                UpdateFreeGetCarTime(temp);
+                int offlineSeconds = Util.Str2Int(jsonData["result"]["offLineTime"].ToString());
+                UpdateFreeGetCarTime(offlineSeconds);
                 int showTime = Excel_Conf.GetConfigIntValue(Excel_Conf.offline_time);
                 // Same deferral as in RefreshLineReward. The free-car timer is still reduced
                 // before returning, but offline free drops are not granted while a race is
@@ -461,9 +461,9 @@ public class UIGameMain : UIPage
                 if (RaceMgr.Inst.IsPlaying)
                 {
                     Debugger.Log("正在比赛中，先记录时间，等回到主界面在弹出离线奖励");
-                    if (temp >= showTime)
+                    if (offlineSeconds >= showTime)
                     {
-                        m_OffLineTime = temp;
+                        m_OffLineTime = offlineSeconds;
                     }
                     else
                     {
@@ -471,13 +471,13 @@ public class UIGameMain : UIPage
                     }
                     return;
                 }
-                JudgeOfflineTimeFreeCar(temp);
-                Debugger.Log("offLineTime={0}", temp);
-                if (temp < showTime)
+                JudgeOfflineTimeFreeCar(offlineSeconds);
+                Debugger.Log("offLineTime={0}", offlineSeconds);
+                if (offlineSeconds < showTime)
                 {
                     return;
                 }
-                ShowOffLinePanel(temp);
+                ShowOffLinePanel(offlineSeconds);
                 // Data is only compared with the server after the offline page has actually been
                 // opened.
                 ServerMgr.GetInstance().CompareData("UP");
@@ -540,11 +540,11 @@ public class UIGameMain : UIPage
 
     private void RefreshFreeGetCar(int gunId)
     {
-        CacheCarData m_CacheCarData = new CacheCarData();
-        m_CacheCarData.Init(gunId, CarBoxType.Type01, false);
+        CacheCarData cacheCarData = new CacheCarData();
+        cacheCarData.Init(gunId, CarBoxType.Type01, false);
         // A null item means no free cell. The drop is then stored in the cache, and
         // UpdateCacheDataCar retries placing it once per second.
-        EventManager.Trigger<CacheCarData, Action<CarItem>>("CreateBoxCar", m_CacheCarData, (item) =>
+        EventManager.Trigger<CacheCarData, Action<CarItem>>("CreateBoxCar", cacheCarData, (item) =>
         {
             if (item != null)
             {
@@ -568,7 +568,7 @@ public class UIGameMain : UIPage
             }
             else
             {
-                m_MergeCarMgr.AddCacheCarData(m_CacheCarData);
+                m_MergeCarMgr.AddCacheCarData(cacheCarData);
                 IsCanRefreshCacheData = true;
             }
         });
@@ -855,9 +855,9 @@ public class UIGameMain : UIPage
             return;
         }
         TimeSpan diff = DateTime.Now - Global.gPlayerData.LastOffLineTime;
-        int temp = (int)diff.TotalSeconds;
+        int offlineSeconds = (int)diff.TotalSeconds;
         int minute = (int)diff.TotalMinutes;
-        JudgeOfflineTimeFreeCar(temp);
+        JudgeOfflineTimeFreeCar(offlineSeconds);
         int openLevel = Util.Str2Int(TableMgr.GetInstance().GetConfDesc(Excel_Conf.open_airDrop_level).Value);
         // The airdrop timer is restarted only once the player level is strictly above the airdrop
         // opening level.
@@ -865,15 +865,15 @@ public class UIGameMain : UIPage
         {
             ShowFreeBonusTime();
         }
-        UpdateFreeGetCarTime(temp);
-        Debugger.Log("离线时间 seconds={0}", temp);
+        UpdateFreeGetCarTime(offlineSeconds);
+        Debugger.Log("离线时间 seconds={0}", offlineSeconds);
         // In this path the 120-second threshold is fixed (two minutes) and does not read
         // offline_time. Free drops and the airdrop above are still handled for shorter absences.
-        if (temp < 120)
+        if (offlineSeconds < 120)
         {				
             return;
         }
-       ShowOffLinePanel(temp);
+       ShowOffLinePanel(offlineSeconds);
     }
 
     public void UpdateFreeGetCarTime(int seconds)
@@ -918,7 +918,7 @@ public class UIGameMain : UIPage
             OfflineRewardDesc desc = tableList[i];
             int minTime = desc.min_time;
             int maxTime = desc.max_time;
-            float time = desc.revenue_multiple;
+            float multiple = desc.revenue_multiple;
             // The loop stops at the first tier the player did not get past, so the table must be
             // sorted by min_time ascending. The test is strict, so an offline time exactly equal
             // to min_time earns nothing from that tier.
@@ -933,7 +933,7 @@ public class UIGameMain : UIPage
                 {
                     realOffLineTime = (minute - minTime);
                 }
-                decimal temp = per * (decimal)(realOffLineTime) * (decimal)(time);
+                decimal temp = per * (decimal)(realOffLineTime) * (decimal)(multiple);
                 totalMoney += temp;
             }
             else
@@ -1080,11 +1080,11 @@ public class UIGameMain : UIPage
         // The price is the shop price reduced by the discount buff fraction. Example: 1000 with a
         // 0.2 discount costs 800. onBtnOneKeyBuy repeats this formula, and the two must stay
         // identical.
-        decimal g = PowerUpMgr.getShopPirce(gunid) * (decimal)(1 - ShopMgr.GetInstance().GetOtherShopBuff(ShopItemEffectType.Discount));
-        bool isFull = Global.gPlayerData.JudgeMoneyIsFull(g);
+        decimal price = PowerUpMgr.getShopPirce(gunid) * (decimal)(1 - ShopMgr.GetInstance().GetOtherShopBuff(ShopItemEffectType.Discount));
+        bool isFull = Global.gPlayerData.JudgeMoneyIsFull(price);
         _btnOneKeyBuy.interactable = isFull;
         _btnDisOneKeyBuyTrans.gameObject.SetActive(!isFull);
-        _oneKeyBuyText.FormatCoin(g);
+        _oneKeyBuyText.FormatCoin(price);
     }
 
     void registerCompents()
@@ -1248,8 +1248,8 @@ public class UIGameMain : UIPage
         m_DisEndlessNameText = this.RegistCompent<Text>("centerNode/btnEndless/disGroup/Text");
         ExtendTool.SetText(m_DisEndlessNameText, "endlessTitle");
         m_ScreencapBtn = RegistBtnAndClick("leftExpandNode/ScreencapBtn", OnScreencapClick);
-        RawImage m_RawImageBtn = this.RegistCompent<RawImage>("leftExpandNode/RawModelImage");
-        EventTriggerListener.Get(m_RawImageBtn.gameObject).onClick = OnClickRawModelImage;
+        RawImage rawImageBtn = this.RegistCompent<RawImage>("leftExpandNode/RawModelImage");
+        EventTriggerListener.Get(rawImageBtn.gameObject).onClick = OnClickRawModelImage;
     }
     private void OnClickRawModelImage(GameObject go)
     {
@@ -1850,8 +1850,8 @@ public class UIGameMain : UIPage
     private void RefreshMatchBtnState()
     {
         int iMapLevel = Global.gPlayerData.IMapLevel;
-        int endlessOpenNum = Excel_Conf.GetConfigIntValue(Excel_Conf.matchOpen);
-        if (iMapLevel >= endlessOpenNum + 1)
+        int matchOpenNum = Excel_Conf.GetConfigIntValue(Excel_Conf.matchOpen);
+        if (iMapLevel >= matchOpenNum + 1)
         {
             m_btnMatchDisGroupTrans.gameObject.SetActive(false);
             m_btnMatchContentTrans.gameObject.SetActive(true);
@@ -1916,13 +1916,13 @@ public class UIGameMain : UIPage
         {
             m_IntervalTime = 0;
             //解锁条件
-            int opent = Excel_Conf.GetConfigIntValue(Excel_Conf.TrashGuideOpenLevel);
+            int openLevel = Excel_Conf.GetConfigIntValue(Excel_Conf.TrashGuideOpenLevel);
             //点击屏幕时间条件
             int showTime = Excel_Conf.GetConfigIntValue(Excel_Conf.TrashGuideShowTime);
             // The trash guide needs the player level, no guide already running and an expired
             // cooldown. The player must also have gone TrashGuideShowTime seconds without touching
             // the screen.
-            if (Global.gPlayerData.iPlayerLv >= opent && GuideMgr.TrashGuide == null && m_CheckTrashGuideTime == 0)
+            if (Global.gPlayerData.iPlayerLv >= openLevel && GuideMgr.TrashGuide == null && m_CheckTrashGuideTime == 0)
             {
                 if ((DateTime.Now - m_ScreenDownTime).TotalSeconds >= showTime)
                 {
