@@ -73,7 +73,7 @@ public class UIGameMain : UIPage
     private Slider m_LvExpSlider;
     private Text m_LvText;
     private Text m_MaxText;
-    private decimal moneySpeed = (decimal)0;
+    private decimal moneySpeed = 0;
     private bool isShowOffLineMoney = false;
     private float m_CurDropCarTime;
     private float m_CurCacheDataCarTime;
@@ -791,8 +791,7 @@ public class UIGameMain : UIPage
                // back to "X2".
                if (Global.gPlayerData.speedUp != null && Global.gPlayerData.speedUp.durationTime > 0f)
                {
-                   string s = Util.ChageSecondsToMinutes(Mathf.CeilToInt(Global.gPlayerData.speedUp.durationTime));
-                   _SpeedUpText.text = s;
+                   _SpeedUpText.text = Util.ChageSecondsToMinutes(Mathf.CeilToInt(Global.gPlayerData.speedUp.durationTime));
                }
                else
                {
@@ -933,8 +932,7 @@ public class UIGameMain : UIPage
                 {
                     realOffLineTime = (minute - minTime);
                 }
-                decimal temp = per * (decimal)(realOffLineTime) * (decimal)(multiple);
-                totalMoney += temp;
+                totalMoney += per * (decimal)(realOffLineTime) * (decimal)(multiple);
             }
             else
             {
@@ -1049,7 +1047,7 @@ public class UIGameMain : UIPage
         {
             // The text counts from old up to old + change over 0.2 s. OnComplete then snaps it to
             // the real balance, so rounding in the tween never stays on screen.
-            curMoneyData = old + (decimal)change * (decimal)number;
+            curMoneyData = old + change * (decimal)number;
             _playerMoneyText.FormatCoin(curMoneyData);
         });
         tweenChangeMoney.OnComplete(() =>
@@ -1130,7 +1128,7 @@ public class UIGameMain : UIPage
             // Standard-screen offsets for the same nodes. Both sets must be changed together when
             // the layout changes.
             var rightTopNodeNotExternY = -121f;
-            var centerNodeNotExternY = 00f;
+            var centerNodeNotExternY = 0f;
             var bottomNodeNotExternY = 28f;
             var leftExpandNodeNotExternY = -388f;
             var btnsNotTransExternY = -216f;
@@ -1770,7 +1768,7 @@ public class UIGameMain : UIPage
             UserLevelDataDesc userLevelDataDesc = TableMgr.GetInstance().GetUserLevelDataDesc(Global.gPlayerData.iPlayerLv);
             // The fraction of this level's required experience, e.g. 300 of 1200 shows 0.25. At
             // max level the bar is pinned full instead.
-            m_LvExpSlider.value = (float)((float)Global.gPlayerData.iPlayerExp / (float)userLevelDataDesc.level_up_exp);
+            m_LvExpSlider.value = (float)Global.gPlayerData.iPlayerExp / (float)userLevelDataDesc.level_up_exp;
         }
         OpenCarModel();
         m_LvText.text = Global.gPlayerData.iPlayerLv.ToString();
