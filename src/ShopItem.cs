@@ -94,8 +94,7 @@ public class ShopItem : ItemCell {
         // Only a successful view restarts the free-car cooldown; updateItem shows the video button
         // only while fFreeGetCarTime is exactly 0.
         if (isSuccess) {
-            int time = Excel_Conf.GetConfigIntValue(Excel_Conf.FreeGetCarTime); 
-            Global.gPlayerData.fFreeGetCarTime = time;
+            Global.gPlayerData.fFreeGetCarTime = Excel_Conf.GetConfigIntValue(Excel_Conf.FreeGetCarTime);
         
             int ID = Global.gPlayerData.iMaxLockedCarId;
             // This local shadows the carData field, so the field still points at whatever row this

@@ -49,8 +49,7 @@ public class TimeItem : ItemCell
             //打点
             ThirdPartEventTool.UnitTimeItem(data.boost_id);
             TipsMgr.GetInstance().ShowTips("BuySucessed");
-            string str = Util.GetTranslationStr(data.text_name);
-            ThirdPartAppLogEventTool.SendCostCoins("钻石", str, data.diamond_price, Global.gPlayerData.iOwnDiamond);
+            ThirdPartAppLogEventTool.SendCostCoins("钻石", Util.GetTranslationStr(data.text_name), data.diamond_price, Global.gPlayerData.iOwnDiamond);
         }
         else
         {

@@ -398,8 +398,7 @@ public class UICarModel : UIPage
         {
             if (m_CarModelItemsList != null && m_CarModelItemsList.Count > 0)
             {
-                var modelItem = m_CarModelItemsList[0].ItemList[0];
-                modelItem.Choose();
+                m_CarModelItemsList[0].ItemList[0].Choose();
             }
             return;
         }

@@ -200,8 +200,7 @@ public class UIFreeBonus : UIPage
         {
             Global.gPlayerData.ShowFreeBonusTime = 0;
         }
-        int time = Excel_Conf.GetConfigIntValue(Excel_Conf.FreeBonusTime);
-        Global.gPlayerData.FreeBonusTime = time;
+        Global.gPlayerData.FreeBonusTime = Excel_Conf.GetConfigIntValue(Excel_Conf.FreeBonusTime);
         UIGameMain.Instance.IsCanRefreshCacheData = true;
 
         if (isGetReward)

@@ -154,8 +154,7 @@ public class UIFreeUp : UIPage
 
     private void InitUI()
     {
-        int diamond = GameDefine.FreeUpGradeCarDiamond;
-        _DiamondText.text = diamond.ToString();
+        _DiamondText.text = GameDefine.FreeUpGradeCarDiamond.ToString();
     }
 
     public override void Active()

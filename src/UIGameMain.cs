@@ -512,15 +512,13 @@ public class UIGameMain : UIPage
         // When the bonus timer finishes, the airdrop icon appears and its on-screen lifetime
         // starts.
         m_FreeCars.gameObject.SetActive(true);
-        int showTime = Excel_Conf.GetConfigIntValue(Excel_Conf.ShowFreeFounsTime);
-        Global.gPlayerData.ShowFreeBonusTime = showTime;
+        Global.gPlayerData.ShowFreeBonusTime = Excel_Conf.GetConfigIntValue(Excel_Conf.ShowFreeFounsTime);
     }
     private void ShowFreeBonusTime()
     {
         // When the display time finishes, the icon hides and a new bonus countdown starts.
         m_FreeCars.gameObject.SetActive(false);
-        int showTime = Excel_Conf.GetConfigIntValue(Excel_Conf.FreeBonusTime);
-        Global.gPlayerData.FreeBonusTime = showTime;
+        Global.gPlayerData.FreeBonusTime = Excel_Conf.GetConfigIntValue(Excel_Conf.FreeBonusTime);
     }
     private void LockCars(int obj)
     {
