@@ -66,14 +66,14 @@ public class ShopOtherItem : ItemCell {
             var itemname = Util.GetTranslationStr(itemData.item.name, itemData.item.level.ToString());
             // Type 1 is a gain card and type 2 a discount card; any other type is charged and
             // counted but sends no event.
-            if (itemData.item.type == 1)
+            if (itemData.item.type == (int)ShopItemEffectType.Add)
             {
                 ThirdPartEventTool.UnitBuyGainCard(itemData.item.level);
 				ServerMgr.GetInstance().SendServerCarAddBuffLevel(itemData.item.ID);
 				ThirdPartAppLogEventTool.SendShopTrade("特权商店", "增益卡", itemname, 1, "金币", itemData.item.price.ToString());
 			
             }
-            else if (itemData.item.type == 2)
+            else if (itemData.item.type == (int)ShopItemEffectType.Discount)
             {
                 ThirdPartEventTool.UnitBuyDiscountCard(itemData.item.level);
 				ServerMgr.GetInstance().SendServerCarReducePriceLevel(itemData.item.ID);
