@@ -1028,7 +1028,7 @@ public class UIGameMain : UIPage
         // DateTime ticks are 100 ns, so dividing by 10,000,000 gives whole seconds. Calls arriving
         // within 2 s of the last accepted one are dropped completely: the text and the buy button
         // are left as they were, and lastRefreshMoneyTime is not moved.
-        long daoqi = (System.DateTime.Now.Ticks - lastRefreshMoneyTime) / 10000000;
+        long daoqi = (System.DateTime.Now.Ticks - lastRefreshMoneyTime) / TimeSpan.TicksPerSecond;
         if (daoqi < 2)
         {
             return;
